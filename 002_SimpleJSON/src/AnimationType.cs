@@ -1,0 +1,5 @@
+public enum AnimationType
+{
+	DefaultAnimation,
+	DeathCameraAnimation
+}

@@ -1,0 +1,6 @@
+public enum BonusPopupType
+{
+	SwampBoots,
+	Nipper,
+	GasMask
+}

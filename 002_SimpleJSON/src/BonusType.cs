@@ -1,0 +1,20 @@
+public enum BonusType
+{
+	eGlobalHp,
+	eArmor,
+	eHealth,
+	eHelmet,
+	eMask,
+	eNipper,
+	eBoot,
+	eGrenade,
+	eStinger,
+	eBlende,
+	eChainsaw,
+	eKey,
+	ePuzzleMode,
+	eSurvivalMode,
+	eRandomMode,
+	eNone,
+	eBomj
+}

@@ -1,0 +1,5 @@
+public enum CellType
+{
+	eFree,
+	ePath
+}

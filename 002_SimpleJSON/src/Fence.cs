@@ -1,0 +1,7 @@
+public enum Fence
+{
+	eLeft,
+	eUp,
+	eRight,
+	eDown
+}

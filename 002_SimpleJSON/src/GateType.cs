@@ -1,0 +1,9 @@
+public enum GateType
+{
+	eNone,
+	eLeft,
+	eTop,
+	eRight,
+	eBot,
+	eGate
+}

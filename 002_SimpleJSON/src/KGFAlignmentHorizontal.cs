@@ -1,0 +1,6 @@
+public enum KGFAlignmentHorizontal
+{
+	Left,
+	Middle,
+	Right
+}

@@ -1,0 +1,6 @@
+public enum KGFAlignmentVertical
+{
+	Top,
+	Middle,
+	Bottom
+}

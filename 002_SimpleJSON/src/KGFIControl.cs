@@ -1,0 +1,8 @@
+public interface KGFIControl
+{
+	void Render();
+
+	string GetName();
+
+	bool IsVisible();
+}

@@ -1,0 +1,4 @@
+public interface KGFICustomInspectorGUI
+{
+	void DrawInspectorGUI(object theObject, bool theIsPrefab);
+}

@@ -1,0 +1,6 @@
+public interface KGFIGui2D
+{
+	void RenderGUI();
+
+	int GetLayer();
+}

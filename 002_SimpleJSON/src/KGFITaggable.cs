@@ -1,0 +1,4 @@
+public interface KGFITaggable
+{
+	string[] GetTags();
+}

@@ -1,0 +1,4 @@
+public interface KGFIValidator
+{
+	KGFMessageList Validate();
+}

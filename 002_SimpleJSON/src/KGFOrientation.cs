@@ -1,0 +1,5 @@
+public enum KGFOrientation
+{
+	Horizontal,
+	Vertical
+}

@@ -1,0 +1,6 @@
+public enum MovingType
+{
+	Walk,
+	Run,
+	MoveInBoots
+}

@@ -1,0 +1,8 @@
+public enum SkinType
+{
+	eBint,
+	eEng,
+	eSwag,
+	eTalib,
+	eStandart
+}

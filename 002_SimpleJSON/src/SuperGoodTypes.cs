@@ -1,0 +1,7 @@
+public enum SuperGoodTypes
+{
+	eNone,
+	eDollars,
+	eHealth,
+	eTapjoy
+}

@@ -1,0 +1,5 @@
+public enum TransliterationType
+{
+	Gost,
+	ISO
+}

@@ -1,0 +1,22 @@
+public enum TutorialType
+{
+	eMineMarker,
+	eMineExplosion,
+	eGameMission,
+	eBigMine,
+	eRockPalm,
+	eSwamp,
+	eBonusMarker,
+	eWall,
+	eGasCloud,
+	eBunker,
+	eAirplane,
+	eFence,
+	eDie,
+	eBonus,
+	eNoMoney,
+	eExtraHP1,
+	eExtraHP2,
+	eLostBonuses,
+	eBomj
+}
