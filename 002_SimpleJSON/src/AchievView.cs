@@ -57,21 +57,21 @@ public class AchievView : MonoBehaviour
 		string progressText = string.Empty;
 		// Progress is a fraction of the current tier target, for example 7 of 10 gives 0.7 of the
 		// bar.
-		if (_level == (int)AchievementState.eFirstLevel)
+		if (_level == (int)AchievementState.eClosed)
 		{
 			_icon.color = new Color(1, 1, 1, 0.20784314f);
 
 			progressText = _achievment.currentValue + "/" + _achievment.firstLevel;
 			level = _achievment.currentValue / (float)_achievment.firstLevel;
         } 
-		else if (_level == (int)AchievementState.eSecondLevel)
+		else if (_level == (int)AchievementState.eOpenFirst)
 		{
 			_icon.color = new Color(255f/255f, 163f/255f, 78f/255f);
 
 			progressText = _achievment.currentValue + "/" + _achievment.secondLevel;
 			level = _achievment.currentValue / (float)_achievment.secondLevel;
         } 
-		else if (_level == (int)AchievementState.eThirdLevel)
+		else if (_level == (int)AchievementState.eOpenSecond)
 		{
 			_icon.color = Color.white;
 

@@ -249,7 +249,7 @@ public class CellView : MonoBehaviour
 			finishFlags.SetActive(true);
 		}
 		
-		if (model.row == 0 && model.isHidden && PlayerInfo.instance.gameMode == GameMode.eSingle) {
+		if (model.row == 0 && model.isHidden && PlayerInfo.instance.gameMode == GameMode.eCampaign) {
 			greenlight.SetActive (true);
 		}				
 	}

@@ -175,7 +175,7 @@ public class Field {
 	public Cell GetGlobalCell(int globalRow, int column) {
 		// Classic mode has only this field, so the global row is the local row and the lookup goes
 		// through getCell.
-		if (PlayerInfo.instance.gameMode == GameMode.eClassic) {
+		if (PlayerInfo.instance.gameMode == GameMode.eCampaign) {
 			return getCell (column, globalRow);
 		}
 		int globalRows = GameFacade.instance.gameFactory.GlobalMatrix.GetLength (0);
@@ -206,7 +206,7 @@ public class Field {
 		// Outside classic mode, isInRange also accepts rows past either end of this field; such
 		// rows are then read from the next or previous field held by the factory.
 		if (isInRange (row, column)) {
-			if (PlayerInfo.instance.gameMode == GameMode.eClassic) {
+			if (PlayerInfo.instance.gameMode == GameMode.eCampaign) {
 				return fields [row, column];
 			} else {
 				GameFactory gameFactory = GameFacade.instance.gameFactory;
@@ -283,7 +283,7 @@ public class Field {
 	public bool isInRange( int row, int col )
 	{		
 		// In classic mode only the local grid bounds count.
-		if (PlayerInfo.instance.gameMode == GameMode.eClassic) {
+		if (PlayerInfo.instance.gameMode == GameMode.eCampaign) {
 			if (row >= 0 && row < length && col >= 0 && col < width) {
 				return true;
 			}

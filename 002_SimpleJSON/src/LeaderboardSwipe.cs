@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using Uniject;
 using System.Collections.Generic;
-using Assets.scripts.Utils;
-using DataProcessing;
 
 public class LeaderboardSwipe : MonoBehaviour
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using KGFControls;
-using KGFControls.SimplePopup;
-using KGFUtils.Settings;
 using UnityEngine;
 
 public class MenuController : TouchBehaviour
@@ -1090,7 +1087,7 @@ public class MenuController : TouchBehaviour
 		// PlayerInfo is reinitialised and the scene reloads.
 		try
 		{
-			if (PlayerInfo.instance.levels[0].state == LevelState.eComplete && !PlayerInfo.instance.isComixShown)
+			if (PlayerInfo.instance.levels[0].state == LevelState.ePassed && !PlayerInfo.instance.isComixShown)
 			{
 				introComix.SetActive(true);
 				PlayerInfo.instance.isComixShown = true;
@@ -1343,7 +1340,7 @@ public class MenuController : TouchBehaviour
 	{
 		try
 		{
-			if (PlayerInfo.instance.levels[0].state == LevelState.eComplete)
+			if (PlayerInfo.instance.levels[0].state == LevelState.ePassed)
 			{
 
 			}

@@ -22,6 +22,7 @@ public class Player
 		eLevelCoin = 13,
 		eFindCoin = 14,
 		eFindHp = 15,
+		eHitGoalArea = 16,
 	}
 
 	public enum HitType

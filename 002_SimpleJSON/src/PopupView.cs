@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using KGFUtils;
 
 /// <summary>
 /// Describes a found bonus or special offer and, on request, shows its price on the white button if

@@ -1,5 +1,3 @@
-using ArabicSupport;
-using KGFUtils;
 using System.Collections;
 using UnityEngine;
 
