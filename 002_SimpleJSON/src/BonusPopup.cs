@@ -265,7 +265,7 @@ Debug.Log("OLOLOLO");
         {
             // In the menu the popup reopens for the puzzle mode bonus, whatever bonus was shown
             // before.
-            Show(new PuzzleModeBonus());
+            ShowFromMenuScene(new PuzzleModeBonus());
         }
 
         UIManager.Instance.HideSuperShop();

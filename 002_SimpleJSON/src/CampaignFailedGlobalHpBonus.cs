@@ -1,0 +1,6 @@
+/// <summary>
+/// Offer of an extra life after the campaign failed; bought like GlobalHpBonus.
+/// </summary>
+public class CampaignFailedGlobalHpBonus : BaseBonus
+{
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Free to walk and use the tools. A gas cloud settling on the player's cell poisons the player
+/// unless the mask is on.
+/// </summary>
+public class IdleState : PlayerState
+{
+    public IdleState(PlayerController playerController) : base(playerController)
+    {
+    }
+
+    public override bool canMove
+    {
+        get
+        {
+            return true;
+        }
+    }
+
+    public override void update()
+    {
+        base.update();
+        Cell cell = playerController.cell;
+        if (cell.isPosion && !GameFacade.instance.player.mask)
+        {
+            playerController.changeState(new PoisonState(playerController), true);
+        }
+    }
+}

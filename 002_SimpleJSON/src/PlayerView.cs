@@ -1,0 +1,42 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Score pop-ups: each score change shows its points ("+10", "-10") in a text that rises for a
+/// second above the place it was earned, then goes away.
+/// </summary>
+public class PlayerView
+{
+    private const float PopupTime = 1f;
+
+    /// <summary>
+    /// Shown over the player; a zero change shows nothing.
+    /// </summary>
+    public void ShowScore(int count)
+    {
+        if (count != 0 && PlayerController.Instance != null)
+        {
+            ShowScoreAnimated(count, PlayerController.Instance.transform.position);
+        }
+    }
+
+    public void ShowScoreAnimated(int count, Vector3 position)
+    {
+        GameObject popup = GameObject.Instantiate(Resources.Load("prefabs/game/ui/score"), position + Vector3.up, Quaternion.Euler(90, 0, 0)) as GameObject;
+        popup.name = "Score";
+        tk2dTextMesh text = popup.GetComponent<tk2dTextMesh>();
+        text.text = (count > 0 ? "+" : "") + count;
+        text.Commit();
+        PlayerController.Instance.StartCoroutine(rise(popup.transform));
+    }
+
+    private IEnumerator rise(Transform popup)
+    {
+        for (float time = 0; time < PopupTime; time += Time.deltaTime)
+        {
+            popup.position += Vector3.forward * Time.deltaTime;
+            yield return null;
+        }
+        Object.Destroy(popup.gameObject);
+    }
+}

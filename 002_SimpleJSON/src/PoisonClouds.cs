@@ -1,0 +1,60 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Scene component that lets gas clouds from the level options come and go over the field. A
+/// cloud poisons a 4x4 block of cells without its corners (Field.createPoisonCloud); stepping into
+/// it poisons the player unless a gas mask is worn (Cell.Interact).
+/// </summary>
+public class PoisonClouds : MonoBehaviour
+{
+    /// <summary>
+    /// The option gives quantity clouds, each on its own timer; the level having gas is explained
+    /// once by its tutorial.
+    /// </summary>
+    public void addCloud(CloudOfGasOptionInfo info)
+    {
+        TutorialPopup.instance.showPopup(TutorialType.eGasCloud);
+        for (int i = 0; i < info.quantity; i++)
+        {
+            StartCoroutine(Cloud(info));
+        }
+    }
+
+    /// <summary>
+    /// After firstShow seconds the cloud settles on rows begin..end at a random column for
+    /// lifeTime seconds, then clears and comes back after waitTime seconds, for as long as the
+    /// player stays on the field it first covered (survival adds fields with their own clouds).
+    /// Each span is drawn anew from its begin..end range.
+    /// </summary>
+    private IEnumerator Cloud(CloudOfGasOptionInfo info)
+    {
+        yield return StartCoroutine(Wait(Random.Range((float)info.firstShowBegin, info.firstShowEnd)));
+        Field field = GameFacade.instance.field;
+        while (field == GameFacade.instance.field)
+        {
+            int row = Mathf.Clamp(Random.Range(info.begin, info.end + 1), 0, field.length - 4);
+            int column = Random.Range(0, field.width - 3);
+            field.createPoisonCloud(row, column, false);
+            yield return StartCoroutine(Wait(Random.Range((float)info.lifeTimeBegin, info.lifeTimeEnd)));
+            field.createPoisonCloud(row, column, true);
+            yield return StartCoroutine(Wait(Random.Range((float)info.waitTimeBegin, info.waitTimeEnd)));
+        }
+    }
+
+    /// <summary>
+    /// Counts only the time the game runs, not pauses (GameModel.isPause), and at least one
+    /// frame, so a span of 0 from a missing key cannot loop within a frame.
+    /// </summary>
+    private IEnumerator Wait(float seconds)
+    {
+        do
+        {
+            yield return null;
+            if (!GameFacade.instance.model.isPause)
+            {
+                seconds -= Time.deltaTime;
+            }
+        } while (seconds > 0f);
+    }
+}

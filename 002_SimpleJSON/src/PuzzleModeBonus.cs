@@ -1,0 +1,6 @@
+/// <summary>
+/// Offer that opens the puzzle mode; BonusPopup opens it when it is bought.
+/// </summary>
+public class PuzzleModeBonus : BaseBonus
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the touch-driven screens (MenuController).
+/// </summary>
+public class TouchBehaviour : BaseBehaviour
+{
+}
