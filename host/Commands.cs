@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -39,8 +40,19 @@ public static class Commands {
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>
+	/// An active object by name, or "Owner.field": the object that a serialized field of a script
+	/// on Owner refers to (two views may each have a "restartButton").
+	/// </summary>
 	static GameObject Find(string name) {
-		GameObject go = GameObject.Find(name);
+		string[] parts = name.Split('.');
+		GameObject go = GameObject.Find(parts[0]);
+		if (go != null && parts.Length > 1) {
+			go = go.GetComponents(typeof(Component))
+				.Select(c => c.GetType().GetField(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c))
+				.Select(v => v is Component c ? c.gameObject : v as GameObject)
+				.FirstOrDefault(v => v != null && v.activeSelf);
+		}
 		if (go == null) {
 			throw new ArgumentException("no active object " + name);
 		}
