@@ -42,11 +42,16 @@ public static class Commands {
 
 	/// <summary>
 	/// An active object by name, or "Owner.field": the object that a serialized field of a script
-	/// on Owner refers to (two views may each have a "restartButton").
+	/// on Owner refers to (two views may each have a "restartButton"); "Parent/child" names a child.
 	/// </summary>
 	static GameObject Find(string name) {
 		string[] parts = name.Split('.');
-		GameObject go = GameObject.Find(parts[0]);
+		string[] path = parts[0].Split('/');
+		GameObject go = GameObject.Find(path[0]);
+		for (int i = 1; i < path.Length && go != null; i++) {
+			Transform child = go.transform.FindChild(path[i]);
+			go = child != null && child.gameObject.activeSelf ? child.gameObject : null;
+		}
 		if (go != null && parts.Length > 1) {
 			go = go.GetComponents(typeof(Component))
 				.Select(c => c.GetType().GetField(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c))
@@ -107,6 +112,9 @@ public static class Commands {
 			} else if (c is tk2dBaseSprite) {
 				tk2dBaseSprite sprite = (tk2dBaseSprite)c;
 				s.Append(" " + (sprite.CurrentSpriteName ?? "#" + sprite.spriteId) + C(sprite.color));
+			} else if (c is ParticleSystem) {
+				// A looping system keeps emitting; one whose loop was stopped fades out.
+				s.Append(((ParticleSystem)c).isPlaying && ((ParticleSystem)c).loop ? " on" : " off");
 			} else if (c is Renderer) {
 				Renderer r = (Renderer)c;
 				s.Append((r.enabled ? " on" : " off") + (r.sharedMaterial != null ? " " + r.sharedMaterial.name : ""));
@@ -143,8 +151,8 @@ public static class Commands {
 	static char Char(Cell c, Cell player) {
 		if (c == null) return ' ';
 		if (player != null && c.GlobalRow == player.GlobalRow && c.column == player.column) return 'P';
-		if (c.isFlag) return 'F';
 		if (c.isQuestion) return '?';
+		if (c.isFlag) return 'F';
 		if (c is WallCell || c is RockCell || c is GateCell || c is BunkerCellMain && !((BunkerCellMain)c).isDestroyed
 			|| c is BunkerCell && !((BunkerCell)c).mainCell.isDestroyed) return '#';
 		if (c is SwampCell) return '~';

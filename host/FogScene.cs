@@ -27,7 +27,10 @@ public static partial class Scenes {
 		GameObject revealer = Obj("Revealer", new Vector3(4, 0, 4));
 		revealer.AddComponent<MeshRenderer>();
 		FogOfWarRevealer fogOfWarRevealer = revealer.AddComponent<FogOfWarRevealer>();
-		fogOfWarRevealer.revealerRange = 6;
+		// A multiple of InitialReveal's 5-unit rings, so the edge Update samples is also in the
+		// initial reveal and a Reset Fog leaves it clear (else it is refogged and revealed at the
+		// same rate, and the reset never ends).
+		fogOfWarRevealer.revealerRange = 10;
 		fogOfWarRevealer.fogOfWar = fog;
 
 		GameObject enemy = Obj("Enemy", new Vector3(17, 0, 11));

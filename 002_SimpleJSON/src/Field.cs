@@ -1141,7 +1141,7 @@ public class Field {
 			if( (col - 1) >= 0 ) {
 				possibles.Add( FenceDirection.eLeft );
 			}
-			if( (col + 1) < 0 ) {
+			if( (col + 1) < fenceWidth ) {
 				possibles.Add( FenceDirection.eRight );
 			}
 		} else if( fenceMatrix[row, col] == FenceState.eFence ) {

@@ -729,6 +729,7 @@ public class MenuController : TouchBehaviour
 					optionsWindow.SetActive(false);
 					leaderBoardWindow.SetActive(true);
 					leaderBoardList.SetActive(true);
+					UpdateGamcenterList();
 				}
 				else
 				{
@@ -751,7 +752,7 @@ public class MenuController : TouchBehaviour
 				optionsWindow.SetActive(false);
 
 				leaderBoardWindow.SetActive(true);
-				
+				UpdateGamcenterList();
 		};
 
 		closeGameButton.ButtonPressedEvent += (tk2dButton arg0) => Application.Quit();
@@ -1577,7 +1578,8 @@ public class MenuController : TouchBehaviour
 
 	public void UpdateGamcenterList()
 	{
-		
+		gamecenterList.InitGamcenterFriends();
+		PlayerInfo.instance.gamecenterFriendsUpdate();
 	}
 	
 	public void SurvivalModeEnable(bool isEnable)

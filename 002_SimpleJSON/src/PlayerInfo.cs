@@ -223,12 +223,13 @@ public class PlayerInfo {
         get {
             return _isOpenRandom;
         }
-        // The menu is told to enable random mode even when the value is false. Analytics fires
-        // only when it is opened.
+        // The menu is told to enable random mode even when the value is false, but not while the
+        // profile is being read (the menu would read the profile again). Analytics fires only
+        // when it is opened.
         set {
             _isOpenRandom = value;
 
-            if(MenuController.Instance) {
+            if(MenuController.Instance && _instance != null) {
                 MenuController.Instance.RandomModeEnable(true);
             }
 
@@ -248,7 +249,7 @@ public class PlayerInfo {
         set {
             _isOpenSurvival = value;
 
-            if(MenuController.Instance) {
+            if(MenuController.Instance && _instance != null) {
                 MenuController.Instance.SurvivalModeEnable(true);
             }
 
@@ -497,6 +498,9 @@ public class PlayerInfo {
 
     #region Gamecenter
     public void gamecenterFriendsUpdate() {
+        if (gamecenterEvent != null) {
+            gamecenterEvent();
+        }
     }
     #endregion
 

@@ -13,6 +13,15 @@ public class ShelfView : MonoBehaviour
 
     private tk2dSprite _buttonIcon;
 
+    /// <summary>
+    /// The goods' names in the strings file, by BonusType, eGlobalHp to eChainsaw.
+    /// </summary>
+    private static readonly string[] nameKeys =
+    {
+        "KEY_ExtraLife", "KEY_BodyArmor", "KEY_MedKit", "KEY_Helmet", "KEY_GasMask", "KEY_Nippers",
+        "KEY_SwampBoots", "KEY_Grenade", "KEY_Stinger", "KEY_Dynamite", "KEY_Chainsaw"
+    };
+
     void Start()
     {
         BonusType type = ((BonusGood)good).type;
@@ -21,7 +30,7 @@ public class ShelfView : MonoBehaviour
         icon.spriteId = icon.GetSpriteIdByName(InventoryView.getSpriteName(type));
 
         tk2dTextMesh nameText = transform.FindChild("NameText").GetComponent<tk2dTextMesh>();
-        nameText.text = good.name.ToUpper();
+        nameText.text = Localizator.node[nameKeys[(int)type]].Value.ToUpper();
         nameText.Commit();
 
         Transform button = transform.FindChild("BuyButton");

@@ -485,7 +485,7 @@ namespace UnityEngine
                 if (c.lastFrame == Time.frameCount) continue;
                 bool ready = c.waitFor is WaitForSeconds ? Time.time >= c.resumeAt
                     : c.waitFor is Coroutine k ? k.done
-                    : c.waitFor is WWW www ? www.isDone
+                    : c.waitFor is WWW www ? www.WaitDone(Time.deltaTime)
                     : true;
                 if (ready) Advance(c);
             }

@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient();
         volatile bool done;
+        Task request;
         byte[] data;
         string failure;
 
@@ -31,7 +32,7 @@ namespace UnityEngine
             string baseUrl = Environment.GetEnvironmentVariable("UNITY_WWW_BASE_URL");
             if (!string.IsNullOrEmpty(baseUrl) && Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
                 url = baseUrl.TrimEnd('/') + uri.PathAndQuery;
-            Task.Run(async () =>
+            request = Task.Run(async () =>
             {
                 try
                 {
@@ -47,6 +48,16 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return done; } }
+
+        /// <summary>
+        /// Whether the download has ended, waiting for it at most the given real time: a frame lasts
+        /// as long as in a running game while a coroutine waits on a download.
+        /// </summary>
+        internal bool WaitDone(float seconds)
+        {
+            if (!done && request != null) request.Wait(TimeSpan.FromSeconds(seconds));
+            return done;
+        }
         public string error { get { return done ? failure : null; } }
         public byte[] bytes { get { return done ? data : null; } }
         public string text { get { return done && data != null ? Encoding.UTF8.GetString(data) : ""; } }
