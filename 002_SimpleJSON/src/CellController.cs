@@ -126,10 +126,8 @@ public class CellController : BaseBehaviour
 							cellModel.isQuestion = false;
 							CellsBuilder.instance.deleteElement (transform, "Flag");
 							CellsBuilder.instance.deleteElement (transform, "Question");
-							// Bonus icons hidden by the flag are drawn again, once for each value
-							// of the second argument.
-							GameFacade.instance.field.createBonusIcons (_cell, false);
-							GameFacade.instance.field.createBonusIcons (_cell, true);
+							// Bonus icons hidden by the flag are drawn again around the player.
+							GameFacade.instance.playerController.redrawIconsAtSameCell ();
 							UiModel.instance.isFlagButton = false;
 							UiModel.instance.isQuestion = false;
 						}
@@ -202,8 +200,7 @@ public class CellController : BaseBehaviour
                     cellModel.isQuestion = false;
                     CellsBuilder.instance.deleteElement(transform, "Flag");
                     CellsBuilder.instance.deleteElement(transform, "Question");
-                    GameFacade.instance.field.createBonusIcons(_cell, false);
-                    GameFacade.instance.field.createBonusIcons(_cell, true);
+                    GameFacade.instance.playerController.redrawIconsAtSameCell();
                 }
 
                 UIGamePanel.Instance.UpdateRadarBtnEnabling(GameFacade.instance.playerController.cell, 0f);

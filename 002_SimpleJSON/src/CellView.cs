@@ -193,7 +193,12 @@ public class CellView : MonoBehaviour
 			poison.localPosition = new Vector3(0.0f, 0.0f, 0.2f);
             poison.particleSystem.Play();
 		}
-		
+		else if (model.isPosion && !poison.particleSystem.loop)
+		{
+			// A cloud back over the cell plays its dispelled particles again.
+			poison.particleSystem.loop = true;
+			poison.particleSystem.Play();
+		}
 		else if (!model.isPosion && poison != null)
 		{					
 			DispelPoison();

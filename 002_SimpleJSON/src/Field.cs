@@ -1970,10 +1970,9 @@ public class Field {
 	{
 		for( int row = cell.GlobalRow - 1; row <= cell.GlobalRow + 1; row++ ) {
 			for( int column = cell.column - 1; column <= cell.column + 1; column++ ) {
-				if (isInRange(row, column))
 				{
 					Cell neighboursCell = GetGlobalCell(row, column);
-					if (neighboursCell.isHidden)
+					if (neighboursCell != null && neighboursCell.isHidden)
 					{
 						if (neighboursCell.GetType().Equals(typeof(Cell)) || neighboursCell is BonusCell || neighboursCell is FinishCell || neighboursCell is PathCell) {
 							neighboursCell.isGreen = true;

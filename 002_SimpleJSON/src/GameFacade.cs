@@ -27,7 +27,7 @@ public class GameFacade
         gameFactory = factory;
         player = new Player();
         model = new GameModel();
-        view = new GameView();
+        view = new GameView(player);
         camera = Camera.main.gameObject;
         cameraUI = GameObject.Find("UICamera");
     }

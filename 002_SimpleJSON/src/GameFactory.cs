@@ -157,7 +157,8 @@ public class GameFactory : MonoBehaviour
         cell.name = "Cell" + row + "_" + column;
         cell.transform.parent = piece.transform;
         cell.transform.position = new Vector3(column * CellSize, 0, row * CellSize);
-        cell.transform.eulerAngles = new Vector3(90, 0, 0);
+        // Local +z points up at the camera, local -y toward the finish (fences, gates, bunkers).
+        cell.transform.eulerAngles = new Vector3(270, 0, 0);
     }
 
     /// <summary>

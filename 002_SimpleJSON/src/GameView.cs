@@ -3,9 +3,9 @@
 /// </summary>
 public class GameView
 {
-    public GameView()
+    public GameView(Player model)
     {
-        player = new PlayerView();
+        player = new PlayerView(model);
     }
 
     public PlayerView player { get; private set; }

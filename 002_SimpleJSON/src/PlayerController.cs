@@ -165,7 +165,6 @@ public class PlayerController : MonoBehaviour
             }
             GameFacade.instance.field.createBonusIcons(cell, true);
             nextCellObject = next.CellController.gameObject;
-            transform.LookAt(nextCellObject.transform);
             _isMoving = true;
             return;
         }
@@ -241,7 +240,7 @@ public class PlayerController : MonoBehaviour
         }
         transform.position = currentCellObject.transform.position;
         field.doSomethingWithNearCell(cell, 6);
-        field.createBonusIcons(cell, false);
+        redrawIconsAtSameCell();
         if (changePlayerPosition != null)
         {
             changePlayerPosition(row, column);

@@ -2,12 +2,42 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Score pop-ups: each score change shows its points ("+10", "-10") in a text that rises for a
-/// second above the place it was earned, then goes away.
+/// The player as seen: the health left in the HUD's "Hp" text ("7/10"), the gear worn (the mask,
+/// helmet, armour and boots children of the player object), each redrawn when the model's health
+/// or gear changes, and score pop-ups: each score change shows
+/// its points ("+10", "-10") in a text that rises for a second above the place it was earned, then
+/// goes away.
 /// </summary>
 public class PlayerView
 {
     private const float PopupTime = 1f;
+
+    private Player _model;
+    private tk2dTextMesh _hpText;
+
+    public PlayerView(Player model)
+    {
+        _model = model;
+        _hpText = GameObject.Find("Hp").GetComponent<tk2dTextMesh>();
+        _model.changeCurrentHpEvent += redrawHp;
+        _model.changeMaxHpEvent += redrawHp;
+        _model.updateEvent += redrawGear;
+    }
+
+    private void redrawHp(float hpValue)
+    {
+        _hpText.text = _model.currentHp + "/" + _model.maxHp;
+        _hpText.Commit();
+    }
+
+    private void redrawGear()
+    {
+        Transform avatar = PlayerController.Instance.transform;
+        avatar.FindChild("Mask").gameObject.SetActive(_model.mask);
+        avatar.FindChild("Helmet").gameObject.SetActive(_model.helmet);
+        avatar.FindChild("Armor").gameObject.SetActive(_model.armor);
+        avatar.FindChild("Boots").gameObject.SetActive(_model.boots);
+    }
 
     /// <summary>
     /// Shown over the player; a zero change shows nothing.

@@ -12,8 +12,10 @@ public class TutorialPopup : MonoBehaviour
 
     public static TutorialPopup instance { get; private set; }
 
-    [SerializeField] private GameObject window;
-    [SerializeField] private tk2dTextMesh text;
+    /// <summary>
+    /// The window's picture tells the tutorial: its sprite is named after the TutorialType.
+    /// </summary>
+    [SerializeField] private tk2dSprite window;
     [SerializeField] private tk2dButton closeButton;
 
     private Queue<TutorialType> waiting = new Queue<TutorialType>();
@@ -27,7 +29,7 @@ public class TutorialPopup : MonoBehaviour
 
     void Start()
     {
-        window.SetActive(false);
+        window.gameObject.SetActive(false);
         closeButton.ButtonPressedEvent += delegate(tk2dButton button)
         {
             StartCoroutine(Hide());
@@ -69,10 +71,9 @@ public class TutorialPopup : MonoBehaviour
     {
         UiController controller = UiController.Instance;
         isShown = true;
-        text.text = Localizator.node["KEY_" + type].Value;
-        text.Commit();
+        window.spriteId = window.GetSpriteIdByName(type.ToString());
         window.transform.localScale = Vector3.one;
-        window.SetActive(true);
+        window.gameObject.SetActive(true);
 
         isPausing = controller.cascade == 0;
         if (isPausing)
@@ -106,7 +107,7 @@ public class TutorialPopup : MonoBehaviour
             window.transform.localScale -= Vector3.one * (HideSpeed * Time.deltaTime);
             yield return null;
         }
-        window.SetActive(false);
+        window.gameObject.SetActive(false);
 
         if (isPausing)
         {

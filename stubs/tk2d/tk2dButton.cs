@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit's tk2dButton: raises ButtonPressedEvent when a left click is released over
-// its collider, as seen through any enabled camera, or when the host presses it.
+// its collider, as seen through any enabled camera, or when the host presses it. A blank placeholder
+// left at the root for a missing scene object has no place on screen: only the host presses it.
 using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
@@ -10,7 +11,7 @@ public class tk2dButton : MonoBehaviour
 
 	private void Update()
 	{
-		if (!Input.GetMouseButtonUp(0) || collider == null)
+		if (!Input.GetMouseButtonUp(0) || collider == null || Engine.IsPlaceholder(gameObject) && transform.parent == null)
 			return;
 		foreach (Camera cam in FindObjectsOfType(typeof(Camera)))
 		{

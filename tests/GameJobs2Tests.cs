@@ -1,0 +1,325 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Jobs 8-14 of the game scene (issue 6): bonus offers, hazards, the win, the pause menu, the
+/// statistics, the random and survival modes, the tutorials. Fields are random: the tests read
+/// the board and the dumps and act on them.
+/// </summary>
+public class GameJobs2Tests {
+	/// <summary>
+	/// The host kept running: each call sends commands, then a board, and returns what came back.
+	/// </summary>
+	sealed class Game : IDisposable {
+		readonly Process process;
+		public readonly StringBuilder Log = new StringBuilder();
+		public int Row, Column;
+
+		public Game(TestHost host) {
+			var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" Game2") {
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+				WorkingDirectory = host.DataPath, UseShellExecute = false,
+			};
+			info.Environment["UNITY_PERSISTENT_DATA_PATH"] = host.DataPath;
+			process = Process.Start(info);
+			process.ErrorDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
+			process.BeginErrorReadLine();
+			Do("wait 1");
+		}
+
+		public string Do(params string[] commands) {
+			foreach (string command in commands.Append("board").Append("end")) process.StandardInput.WriteLine(command);
+			StringBuilder output = new StringBuilder();
+			string line;
+			while ((line = process.StandardOutput.ReadLine()) != null && line != "error: unknown command: end") {
+				output.AppendLine(line);
+				Match m = Regex.Match(line, @"^ *(\d+) [^P]*P");
+				if (m.Success) {
+					Row = int.Parse(m.Groups[1].Value);
+					Column = line.IndexOf('P') - 4;
+				}
+			}
+			lock (Log) Log.Append(output);
+			return output.ToString();
+		}
+
+		/// <summary>
+		/// One step up, else right, else left, closing a found bonus's pop-up first.
+		/// </summary>
+		public void Step() {
+			int row = Row, column = Column;
+			foreach (string key in new[] { "UpArrow", "RightArrow", "LeftArrow" }) {
+				Do("press PopupClose", "key " + key, "wait 0.6");
+				if (Row != row || Column != column) return;
+			}
+		}
+
+		public void Dispose() {
+			process.StandardInput.Close();
+			process.WaitForExit(60000);
+		}
+	}
+
+	/// <summary>
+	/// A profile made by a first start, in a game mode, with every tutorial seen unless asked
+	/// otherwise, and some of its values replaced.
+	/// </summary>
+	static void Profile(TestHost host, string mode, bool tutorials, params (string pattern, string value)[] values) {
+		host.Run("Game2", "wait 0.1");
+		string path = Path.Combine(host.DataPath, "player.xml");
+		string xml = File.ReadAllText(path).Replace("gameMode=\"eCampaign\"", $"gameMode=\"{mode}\"");
+		if (!tutorials) xml = xml.Replace("<boolean>false</boolean>", "<boolean>true</boolean>");
+		foreach (var (pattern, value) in values) xml = Regex.Replace(xml, pattern, value);
+		File.WriteAllText(path, xml);
+	}
+
+	static string Xml(TestHost host) {
+		return File.ReadAllText(Path.Combine(host.DataPath, "player.xml"));
+	}
+
+	/// <summary>
+	/// Walks until a grey icon (a bonus the player lacks) hangs over a cell, and taps it; a new
+	/// game when none is met within 20 steps.
+	/// </summary>
+	static (Game game, string popup, int row, int column) TapGreyIcon(TestHost host) {
+		for (int attempt = 0; attempt < 4; attempt++) {
+			Game game = new Game(host);
+			for (int i = 0; i < 20; i++) {
+				Match icon = Regex.Match(game.Do("dump Piece0"), @"BonusIcon L12 \((\d+),0.8,(\d+)\) [^\n]*BW");
+				if (icon.Success) {
+					int row = int.Parse(icon.Groups[2].Value), column = int.Parse(icon.Groups[1].Value);
+					return (game, game.Do($"tap {row} {column}", "wait 0.3", "dump PopupUI"), row, column);
+				}
+				game.Step();
+			}
+			game.Dispose();
+		}
+		throw new Exception("no grey icon met");
+	}
+
+	[Fact]
+	public void GreyIconOffersItsBonusWhiteButtonBuysItRedOpensTheShop() {
+		using (var host = new TestHost()) {
+			Profile(host, "eRandom", false, ("<coin>10</coin>", "<coin>200</coin>"));
+			var (game, popup, row, column) = TapGreyIcon(host);
+			using var _ = game;
+			int price = int.Parse(Regex.Match(popup, "WhitePriceText [^\n]*\"(\\d+)\"").Groups[1].Value);
+			Assert.DoesNotContain("RedBuyButton", popup);
+			string output = game.Do("press PopupUI.WhiteBuyButton", "wait 0.3", $"dump Cell{row}_{column}");
+			Assert.Contains("HIDE_POPUP", output);
+			Assert.Matches(@"BonusIcon L12 [^\n]*tk2dSprite bonus[A-Za-z]+ \|", output);
+			// Paid from the purse (coins found on the way add a few).
+			int coin = int.Parse(Regex.Match(Xml(host), "<coin>(\\d+)").Groups[1].Value);
+			Assert.InRange(coin, 200 - price, 199);
+			Assert.DoesNotContain("Exception", game.Log.ToString());
+		}
+		using (var host = new TestHost()) {
+			Profile(host, "eRandom", false, ("<coin>10</coin>", "<coin>0</coin>"));
+			var (game, popup, _, _) = TapGreyIcon(host);
+			using var __ = game;
+			Assert.Contains("RedBuyButton", popup);
+			string output = game.Do("press PopupUI.RedBuyButton", "wait 0.3", "dump SuperShopSwipe");
+			Assert.Contains("tk2dTextMesh \"$0.99\"", output);
+			output = game.Do("press 0", "wait 0.3", "dump UICamera", "press SuperShopClose", "press PopupClose", "wait 0.3", "dump PopupUI");
+			Assert.Contains("-> unpaid", output);
+			Assert.DoesNotContain("WaitBack", output);
+			Assert.Contains("error: dump PopupUI: no active object", output);
+			// The 25 coins asked for were not granted.
+			Assert.InRange(int.Parse(Regex.Match(Xml(host), "<coin>(\\d+)").Groups[1].Value), 0, 24);
+			Assert.DoesNotContain("Exception", game.Log.ToString());
+		}
+	}
+
+	/// <summary>
+	/// Walks (arrow keys) onto a poisoned cell while the cloud is there, stands, and returns the
+	/// health before and after standing, or null when the cloud went first.
+	/// </summary>
+	static (string before, string after, string player)? StandInGas(Game game) {
+		for (int i = 0; i < 60; i++) {
+			string dump = game.Do("dump Piece0", "dump Hp");
+			var gas = Regex.Matches(dump, @"poison \((\d+),0.2,(\d+)\) \| ParticleSystem on").Select(m => (row: int.Parse(m.Groups[2].Value), column: int.Parse(m.Groups[1].Value))).ToList();
+			if (gas.Contains((game.Row, game.Column))) {
+				string before = Regex.Match(dump, "Hp [^\n]*").Value;
+				string after = game.Do("wait 2.2", "dump Hp", "dump Player");
+				return Regex.IsMatch(game.Do($"dump Cell{game.Row}_{game.Column}"), "poison [^\n]*ParticleSystem on")
+					? (before, Regex.Match(after, "Hp [^\n]*").Value, after) : null;
+			}
+			if (gas.Count == 0) {
+				game.Do("wait 1");
+				continue;
+			}
+			var target = gas.OrderBy(g => Math.Abs(g.row - game.Row) + Math.Abs(g.column - game.Column)).First();
+			string key = target.row > game.Row ? "UpArrow" : target.row < game.Row ? "DownArrow" : target.column > game.Column ? "RightArrow" : "LeftArrow";
+			game.Do("press PopupClose", "key " + key, "wait 0.4");
+		}
+		return null;
+	}
+
+	[Fact]
+	public void GasPoisonsWithoutTheMaskPlanesAlertAndStrikeObstaclesBlock() {
+		// Gas: standing in the cloud costs health every 2 s, unless the mask (from the profile) is put on.
+		foreach (bool mask in new[] { false, true }) {
+			(string before, string after, string player)? stood = null;
+			for (int attempt = 0; attempt < 3 && stood == null; attempt++) {
+				using var host = new TestHost();
+				Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>9</currentLevel>"),
+					("<type>eHelmet</type>", mask ? "<type>eMask</type>" : "<type>eHelmet</type>"));
+				using var game = new Game(host);
+				stood = StandInGas(game);
+				Assert.DoesNotContain("Exception", game.Log.ToString());
+			}
+			Assert.NotNull(stood);
+			if (mask) {
+				Assert.Equal(stood.Value.before, stood.Value.after);
+				Assert.Matches(@"\n  Mask ", stood.Value.player);
+			} else {
+				Assert.NotEqual(stood.Value.before, stood.Value.after);
+			}
+		}
+		// A plane: the danger alert pauses the game; once closed, the plane strikes 5 s later (4 hp, no helmet).
+		using (var host = new TestHost()) {
+			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
+			string output = host.Run("Game2", "wait 21", "dump dangerUI", "dump stinger", "wait 3", "dump Hp",
+				"send UiController CloseDanger", "wait 5.5", "dump Hp", "dump stinger");
+			Assert.Contains("dangerUI (0,0,0)", output);
+			Assert.Contains("stinger (0,0,0) | tk2dButton | tk2dSprite bonusStingerBW", output);
+			Assert.Matches("Hp [^\n]*\"10/10\"[^$]*Hp [^\n]*\"6/10\"", output);
+			Assert.Contains("error: dump stinger: no active object", output);
+		}
+		// Walls, swamps, rocks, palms, bunkers stop the player.
+		using (var host = new TestHost()) {
+			Profile(host, "eRandom", false);
+			using var game = new Game(host);
+			for (int i = 0; i < 30; i++) {
+				string board = game.Do();
+				string row = Regex.Match(board, $@"\n *{game.Row + 1} (.*)").Groups[1].Value;
+				if (row.Length > game.Column && (row[game.Column] == '#' || row[game.Column] == '~')) {
+					int column = game.Column;
+					game.Do("key UpArrow", "wait 0.6");
+					Assert.Equal(column, game.Column);
+					return;
+				}
+				game.Step();
+			}
+			Assert.Fail("no obstacle met: " + game.Log);
+		}
+	}
+
+	/// <summary>
+	/// Walks level 1 straight up to its finish line.
+	/// </summary>
+	static Game Win(TestHost host) {
+		Profile(host, "eCampaign", false);
+		var game = new Game(host);
+		for (int i = 0; i < 12 && !game.Log.ToString().Contains("sound: Win"); i++) game.Step();
+		Assert.Contains("sound: Win", game.Log.ToString());
+		return game;
+	}
+
+	[Fact]
+	public void FinishWinsScoresSavesOpensTheNextLevelAndNextShowsTheMap() {
+		using var host = new TestHost();
+		using Game game = Win(host);
+		string output = game.Do("dump WinUI.scoreText", "dump WinUI.earnedCoinsText");
+		int coins = int.Parse(Regex.Match(output, "earnedCoinsText [^\n]*\"(\\d+)\"").Groups[1].Value);
+		Assert.Matches("scoreText [^\n]*\"SCORE: [1-9]", output);
+		Assert.Contains("analytics: level finished first time 1", game.Log.ToString());
+		string xml = Xml(host);
+		Assert.Matches(@"<levelNumber>0</levelNumber>\s*<state>ePassed</state>\s*<score>[1-9]\d*</score>\s*<stars>[1-3]</stars>", xml);
+		Assert.Matches(@"<levelNumber>1</levelNumber>\s*<state>eOpen</state>", xml);
+		Assert.Contains($"<coin>{10 + coins}</coin>", xml);
+		Assert.Matches(@"<type>eHero</type>(\s*<\w+>\w*</\w+>)*\s*<currentValue>[1-9]", xml);
+		output = game.Do("press WinUI.nextButton", "wait 0.5", "dump LevelMap");
+		Assert.Contains("MAP_OPENED_HERE", output);
+		Assert.Contains("LevelMap (0,0,0) | LevelsView", output);
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void EscapePausesAndTheMenuResumesRestartsShowsInventoryHelpAndSavesToggles() {
+		using var host = new TestHost();
+		Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>3</currentLevel>"));
+		string output = host.Run("Game2", "wait 1", "key UpArrow", "wait 1", "key Escape", "dump pauseScore", "dump pauseTimer",
+			"dump pauseLevelNumber", "wait 2", "dump pauseTimer", "key UpArrow", "wait 1", "board",
+			"press soundButton", "press musicButton", "send UiController ShowHelpPopup", "dump helpPopup", "key Escape", "dump helpPopup",
+			"send UiController PauseMainMenu", "dump ConfirmationPopup", "press No", "key Escape", "key UpArrow", "wait 1", "board",
+			"key A", "dump InventoryUI", "key A", "key Escape", "send UiController PauseRestartButton", "key Return", "wait 1", "board");
+		Assert.Matches("pauseScore [^\n]*\"SCORE: [1-9]\\d*\"", output);
+		Assert.Matches("pauseTimer [^\n]*(\"0:0[12]\")[^$]*pauseTimer [^\n]*\\1", output);
+		Assert.Contains("pauseLevelNumber (0,0,0) | tk2dTextMesh \"LEVEL 4\"", output);
+		// The player's row on each board: moved to 1, held there while paused, on to 2 after resuming, 0 after the restart.
+		Assert.Equal(new[] { 1, 2, 0 }, Regex.Matches(output, @"\n *(\d+) [^\n]*P").Select(m => int.Parse(m.Groups[1].Value)));
+		Assert.Contains("helpPopup (0,0,0)", output);
+		Assert.Contains("HIDE_HELP", output);
+		Assert.Contains("Question (0,0,0) | tk2dSprite UiConfirmMainMenu", output);
+		Assert.Contains("InventoryUI (0,0,0) | InventoryView", output);
+		Assert.Contains("RESTART", output);
+		Assert.Contains("<isSound>false</isSound>", Xml(host));
+		Assert.Contains("<isMusic>false</isMusic>", Xml(host));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void StatisticsListOpensFromTheWinAndTheGameOverViews() {
+		using (var host = new TestHost()) {
+			using Game game = Win(host);
+			string output = game.Do("press WinUI.statButton", "dump WinUI", "key Escape", "dump WinUIStats");
+			Assert.Matches("OPENED CELLS : [1-9]", output);
+			Assert.Contains("HEALTH REMAINED", output);
+			Assert.Contains("EARNED COINS", output);
+			Assert.Contains("CLOSE_WIN_STATISTIC", output);
+			Assert.Contains("error: dump WinUIStats: no active object", output);
+		}
+		// Planes (4 hp a strike, no helmet) end the level.
+		using (var host = new TestHost()) {
+			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
+			string output = host.Run("Game2", "wait 21", "send UiController CloseDanger", "wait 100", "press GameOverUI.statButton", "dump GameOverUI");
+			Assert.Contains("SHOW_GAME_OVER", output);
+			Assert.Matches("GameOverUIStats [^\n]*StatisticSwipe", output);
+			Assert.Contains("DAMAGE : 3", output);
+			Assert.DoesNotContain("Exception", output);
+		}
+	}
+
+	[Fact]
+	public void RandomAndSurvivalBuildTheirFieldsAndCountTheLines() {
+		using (var host = new TestHost()) {
+			Profile(host, "eRandom", false);
+			string output = host.Run("Game2", "wait 1", "board");
+			// Three pieces of 16 rows, the finish line above them, 11 columns.
+			Assert.Matches(@"\n 48 \d{11}\r?\n 47 ", output);
+			Assert.Matches(@"\n  0 [^\n]*P", output);
+		}
+		using (var host = new TestHost()) {
+			Profile(host, "eSurvival", false);
+			using var game = new Game(host);
+			// Two pieces of 16 rows to begin with.
+			string board = game.Do();
+			Assert.StartsWith(" 31 ", board);
+			Assert.DoesNotContain("\n 32 ", board);
+			game.Step();
+			game.Step();
+			Assert.Matches("_lineProgressText [^\n]*\"[23]\"", game.Do("dump _lineProgressText"));
+			Assert.DoesNotContain("Exception", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void TutorialShowsItsPictureTheFirstTimeOnly() {
+		using var host = new TestHost();
+		Profile(host, "eCampaign", true, ("<currentLevel>0</currentLevel>", "<currentLevel>9</currentLevel>"));
+		string output = host.Run("Game2", "wait 1", "dump TutorialPopup", "key UpArrow", "wait 1", "board", "press TutorialClose", "wait 0.5", "dump TutorialPopup", "key UpArrow", "wait 1", "board");
+		Assert.Contains("TutorialWindow (0,0,0) | tk2dSprite eGasCloud", output);
+		// Paused under the tutorial: the first step waits until it is closed.
+		Assert.Matches(@"\n  0 [^\n]*P[^$]*\n  1 [^\n]*P", output);
+		Assert.Matches(@"<TutorialType>eGasCloud</TutorialType>\s*</key>\s*<value>\s*<boolean>true", Xml(host));
+		output = host.Run("Game2", "wait 1", "dump TutorialPopup");
+		Assert.DoesNotContain("TutorialWindow", output);
+		Assert.DoesNotContain("Exception", output);
+	}
+}

@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Jobs 1-7 of the game scene (issue 6): the level's start, walking, mines, flags, the scanner,
+/// bonuses found and used. Fields are random, so the tests play as a player would: they read the
+/// board after each move and choose the next one from it.
+/// </summary>
+public class GameJobsTests {
+	/// <summary>
+	/// The host kept running: each call sends commands and a "board", and returns what came back.
+	/// </summary>
+	sealed class Game : IDisposable {
+		readonly Process process;
+		readonly StringBuilder errors = new StringBuilder();
+		public readonly StringBuilder Log = new StringBuilder();
+		public Dictionary<int, string> Rows = new Dictionary<int, string>();
+		public int Row, Column;
+
+		public Game(TestHost host, string scene = "Game2") {
+			var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" {scene}") {
+				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+				WorkingDirectory = host.DataPath, UseShellExecute = false,
+			};
+			info.Environment["UNITY_PERSISTENT_DATA_PATH"] = host.DataPath;
+			process = Process.Start(info);
+			process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
+			process.BeginErrorReadLine();
+			Do("wait 1");
+		}
+
+		/// <summary>
+		/// Runs the commands, then reads the board (P: the player's row and column).
+		/// </summary>
+		public string Do(params string[] commands) {
+			foreach (string command in commands.Append("board")) process.StandardInput.WriteLine(command);
+			Log.AppendLine("> " + string.Join("; ", commands));
+			StringBuilder output = new StringBuilder();
+			Rows.Clear();
+			string line;
+			while ((line = process.StandardOutput.ReadLine()) != null) {
+				output.AppendLine(line);
+				Match m = Regex.Match(line, @"^ *(\d+) (.*)$");
+				if (m.Success && line.Length > 4 && line[3] == ' ') {
+					Rows[int.Parse(m.Groups[1].Value)] = line.Substring(4);
+				}
+				if (line.StartsWith("  0 ") || line.StartsWith("error: board")) break;
+			}
+			foreach (var row in Rows.Where(r => r.Value.Contains('P'))) {
+				Row = row.Key;
+				Column = row.Value.IndexOf('P');
+			}
+			lock (errors) {
+				output.Append(errors);
+				errors.Clear();
+			}
+			Log.Append(output);
+			return output.ToString();
+		}
+
+		public char At(int row, int column) {
+			return Rows.ContainsKey(row) && column >= 0 && column < Rows[row].Length ? Rows[row][column] : ' ';
+		}
+
+		public IEnumerable<(int row, int column)> Around(int row, int column) {
+			for (int r = row - 1; r <= row + 1; r++) {
+				for (int c = column - 1; c <= column + 1; c++) {
+					if ((r != row || c != column) && At(r, c) != ' ') yield return (r, c);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Hidden or flagged neighbours that may be mines: those beside no open zero (a zero's
+		/// neighbours are safe, lit green but still hidden).
+		/// </summary>
+		public List<(int row, int column)> Suspects(int row, int column) {
+			return Around(row, column).Where(p => (At(p.row, p.column) == '.' || At(p.row, p.column) == 'F')
+				&& !Around(p.row, p.column).Any(q => At(q.row, q.column) == '0')).ToList();
+		}
+
+		/// <summary>
+		/// Hidden cells that the open numbers show to be mines: a number with as many suspects as
+		/// its value.
+		/// </summary>
+		public HashSet<(int, int)> Mines() {
+			var mines = new HashSet<(int, int)>();
+			foreach (var row in Rows) {
+				for (int c = 0; c < row.Value.Length; c++) {
+					char n = row.Value[c];
+					var suspects = Suspects(row.Key, c);
+					if (n > '0' && n <= '9' && suspects.Count == n - '0') mines.UnionWith(suspects);
+				}
+			}
+			return mines;
+		}
+
+		/// <summary>
+		/// One step into a hidden neighbour, a known mine first when wanted, else the one most
+		/// numbers point at (or, shunning mines, the one fewest point at); with none around, a walk
+		/// to an open cell beside the hidden ones.
+		/// </summary>
+		public string Explore(bool wantMines) {
+			var mines = Mines();
+			var hidden = Around(Row, Column).Where(p => At(p.row, p.column) == '.' && (wantMines || !mines.Contains(p))).ToList();
+			Func<(int row, int column), int> weight = p => Around(p.row, p.column).Sum(q => char.IsDigit(At(q.row, q.column)) ? At(q.row, q.column) - '0' : 0);
+			if (hidden.Count > 0) {
+				var target = wantMines && hidden.Any(mines.Contains) ? hidden.First(mines.Contains)
+					: wantMines ? hidden.OrderByDescending(weight).First() : hidden.OrderBy(weight).First();
+				return Do($"tap {target.row} {target.column}", "wait 1.5");
+			}
+			var edge = Rows.SelectMany(r => Enumerable.Range(0, r.Value.Length).Select(c => (row: r.Key, column: c)))
+				.Where(p => char.IsDigit(At(p.row, p.column)) && Around(p.row, p.column).Any(q => At(q.row, q.column) == '.' && (wantMines || !mines.Contains(q))))
+				.OrderBy(p => Math.Abs(p.row - Row) + Math.Abs(p.column - Column)).FirstOrDefault();
+			return Do($"tap {edge.row} {edge.column}", "wait 4");
+		}
+
+		public void Dispose() {
+			process.StandardInput.Close();
+			process.WaitForExit(60000);
+		}
+	}
+
+	/// <summary>
+	/// A profile made by a first start, with some of its values replaced.
+	/// </summary>
+	static void Profile(TestHost host, params (string element, string value)[] values) {
+		host.Run("Game2", "wait 0.1");
+		string path = Path.Combine(host.DataPath, "player.xml");
+		string xml = File.ReadAllText(path);
+		foreach (var (element, value) in values) {
+			xml = Regex.Replace(xml, $"<{element}>[^<]*</{element}>", $"<{element}>{value}</{element}>");
+		}
+		File.WriteAllText(path, xml);
+	}
+
+	[Fact]
+	public void CampaignLevelStartsFromTheProfilesCurrentLevel() {
+		using var host = new TestHost();
+		Profile(host, ("currentLevel", "10"), ("zone", "2"));
+		string output = host.Run("Game2", "wait 1", "board", "dump GameUI");
+		// Level 11 of the levels file: 11 columns, 18 rows and the finish line; zone 2 adds a life.
+		Assert.Matches(@"\n 18 00000000000\r?\n 17 \.{11}\r?\n", output);
+		Assert.Matches(@"\n  0 \.*P\.*\r?\n", output);
+		Assert.Contains("Score (0,0,0) | tk2dTextMesh \"0\"", output);
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"11/11\"", output);
+		Assert.DoesNotContain("Exception", output);
+		Assert.DoesNotContain("level finished", output);
+	}
+
+	[Fact]
+	public void WalkingOpensCellsAndLightsTheArrows() {
+		using var host = new TestHost();
+		using var game = new Game(host);
+		int start = game.Column;
+		Assert.Equal(0, game.Row);
+		game.Do("key UpArrow", "wait 1");
+		Assert.Equal((1, start), (game.Row, game.Column));
+		Assert.True(char.IsDigit(game.At(0, start)), game.Log.ToString());
+		// Walk on until an open zero lies two or more cells away, then tap it: the player walks there.
+		(int row, int column) zero = default;
+		for (int i = 0; i < 30 && zero == default; i++) {
+			game.Explore(false);
+			zero = game.Rows.Where(r => r.Key < 10).SelectMany(r => Enumerable.Range(0, 9).Select(c => (row: r.Key, column: c)))
+				.FirstOrDefault(p => game.At(p.row, p.column) == '0' && Math.Max(Math.Abs(p.row - game.Row), Math.Abs(p.column - game.Column)) >= 2);
+		}
+		Assert.NotEqual(default, zero);
+		string output = game.Do($"tap {zero.row} {zero.column}", "wait 4", "dump Player");
+		Assert.Equal(zero, (game.Row, game.Column));
+		// A zero's hidden neighbours are safe: each is lit green and has its arrow.
+		var hidden = game.Around(zero.row, zero.column).Where(p => game.At(p.row, p.column) == '.').ToList();
+		foreach (var (row, column) in hidden) {
+			Assert.Contains($"Arrow{column - zero.column},{row - zero.row} ", output);
+			Assert.Contains("\n  Greenlight", game.Do($"dump Cell{row}_{column}"));
+		}
+		Assert.Equal(hidden.Count, Regex.Matches(output, "  Arrow").Count);
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void MinesHurtUntilTheGameIsOver() {
+		using var host = new TestHost();
+		using var game = new Game(host);
+		string output = "";
+		for (int i = 0; i < 80 && !Regex.IsMatch(output, "(?m)^GameOverUI "); i++) {
+			output = game.Explore(true) + game.Do("dump GameUI", "dump GameOverUI");
+		}
+		string log = game.Log.ToString();
+		Assert.Matches("(?m)^GameOverUI ", output);
+		// Ten hit points, four a mine; the profile's helmet takes the first blast.
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", log);
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"2/10\"", log);
+		Assert.Contains("completed=False", log);
+		Assert.True(Regex.Matches(game.Do("dump __GameController"), "BombedGround").Count >= 4, log);
+		Assert.Contains("<globalHp>2</globalHp>", File.ReadAllText(Path.Combine(host.DataPath, "player.xml")));
+		Assert.DoesNotContain("Exception", log);
+	}
+
+	[Fact]
+	public void FlagsAndQuestionMarksComeAndGo() {
+		using var host = new TestHost();
+		// Level 7 has walls, whose grenade icons must outlive a flag put up and taken down nearby.
+		Profile(host, ("currentLevel", "6"));
+		using var game = new Game(host);
+		int row = game.Row + 1, column = game.Column;
+		int far = game.Row + 3;
+		int icons = Regex.Matches(game.Do("dump __GameController"), "BonusIcon").Count;
+		game.Do($"rtap {far} {column}");
+		Assert.Equal('F', game.At(far, column));
+		game.Do($"rtap {far} {column}", "wait 0.2");
+		Assert.Equal('.', game.At(far, column));
+		Assert.Equal(icons, Regex.Matches(game.Do("dump __GameController"), "BonusIcon").Count);
+		game.Do("key X", "wait 0.2", $"tap {row} {column}");
+		Assert.Equal('F', game.At(row, column));
+		game.Do("key X", "wait 0.2", $"tap {row} {column}");
+		Assert.Equal('.', game.At(row, column));
+		game.Do("key Z", "wait 0.2", $"tap {row} {column}");
+		Assert.Equal('?', game.At(row, column));
+		game.Do("key Z", "wait 0.2", $"tap {row} {column}");
+		Assert.Equal('.', game.At(row, column));
+		Assert.Equal(0, game.Row);
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void ScannerDeminesFlaggedMines() {
+		using var host = new TestHost();
+		using var game = new Game(host);
+		// Walk until an open number has exactly that many hidden neighbours: they are its mines.
+		(int row, int column) spot = default;
+		List<(int row, int column)> mines = null;
+		for (int i = 0; i < 60 && mines == null; i++) {
+			game.Explore(false);
+			foreach (var row in game.Rows.Where(r => r.Key < 10)) {
+				for (int c = 0; c < row.Value.Length && mines == null; c++) {
+					var hidden = game.Suspects(row.Key, c);
+					if (row.Value[c] > '0' && row.Value[c] <= '9' && hidden.Count == row.Value[c] - '0' && hidden.All(p => game.At(p.row, p.column) == '.')) {
+						spot = (row.Key, c);
+						mines = hidden;
+					}
+				}
+			}
+		}
+		Assert.True(mines != null, game.Log.ToString());
+		string output = game.Do($"tap {spot.row} {spot.column}", "wait 4", "key Space", "wait 0.5");
+		Assert.Equal(spot, (game.Row, game.Column));
+		Assert.True(output.Contains("sound: Error"), game.Log.ToString());
+		int score = int.Parse(Regex.Match(game.Do("dump Score"), "\"(\\d+)\"").Groups[1].Value);
+		output = game.Do(mines.Select(m => $"rtap {m.row} {m.column}").Concat(new[] { "wait 0.5", "key Space", "wait 1", "dump Score" }).ToArray());
+		Assert.Equal(mines.Count, Regex.Matches(output, "sound: DeminedMine").Count);
+		Assert.Contains("sound: Radar", output);
+		Assert.True(int.Parse(Regex.Match(output, "Score .*\"(\\d+)\"").Groups[1].Value) >= score + 10 * mines.Count, output);
+		// Every neighbour but the demined mines is open now.
+		Assert.All(game.Around(spot.row, spot.column), p => Assert.True(mines.Contains(p) || game.At(p.row, p.column) != '.', output));
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void FoundBonusesFillTheInventoryAndOpenTheirPopup() {
+		using var host = new TestHost();
+		Profile(host, ("currentLevel", "1"));
+		using var game = new Game(host);
+		string output = "";
+		for (int i = 0; i < 150 && !output.Contains("SHOW_POPUP"); i++) output = game.Explore(false);
+		Assert.True(output.Contains("SHOW_POPUP"), game.Log.ToString());
+		output = game.Do("dump popupNameText", "dump healCountLabel");
+		// Level 2 hides medkits and coins: a medkit joins the profile's one in the level's inventory.
+		Assert.Matches("popupNameText .*\"(MEDKIT|COINS?)\"", output);
+		if (output.Contains("MEDKIT")) Assert.Contains("healCountLabel (0,0,0) | tk2dTextMesh \"2\"", output);
+		output = game.Do("send UiController ClosePopup", "wait 0.5");
+		Assert.Contains("HIDE_POPUP", output);
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void HelmetTakesABlastAndTheMedkitHeals() {
+		using var host = new TestHost();
+		using var game = new Game(host);
+		string output = "";
+		for (int i = 0; i < 80 && !output.Contains("BombedGround"); i++) {
+			output = game.Explore(true) + game.Do("dump __GameController", "dump Hp");
+		}
+		// The profile's helmet takes the first blast whole.
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
+		for (int i = 0; i < 80 && !output.Contains("6/10"); i++) output = game.Explore(true) + game.Do("dump Hp");
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", output);
+		output = game.Do("wait 2", "send UiController HealButton", "dump Hp", "dump healCountLabel");
+		Assert.Contains("sound: Heal", output);
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+}
