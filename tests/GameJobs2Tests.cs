@@ -137,13 +137,15 @@ public class GameJobs2Tests {
 
 	/// <summary>
 	/// Walks (arrow keys) onto a poisoned cell while the cloud is there, stands, and returns the
-	/// health before and after standing, or null when the cloud went first.
+	/// health before and after standing, or null when the cloud went first. A cloud that settles
+	/// on the standing player does not poison: only a step into the gas counts.
 	/// </summary>
 	static (string before, string after, string player)? StandInGas(Game game) {
+		bool steppedIn = false;
 		for (int i = 0; i < 60; i++) {
 			string dump = game.Do("dump Piece0", "dump Hp");
 			var gas = Regex.Matches(dump, @"poison \((\d+),0.2,(\d+)\) \| ParticleSystem on").Select(m => (row: int.Parse(m.Groups[2].Value), column: int.Parse(m.Groups[1].Value))).ToList();
-			if (gas.Contains((game.Row, game.Column))) {
+			if (steppedIn && gas.Contains((game.Row, game.Column))) {
 				string before = Regex.Match(dump, "Hp [^\n]*").Value;
 				string after = game.Do("wait 2.2", "dump Hp", "dump Player");
 				return Regex.IsMatch(game.Do($"dump Cell{game.Row}_{game.Column}"), "poison [^\n]*ParticleSystem on")
@@ -156,6 +158,7 @@ public class GameJobs2Tests {
 			var target = gas.OrderBy(g => Math.Abs(g.row - game.Row) + Math.Abs(g.column - game.Column)).First();
 			string key = target.row > game.Row ? "UpArrow" : target.row < game.Row ? "DownArrow" : target.column > game.Column ? "RightArrow" : "LeftArrow";
 			game.Do("press PopupClose", "key " + key, "wait 0.4");
+			steppedIn = gas.Contains((game.Row, game.Column));
 		}
 		return null;
 	}
@@ -191,23 +194,25 @@ public class GameJobs2Tests {
 			Assert.Matches("Hp [^\n]*\"10/10\"[^$]*Hp [^\n]*\"6/10\"", output);
 			Assert.Contains("error: dump stinger: no active object", output);
 		}
-		// Walls, swamps, rocks, palms, bunkers stop the player.
-		using (var host = new TestHost()) {
+		// Walls, swamps, rocks, palms, bunkers stop the player. The walk is blind: a new game when
+		// a mine ends it first.
+		for (int attempt = 0; attempt < 4; attempt++) {
+			using var host = new TestHost();
 			Profile(host, "eRandom", false);
 			using var game = new Game(host);
-			for (int i = 0; i < 30; i++) {
+			for (int i = 0; i < 30 && !game.Log.ToString().Contains("SHOW_GAME_OVER"); i++) {
 				string board = game.Do();
 				string row = Regex.Match(board, $@"\n *{game.Row + 1} (.*)").Groups[1].Value;
 				if (row.Length > game.Column && (row[game.Column] == '#' || row[game.Column] == '~')) {
-					int column = game.Column;
-					game.Do("key UpArrow", "wait 0.6");
-					Assert.Equal(column, game.Column);
+					var (r, c) = (game.Row, game.Column);
+					game.Do("press PopupClose", "key UpArrow", "wait 0.6");
+					Assert.Equal((r, c), (game.Row, game.Column));
 					return;
 				}
 				game.Step();
 			}
-			Assert.Fail("no obstacle met: " + game.Log);
 		}
+		Assert.Fail("no obstacle met");
 	}
 
 	/// <summary>
@@ -307,6 +312,38 @@ public class GameJobs2Tests {
 			Assert.Matches("_lineProgressText [^\n]*\"[23]\"", game.Do("dump _lineProgressText"));
 			Assert.DoesNotContain("Exception", game.Log.ToString());
 		}
+		// The best random score: a first game's end raises it to the score shown; a lower one keeps it.
+		using (var host = new TestHost()) {
+			Profile(host, "eRandom", false, ("<randomScore>0</randomScore>", "<randomScore>1</randomScore>"));
+			int score = PlayToTheEnd(host);
+			Assert.Contains($"<randomScore>{score}</randomScore>", Xml(host));
+			File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Xml(host).Replace($"<randomScore>{score}<", "<randomScore>99999<"));
+			PlayToTheEnd(host);
+			Assert.Contains("<randomScore>99999</randomScore>", Xml(host));
+		}
+	}
+
+	/// <summary>
+	/// Walks (new games while stuck) until the level is lost or won, leaves for the menu (which
+	/// saves), and returns the score the end view showed.
+	/// </summary>
+	static int PlayToTheEnd(TestHost host) {
+		for (int attempt = 0; attempt < 4; attempt++) {
+			using Game game = new Game(host);
+			for (int i = 0; i < 60; i++) {
+				int row = game.Row, column = game.Column;
+				game.Step();
+				string log = game.Log.ToString();
+				if (log.Contains("SHOW_GAME_OVER") || log.Contains("sound: Win")) {
+					string view = log.Contains("sound: Win") ? "WinUI" : "GameOverUI";
+					string output = game.Do("wait 1", $"dump {view}.scoreText", view == "WinUI" ? "press WinUI.downMenuButton" : "press GameOverUI.menuButton", "wait 1");
+					Assert.DoesNotContain("Exception", game.Log.ToString());
+					return int.Parse(Regex.Match(output, "scoreText [^\n]*\"SCORE: (\\d+)\"").Groups[1].Value);
+				}
+				if (row == game.Row && column == game.Column) break;
+			}
+		}
+		throw new Exception("no game ended");
 	}
 
 	[Fact]

@@ -273,9 +273,53 @@ public class GameJobsTests {
 		// Level 2 hides medkits and coins: a medkit joins the profile's one in the level's inventory.
 		Assert.Matches("popupNameText .*\"(MEDKIT|COINS?)\"", output);
 		if (output.Contains("MEDKIT")) Assert.Contains("healCountLabel (0,0,0) | tk2dTextMesh \"2\"", output);
+		bool coin = !output.Contains("MEDKIT");
 		output = game.Do("send UiController ClosePopup", "wait 0.5");
 		Assert.Contains("HIDE_POPUP", output);
+		// A coin goes to the purse, saved when the pause menu leads back to the main menu.
+		game.Do("key Escape", "send UiController PauseMainMenu");
+		Assert.Contains($"<coin>{(coin ? 11 : 10)}</coin>", File.ReadAllText(Path.Combine(host.DataPath, "player.xml")));
 		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void IconsOverCellsUseTheStockedBonuses() {
+		// Level 7 has walls (grenade), level 6 fences (wire cutters, the icon on the fenced edge),
+		// level 13 a ring of gates (key). Tutorials seen, three of the bonus and a helmet in stock.
+		foreach (var (level, type, sprite, name) in new[] { (6, "eGrenade", "bonusGrenade", "grenade"), (5, "eNipper", "bonusNipper", "nippers"), (12, "eKey", "bonusKey", "key") }) {
+			using var host = new TestHost();
+			Profile(host, ("currentLevel", level.ToString()));
+			string path = Path.Combine(host.DataPath, "player.xml");
+			string xml = File.ReadAllText(path).Replace("<boolean>false</boolean>", "<boolean>true</boolean>");
+			File.WriteAllText(path, Regex.Replace(xml, "<Bonuses>.*</Bonuses>", $"<Bonuses><GlobalBonus><type>{type}</type><count>3</count></GlobalBonus>"
+				+ "<GlobalBonus><type>eHelmet</type><count>1</count></GlobalBonus></Bonuses>", RegexOptions.Singleline));
+			using var game = new Game(host);
+			// Walk until the bonus's icon (not the grey one) hangs over a cell near the player.
+			(int row, int column) cell = default, last = default;
+			for (int i = 0; i < 80 && cell == default; i++) {
+				foreach (string line in game.Do("dump popupNameText", "press PopupClose", "dump __GameController").Split('\n')) {
+					Match m = Regex.Match(line, @"^ *Cell(\d+)_(\d+) ");
+					if (m.Success) last = (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value));
+					if (cell == default && line.Contains($"tk2dSprite {sprite} |")) cell = last;
+				}
+				if (cell == default) game.Explore(false);
+			}
+			Assert.NotEqual(default, cell);
+			var (r, c) = cell;
+			string before = game.Do("wait 1", $"dump Cell{r}_{c}");
+			string after = game.Do(level == 5 ? $"press Cell{r}_{c}/BonusIcon" : $"tap {r} {c}", "wait 2", $"dump Cell{r}_{c}");
+			// One icon fewer (a cell may have two fences, each with its icon).
+			Assert.Equal(Regex.Matches(before, $"{sprite} \\|").Count - 1, Regex.Matches(after, $"{sprite} \\|").Count);
+			// The saved stock drops, unless one found on the way was taken first.
+			bool found = Regex.IsMatch(game.Log.ToString(), $"(?i)popupNameText [^\n]*\"{name}\"");
+			Assert.Matches($@"<type>{type}</type>\s*<count>{(found ? 3 : 2)}</count>", File.ReadAllText(path));
+			if (level == 5) {
+				Assert.Equal(Regex.Matches(before, @"\n  e(Up|Down|Left|Right) ").Count - 1, Regex.Matches(after, @"\n  e(Up|Down|Left|Right) ").Count);
+			} else {
+				Assert.NotEqual('#', game.At(r, c));
+			}
+			Assert.DoesNotContain("Exception", game.Log.ToString());
+		}
 	}
 
 	[Fact]

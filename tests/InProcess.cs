@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the in-process rule tests. Before each test: a fresh engine, a fresh profile folder
-/// (UNITY_PERSISTENT_DATA_PATH), no cached profile and a store that answers unpaid.
+/// (UNITY_PERSISTENT_DATA_PATH), no cached profile, a store that answers unpaid and a fixed seed.
 /// </summary>
 public abstract class InProcess : IDisposable {
 	protected readonly string DataPath = Directory.CreateTempSubdirectory("minefield-rules").FullName;
@@ -15,6 +15,7 @@ public abstract class InProcess : IDisposable {
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
 		ForgetProfile();
 		InAppStore.AnswerPaid = false;
+		UnityEngine.Random.seed = 1;
 	}
 
 	/// <summary>

@@ -13,7 +13,11 @@ using Xunit;
 /// </summary>
 public sealed class TestHost : IDisposable {
 	public readonly string DataPath = Directory.CreateTempSubdirectory("minefield-test").FullName;
-	public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
+	/// <summary>
+	/// Settings of the run; the fields and their hazards are drawn from a fixed seed, so each test
+	/// plays the same game every time.
+	/// </summary>
+	public readonly Dictionary<string, string> Env = new Dictionary<string, string> { ["UNITY_RANDOM_SEED"] = "1" };
 
 	public string Run(string scene, params string[] commands) {
 		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");

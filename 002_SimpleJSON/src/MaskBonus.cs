@@ -1,5 +1,6 @@
 /// <summary>
-/// Gas mask: once on, poison no longer harms the player for the rest of the level.
+/// Gas mask: once on, poison no longer harms the player for the rest of the level, and the mask
+/// icons over the poisoned cells go.
 /// </summary>
 public class MaskBonus : BaseBonus
 {
@@ -8,5 +9,6 @@ public class MaskBonus : BaseBonus
         base.use(cell);
         GameFacade.instance.player.mask = true;
         PlayerInfo.instance.addAchievProgress(AchievementType.eChemicalProtection, 1);
+        GameFacade.instance.playerController.redrawIconsAtSameCell();
     }
 }

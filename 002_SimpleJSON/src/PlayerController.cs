@@ -198,9 +198,9 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// The cell's own Interact comes first (it may swap the model, hurt the player or end the
-    /// level); a cell still hidden after it is opened for its score, and a new farthest row
-    /// scores a line.
+    /// A new farthest row scores a line first, so a level ended on it counts it; then the cell's
+    /// own Interact (it may swap the model, hurt the player or end the level); a cell still
+    /// hidden after it is opened for its score.
     /// </summary>
     private void enter(GameObject cellObject)
     {
@@ -211,17 +211,17 @@ public class PlayerController : MonoBehaviour
         {
             isComplete = true;
         }
-        entered.Interact(this);
-        entered = cell;
-        if (entered.isHidden)
-        {
-            GameFacade.instance.field.openCell(entered, true);
-        }
         Player player = GameFacade.instance.player;
         if (entered.GlobalRow > player.openLine)
         {
             player.openLine = entered.GlobalRow;
             player.addScore(Player.ScoreType.eOpenLines, GameConstants.ScoreTypeToInt[Player.ScoreType.eOpenLines]);
+        }
+        entered.Interact(this);
+        entered = cell;
+        if (entered.isHidden)
+        {
+            GameFacade.instance.field.openCell(entered, true);
         }
         changeCellPosition(entered.row, entered.column);
     }

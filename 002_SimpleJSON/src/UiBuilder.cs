@@ -32,21 +32,27 @@ public class UiBuilder
 
     /// <summary>
     /// isActive is true when the player lacks the bonus (see Field.createBonusIcons): the icon then
-    /// shows the grey "BW" sprite and a tap offers the bonus for sale.
+    /// shows the grey "BW" sprite and a tap offers the bonus for sale. The scale fits each sprite
+    /// to its cell, so the tap box covers that one cell: a tap on a neighbour (the mega bonus
+    /// inside its ring of gates) stays the neighbour's.
     /// </summary>
     public void createBonuseIcon(BaseBonus bonus, Transform cellTransform, bool isActive, float scale, Cell cell)
     {
         GameObject icon = createIcon(bonus, cellTransform, isActive, cell);
         icon.transform.localPosition = new Vector3(0, 0, IconDepth);
         icon.transform.localScale = Vector3.one * scale;
+        icon.GetComponent<BoxCollider>().size = Vector3.one / scale;
     }
 
     /// <summary>
     /// The bunker is anchored at the main cell's corner and spans its neighbours (see
-    /// CellsBuilder), so the icon goes to that corner, the bunker's middle.
+    /// CellsBuilder), so the icon goes to that corner, the bunker's middle. Each part of the
+    /// bunker near the player asks for it: the new icon replaces one drawn already, so one tap
+    /// throws one grenade.
     /// </summary>
     public void createBunkerBonusIcon(BaseBonus bonus, Transform cellTransform, bool isActive, float scale, Cell cell)
     {
+        deleteBonusIcon(cellTransform);
         GameObject icon = createIcon(bonus, cellTransform, isActive, cell);
         Vector3 size = cellTransform.renderer.bounds.size;
         icon.transform.localPosition = new Vector3(size.x * 0.5f, -size.z * 0.5f, IconDepth);

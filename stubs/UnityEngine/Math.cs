@@ -265,7 +265,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static int currentSeed = Environment.TickCount;
+        // UNITY_RANDOM_SEED, when set, makes every run draw the same numbers (tests use it).
+        static int currentSeed = int.TryParse(Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out int fixedSeed) ? fixedSeed : Environment.TickCount;
         static System.Random rng = new System.Random(currentSeed);
 
         public static int seed { get { return currentSeed; } set { currentSeed = value; rng = new System.Random(value); } }
