@@ -21,12 +21,7 @@ public class GameJobs2Tests {
 		public int Row, Column;
 
 		public Game(TestHost host) {
-			var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" Game2") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-				WorkingDirectory = host.DataPath, UseShellExecute = false,
-			};
-			info.Environment["UNITY_PERSISTENT_DATA_PATH"] = host.DataPath;
-			process = Process.Start(info);
+			process = Process.Start(host.StartInfo("Game2"));
 			process.ErrorDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
 			process.BeginErrorReadLine();
 			Do("wait 1");
@@ -198,6 +193,7 @@ public class GameJobs2Tests {
 		// a mine ends it first.
 		for (int attempt = 0; attempt < 4; attempt++) {
 			using var host = new TestHost();
+			host.Env["UNITY_RANDOM_SEED"] = (attempt + 2).ToString();
 			Profile(host, "eRandom", false);
 			using var game = new Game(host);
 			for (int i = 0; i < 30 && !game.Log.ToString().Contains("SHOW_GAME_OVER"); i++) {

@@ -24,12 +24,7 @@ public class GameJobsTests {
 		public int Row, Column;
 
 		public Game(TestHost host, string scene = "Game2") {
-			var info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Host.dll")}\" {scene}") {
-				RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-				WorkingDirectory = host.DataPath, UseShellExecute = false,
-			};
-			info.Environment["UNITY_PERSISTENT_DATA_PATH"] = host.DataPath;
-			process = Process.Start(info);
+			process = Process.Start(host.StartInfo(scene));
 			process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
 			process.BeginErrorReadLine();
 			Do("wait 1");

@@ -19,7 +19,10 @@ public sealed class TestHost : IDisposable {
 	/// </summary>
 	public readonly Dictionary<string, string> Env = new Dictionary<string, string> { ["UNITY_RANDOM_SEED"] = "1" };
 
-	public string Run(string scene, params string[] commands) {
+	/// <summary>
+	/// The host's start command for the scene, with this test's profile folder and settings.
+	/// </summary>
+	public ProcessStartInfo StartInfo(string scene) {
 		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
 		var info = new ProcessStartInfo("dotnet", $"\"{host}\" {scene}") {
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
@@ -27,7 +30,11 @@ public sealed class TestHost : IDisposable {
 		};
 		info.Environment["UNITY_PERSISTENT_DATA_PATH"] = DataPath;
 		foreach (var pair in Env) info.Environment[pair.Key] = pair.Value;
-		using var process = Process.Start(info);
+		return info;
+	}
+
+	public string Run(string scene, params string[] commands) {
+		using var process = Process.Start(StartInfo(scene));
 		var error = process.StandardError.ReadToEndAsync();
 		foreach (string command in commands) process.StandardInput.WriteLine(command);
 		process.StandardInput.Close();
