@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -47,5 +48,21 @@ public class GameModel
     public float getTime()
     {
         return (isPause ? _pauseStart : Time.time) - _startTime - _pausedTime;
+    }
+
+    /// <summary>
+    /// A coroutine's wait that counts only the time the game runs, not pauses, and at least one
+    /// frame, so a span of 0 from a missing key cannot loop within a frame.
+    /// </summary>
+    public IEnumerator waitPlaying(float seconds)
+    {
+        do
+        {
+            yield return null;
+            if (!isPause)
+            {
+                seconds -= Time.deltaTime;
+            }
+        } while (seconds > 0f);
     }
 }

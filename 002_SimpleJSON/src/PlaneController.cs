@@ -46,7 +46,7 @@ public class PlaneController : MonoBehaviour
     /// </summary>
     private IEnumerator Fly(AirplaneOptionInfo info)
     {
-        yield return StartCoroutine(Wait(Random.Range((float)info.firstShowBegin, info.firstShowEnd)));
+        yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.firstShowBegin, info.firstShowEnd)));
         Field field = GameFacade.instance.field;
         while (field == GameFacade.instance.field)
         {
@@ -79,23 +79,7 @@ public class PlaneController : MonoBehaviour
             }
             playerController.setPlaneState(false);
             _isFlying = false;
-            yield return StartCoroutine(Wait(Random.Range((float)info.waitTimeBegin, info.waitTimeEnd)));
+            yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.waitTimeBegin, info.waitTimeEnd)));
         }
-    }
-
-    /// <summary>
-    /// Counts only the time the game runs, not pauses (GameModel.isPause), and at least one
-    /// frame, so a span of 0 from a missing key cannot loop within a frame.
-    /// </summary>
-    private IEnumerator Wait(float seconds)
-    {
-        do
-        {
-            yield return null;
-            if (!GameFacade.instance.model.isPause)
-            {
-                seconds -= Time.deltaTime;
-            }
-        } while (seconds > 0f);
     }
 }

@@ -29,32 +29,16 @@ public class PoisonClouds : MonoBehaviour
     /// </summary>
     private IEnumerator Cloud(CloudOfGasOptionInfo info)
     {
-        yield return StartCoroutine(Wait(Random.Range((float)info.firstShowBegin, info.firstShowEnd)));
+        yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.firstShowBegin, info.firstShowEnd)));
         Field field = GameFacade.instance.field;
         while (field == GameFacade.instance.field)
         {
             int row = Mathf.Clamp(Random.Range(info.begin, info.end + 1), 0, field.length - 4);
             int column = Random.Range(0, field.width - 3);
             field.createPoisonCloud(row, column, false);
-            yield return StartCoroutine(Wait(Random.Range((float)info.lifeTimeBegin, info.lifeTimeEnd)));
+            yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.lifeTimeBegin, info.lifeTimeEnd)));
             field.createPoisonCloud(row, column, true);
-            yield return StartCoroutine(Wait(Random.Range((float)info.waitTimeBegin, info.waitTimeEnd)));
+            yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.waitTimeBegin, info.waitTimeEnd)));
         }
-    }
-
-    /// <summary>
-    /// Counts only the time the game runs, not pauses (GameModel.isPause), and at least one
-    /// frame, so a span of 0 from a missing key cannot loop within a frame.
-    /// </summary>
-    private IEnumerator Wait(float seconds)
-    {
-        do
-        {
-            yield return null;
-            if (!GameFacade.instance.model.isPause)
-            {
-                seconds -= Time.deltaTime;
-            }
-        } while (seconds > 0f);
     }
 }
