@@ -1,4 +1,4 @@
-// The host's commands, one a line, as the program reads them from standard input (DESIGN.md, "The host").
+// The host's commands, one a line, as the program reads them from standard input (README.md, "Commands").
 using System;
 using System.Globalization;
 using System.Linq;

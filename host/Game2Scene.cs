@@ -8,7 +8,6 @@ public static partial class Scenes {
 		main.tag = "MainCamera";
 		Cam("UICamera", new Vector3(0, 100, 0), 1);
 
-		// [own class, other helper] GameFacade: how it gets its two cameras (camera / cameraUI) is theirs to say.
 		// The menu makes it and keeps it across loads; a run started in this scene makes its own.
 		if (PlayHavenController.Instance == null) {
 			GameObject playHaven = Obj("PlayHavenController", Vector3.zero);

@@ -43,7 +43,7 @@ public static partial class Scenes {
 		Set(menu, "levelMap", levelMap);
 		Set(menu, "levelView", levelMap.AddComponent<LevelsView>());
 		for (int i = 1; i <= 30; i++) {
-			Sprite("Level" + i, levelMap.transform).AddComponent<tk2dButton>();
+			Sprite("Level" + i, levelMap.transform);
 		}
 		GameObject inventory = Obj("Inventory", Vector3.zero);
 		Set(menu, "inventory", inventory);

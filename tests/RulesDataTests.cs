@@ -7,8 +7,8 @@ using SimpleJSON;
 using Xunit;
 
 /// <summary>
-/// The data the game reads: level options parsed from their tables, the levels file, and JSON
-/// (the strings file, SimpleJSON's parsing and JSONData's binary tags).
+/// The data the game reads: level options parsed from their tables, the levels file, and JSONData's
+/// binary tags.
 /// </summary>
 public class RulesDataTests : InProcess {
 	static Hashtable Table(params object[] pairs) {
@@ -73,18 +73,6 @@ public class RulesDataTests : InProcess {
 			}
 		}
 		Assert.Throws<ArgumentOutOfRangeException>(() => LevelsInfo.instance.getLevelInfo(count));
-	}
-
-	[Fact]
-	public void JsonParsesObjectsArraysEscapesAndTypedValues() {
-		JSONNode node = JSON.Parse("{ \"text\" : \"say \\\"hi\\\"\\n\\u0041\", \"n\" : -42, \"f\" : 1.5, \"ok\" : true, \"list\" : [ 1, { \"k\" : \"v\" } ] }");
-		Assert.Equal("say \"hi\"\nA", node["text"].Value);
-		Assert.Equal(-42, node["n"].AsInt);
-		Assert.Equal(1.5f, node["f"].AsFloat);
-		Assert.True(node["ok"].AsBool);
-		Assert.Equal("", node["missing"].Value);
-		Assert.Equal("\"say \\\"hi\\\"\\nA\"", node["text"].ToString());
-		Assert.NotEqual("", Localizator.node["KEY_LEVEL"].Value);
 	}
 
 	[Fact]

@@ -1970,13 +1970,11 @@ public class Field {
 	{
 		for( int row = cell.GlobalRow - 1; row <= cell.GlobalRow + 1; row++ ) {
 			for( int column = cell.column - 1; column <= cell.column + 1; column++ ) {
+				Cell neighboursCell = GetGlobalCell(row, column);
+				if (neighboursCell != null && neighboursCell.isHidden)
 				{
-					Cell neighboursCell = GetGlobalCell(row, column);
-					if (neighboursCell != null && neighboursCell.isHidden)
-					{
-						if (neighboursCell.GetType().Equals(typeof(Cell)) || neighboursCell is BonusCell || neighboursCell is FinishCell || neighboursCell is PathCell) {
-							neighboursCell.isGreen = true;
-						}
+					if (neighboursCell.GetType().Equals(typeof(Cell)) || neighboursCell is BonusCell || neighboursCell is FinishCell || neighboursCell is PathCell) {
+						neighboursCell.isGreen = true;
 					}
 				}
 			}

@@ -78,4 +78,19 @@ public class InventoryBuilder
     {
         return sprites[bonusType];
     }
+
+    /// <summary>
+    /// The icon of a saved stock: that of the first class saved under the type.
+    /// </summary>
+    public string getSpriteName(BonusType bonusType)
+    {
+        foreach (KeyValuePair<Type, BonusType> type in types)
+        {
+            if (type.Value == bonusType)
+            {
+                return sprites[type.Key];
+            }
+        }
+        return null;
+    }
 }

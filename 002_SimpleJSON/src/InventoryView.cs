@@ -11,21 +11,6 @@ public class InventoryView : MonoBehaviour
     private const int SlotCount = 12;
 
     /// <summary>
-    /// Icon names by BonusType, eGlobalHp to eKey: the same names as InventoryBuilder gives the
-    /// bonus classes.
-    /// </summary>
-    private static readonly string[] spriteNames =
-    {
-        "UiInfoHpIcon", "bonusArmor", "bonusHeal", "bonusHelmet", "bonusMask", "bonusNipper",
-        "bonusSwampBoot", "bonusGrenade", "bonusStinger", "bonusBlende", "bonusChainsaw", "bonusKey"
-    };
-
-    public static string getSpriteName(BonusType type)
-    {
-        return spriteNames[(int)type];
-    }
-
-    /// <summary>
     /// The menu's inventory: the bonuses saved in the profile.
     /// </summary>
     public void setDictionary()
@@ -33,7 +18,7 @@ public class InventoryView : MonoBehaviour
         List<KeyValuePair<string, int>> items = new List<KeyValuePair<string, int>>();
         foreach (GlobalBonus bonus in PlayerInfo.instance.Bonuses)
         {
-            items.Add(new KeyValuePair<string, int>(getSpriteName(bonus.type), bonus.GetCount()));
+            items.Add(new KeyValuePair<string, int>(InventoryBuilder.instance.getSpriteName(bonus.type), bonus.GetCount()));
         }
         show(items);
     }

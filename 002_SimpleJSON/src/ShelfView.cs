@@ -27,7 +27,7 @@ public class ShelfView : MonoBehaviour
         BonusType type = ((BonusGood)good).type;
 
         tk2dSprite icon = transform.FindChild("Icon").GetComponent<tk2dSprite>();
-        icon.spriteId = icon.GetSpriteIdByName(InventoryView.getSpriteName(type));
+        icon.spriteId = icon.GetSpriteIdByName(InventoryBuilder.instance.getSpriteName(type));
 
         tk2dTextMesh nameText = transform.FindChild("NameText").GetComponent<tk2dTextMesh>();
         nameText.text = Localizator.node[nameKeys[(int)type]].Value.ToUpper();

@@ -19,9 +19,8 @@ public class SoundController
     }
 
     /// <summary>
-    /// With flag set the effect waits for the one before it instead of playing over it: the game
-    /// over plays "Lose" and then "BorisHa". Effects are logged in the order they play; volume is
-    /// the clip's level (0.6 for a flag, 0.2 for the radar) and shows only in audio output.
+    /// Logs the effect's name when sounds are on, in the order asked. There is no audio output, so
+    /// flag and volume are not used.
     /// </summary>
     public void playSound(string name, bool flag = false, float volume = 1f)
     {

@@ -24,12 +24,7 @@ public class SuperShopController : MonoBehaviour
     {
         _productId = PlayerInfo.instance.getProducts()[PlayerInfo.instance.getSuperShopGoods().IndexOf(good)];
 
-        tk2dButton button = GetComponent<tk2dButton>();
-        if (button == null)
-        {
-            button = gameObject.AddComponent<tk2dButton>();
-        }
-        button.ButtonPressedEvent += (tk2dButton a) => purchase();
+        GetComponent<tk2dButton>().ButtonPressedEvent += (tk2dButton a) => purchase();
     }
 
     /// <summary>

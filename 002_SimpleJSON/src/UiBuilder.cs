@@ -86,11 +86,6 @@ public class UiBuilder
         icon.layer = LayerMask.NameToLayer("Callout");
         icon.transform.parent = cellTransform;
         icon.transform.localEulerAngles = Vector3.zero;
-        if (icon.GetComponent<BoxCollider>() == null)
-        {
-            icon.AddComponent<BoxCollider>();
-        }
-
         tk2dSprite sprite = icon.GetComponent<tk2dSprite>();
         string spriteName = InventoryBuilder.instance.getSpriteName(bonus.GetType());
         sprite.spriteId = sprite.GetSpriteIdByName(isLocked ? spriteName + "BW" : spriteName);

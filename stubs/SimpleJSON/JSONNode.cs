@@ -49,13 +49,14 @@ namespace SimpleJSON
 			set { Value = value ? "true" : "false"; }
 		}
 
-		public abstract string ToString(string aPrefix);
-
-		public abstract void Serialize(BinaryWriter aWriter);
-
-		public override string ToString()
+		// Only JSONData, the project's own node, prints and serialises itself.
+		public virtual string ToString(string aPrefix)
 		{
-			return ToString("");
+			return "";
+		}
+
+		public virtual void Serialize(BinaryWriter aWriter)
+		{
 		}
 
 		public static string Escape(string aText)
@@ -179,51 +180,11 @@ namespace SimpleJSON
 				}
 				set { items[aKey] = value; }
 			}
-
-			public override string ToString(string aPrefix)
-			{
-				StringBuilder sb = new StringBuilder("{");
-				string sep = "";
-				foreach (KeyValuePair<string, JSONNode> item in items)
-				{
-					sb.Append(sep).Append('\n').Append(aPrefix).Append("  \"").Append(Escape(item.Key)).Append("\" : ");
-					sb.Append(item.Value.ToString(aPrefix + "  "));
-					sep = ",";
-				}
-				return sb.Append('\n').Append(aPrefix).Append('}').ToString();
-			}
-
-			public override void Serialize(BinaryWriter aWriter)
-			{
-				aWriter.Write((byte)JSONBinaryTag.Class);
-				aWriter.Write(items.Count);
-				foreach (KeyValuePair<string, JSONNode> item in items)
-				{
-					aWriter.Write(item.Key);
-					item.Value.Serialize(aWriter);
-				}
-			}
 		}
 
 		private class ArrayNode : JSONNode
 		{
 			public readonly List<JSONNode> items = new List<JSONNode>();
-
-			public override string ToString(string aPrefix)
-			{
-				StringBuilder sb = new StringBuilder("[");
-				for (int i = 0; i < items.Count; i++)
-					sb.Append(i > 0 ? ", " : " ").Append(items[i].ToString(aPrefix + "  "));
-				return sb.Append(" ]").ToString();
-			}
-
-			public override void Serialize(BinaryWriter aWriter)
-			{
-				aWriter.Write((byte)JSONBinaryTag.Array);
-				aWriter.Write(items.Count);
-				foreach (JSONNode item in items)
-					item.Serialize(aWriter);
-			}
 		}
 	}
 }

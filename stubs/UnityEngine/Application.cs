@@ -84,7 +84,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
         // Nothing is drawn: there is no renderer.
         public static void DrawRay(Vector3 start, Vector3 dir) { }

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal int[] tris = new int[0];
         Vector2[] uvs = new Vector2[0];
         Color[] vertexColors = new Color[0];
-        Vector3[] vertexNormals = new Vector3[0];
 
         public Bounds bounds;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
         public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
         public Color[] colors { get { return (Color[])vertexColors.Clone(); } set { vertexColors = (Color[])value.Clone(); } }
-        public Vector3[] normals { get { return (Vector3[])vertexNormals.Clone(); } set { vertexNormals = (Vector3[])value.Clone(); } }
 
         public void Clear()
         {
@@ -27,19 +25,10 @@ namespace UnityEngine
             tris = new int[0];
             uvs = new Vector2[0];
             vertexColors = new Color[0];
-            vertexNormals = new Vector3[0];
         }
 
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[verts.Length];
-            for (int i = 0; i + 2 < tris.Length; i += 3)
-            {
-                Vector3 face = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-                for (int k = 0; k < 3; k++) n[tris[i + k]] += face;
-            }
-            vertexNormals = Array.ConvertAll(n, v => v.normalized);
-        }
+        // Normals serve only lighting, and nothing is drawn.
+        public void RecalculateNormals() { }
 
         public void RecalculateBounds() { bounds = Bounds.FromPoints(verts); }
     }
@@ -79,8 +68,6 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
 
-        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
 
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 

@@ -114,12 +114,6 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public bool IsChildOf(Transform t)
-        {
-            for (Transform x = this; x != null; x = x.parentTransform) if (x == t) return true;
-            return false;
-        }
-
         public void LookAt(Transform target) { LookAt(target.position); }
 
         public void LookAt(Vector3 worldPosition)

@@ -47,7 +47,6 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone { get { return done; } }
 
         /// <summary>
         /// Whether the download has ended, waiting for it at most the given real time: a frame lasts
