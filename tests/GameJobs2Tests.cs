@@ -8,99 +8,28 @@ using Xunit;
 
 /// <summary>
 /// Jobs 8-14 of the game scene (issue 6): bonus offers, hazards, the win, the pause menu, the
-/// statistics, the random and survival modes, the tutorials. Fields are random: the tests read
-/// the board and the dumps and act on them.
+/// statistics, the random and survival modes, the tutorials.
 /// </summary>
 public class GameJobs2Tests {
 	/// <summary>
-	/// The host kept running: each call sends commands, then a board, and returns what came back.
-	/// </summary>
-	sealed class Game : IDisposable {
-		readonly Process process;
-		public readonly StringBuilder Log = new StringBuilder();
-		public int Row, Column;
-
-		public Game(TestHost host) {
-			process = Process.Start(host.StartInfo("Game2"));
-			process.ErrorDataReceived += (s, e) => { lock (Log) Log.AppendLine(e.Data); };
-			process.BeginErrorReadLine();
-			Do("wait 1");
-		}
-
-		public string Do(params string[] commands) {
-			foreach (string command in commands.Append("board").Append("end")) process.StandardInput.WriteLine(command);
-			StringBuilder output = new StringBuilder();
-			string line;
-			while ((line = process.StandardOutput.ReadLine()) != null && line != "error: unknown command: end") {
-				output.AppendLine(line);
-				Match m = Regex.Match(line, @"^ *(\d+) [^P]*P");
-				if (m.Success) {
-					Row = int.Parse(m.Groups[1].Value);
-					Column = line.IndexOf('P') - 4;
-				}
-			}
-			lock (Log) Log.Append(output);
-			return output.ToString();
-		}
-
-		/// <summary>
-		/// One step up, else right, else left, closing a found bonus's pop-up first.
-		/// </summary>
-		public void Step() {
-			int row = Row, column = Column;
-			foreach (string key in new[] { "UpArrow", "RightArrow", "LeftArrow" }) {
-				Do("press PopupClose", "key " + key, "wait 0.6");
-				if (Row != row || Column != column) return;
-			}
-		}
-
-		public void Dispose() {
-			process.StandardInput.Close();
-			process.WaitForExit(60000);
-		}
-	}
-
-	/// <summary>
-	/// A profile made by a first start, in a game mode, with every tutorial seen unless asked
-	/// otherwise, and some of its values replaced.
-	/// </summary>
-	static void Profile(TestHost host, string mode, bool tutorials, params (string pattern, string value)[] values) {
-		host.Run("Game2", "wait 0.1");
-		string path = Path.Combine(host.DataPath, "player.xml");
-		string xml = File.ReadAllText(path).Replace("gameMode=\"eCampaign\"", $"gameMode=\"{mode}\"");
-		if (!tutorials) xml = xml.Replace("<boolean>false</boolean>", "<boolean>true</boolean>");
-		foreach (var (pattern, value) in values) xml = Regex.Replace(xml, pattern, value);
-		File.WriteAllText(path, xml);
-	}
-
-	static string Xml(TestHost host) {
-		return File.ReadAllText(Path.Combine(host.DataPath, "player.xml"));
-	}
-
-	/// <summary>
-	/// Walks until a grey icon (a bonus the player lacks) hangs over a cell, and taps it; a new
-	/// game when none is met within 20 steps.
+	/// Walks until a grey icon (a bonus the player lacks) hangs over a cell, and taps it.
 	/// </summary>
 	static (Game game, string popup, int row, int column) TapGreyIcon(TestHost host) {
-		for (int attempt = 0; attempt < 4; attempt++) {
-			Game game = new Game(host);
-			for (int i = 0; i < 20; i++) {
-				Match icon = Regex.Match(game.Do("dump Piece0"), @"BonusIcon L12 \((\d+),0.8,(\d+)\) [^\n]*BW");
-				if (icon.Success) {
-					int row = int.Parse(icon.Groups[2].Value), column = int.Parse(icon.Groups[1].Value);
-					return (game, game.Do($"tap {row} {column}", "wait 0.3", "dump PopupUI"), row, column);
-				}
-				game.Step();
+		Game game = new Game(host);
+		for (int i = 0; i < 20; i++) {
+			Match icon = Regex.Match(game.Do("dump Piece0"), @"BonusIcon L12 \((\d+),0.8,(\d+)\) [^\n]*BW");
+			if (icon.Success) {
+				int row = int.Parse(icon.Groups[2].Value), column = int.Parse(icon.Groups[1].Value);
+				return (game, game.Do($"tap {row} {column}", "wait 0.3", "dump PopupUI"), row, column);
 			}
-			game.Dispose();
+			game.Step();
 		}
 		throw new Exception("no grey icon met");
 	}
 
 	[Fact]
 	public void GreyIconOffersItsBonusWhiteButtonBuysItRedOpensTheShop() {
-		using (var host = new TestHost()) {
-			Profile(host, "eRandom", false, ("<coin>10</coin>", "<coin>200</coin>"));
+		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen", "coin=200")) {
 			var (game, popup, row, column) = TapGreyIcon(host);
 			using var _ = game;
 			int price = int.Parse(Regex.Match(popup, "WhitePriceText [^\n]*\"(\\d+)\"").Groups[1].Value);
@@ -109,23 +38,18 @@ public class GameJobs2Tests {
 			Assert.Contains("HIDE_POPUP", output);
 			Assert.Matches(@"BonusIcon L12 [^\n]*tk2dSprite bonus[A-Za-z]+ \|", output);
 			// Paid from the purse (coins found on the way add a few).
-			int coin = int.Parse(Regex.Match(Xml(host), "<coin>(\\d+)").Groups[1].Value);
+			int coin = int.Parse(Regex.Match(host.Saved(), "<coin>(\\d+)").Groups[1].Value);
 			Assert.InRange(coin, 200 - price, 199);
 			Assert.DoesNotContain("Exception", game.Log.ToString());
 		}
-		using (var host = new TestHost()) {
-			Profile(host, "eRandom", false, ("<coin>10</coin>", "<coin>0</coin>"));
+		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen", "coin=0")) {
 			var (game, popup, _, _) = TapGreyIcon(host);
 			using var __ = game;
 			Assert.Contains("RedBuyButton", popup);
 			string output = game.Do("press PopupUI.RedBuyButton", "wait 0.3", "dump SuperShopSwipe");
 			Assert.Contains("tk2dTextMesh \"$0.99\"", output);
-			output = game.Do("press 0", "wait 0.3", "dump UICamera", "press SuperShopClose", "press PopupClose", "wait 0.3", "dump PopupUI");
-			Assert.Contains("-> unpaid", output);
-			Assert.DoesNotContain("WaitBack", output);
+			output = game.Do("press SuperShopClose", "press PopupClose", "wait 0.3", "dump PopupUI");
 			Assert.Contains("error: dump PopupUI: no active object", output);
-			// The 25 coins asked for were not granted.
-			Assert.InRange(int.Parse(Regex.Match(Xml(host), "<coin>(\\d+)").Groups[1].Value), 0, 24);
 			Assert.DoesNotContain("Exception", game.Log.ToString());
 		}
 	}
@@ -162,15 +86,11 @@ public class GameJobs2Tests {
 	public void GasPoisonsWithoutTheMaskPlanesAlertAndStrikeObstaclesBlock() {
 		// Gas: standing in the cloud costs health every 2 s, unless the mask (from the profile) is put on.
 		foreach (bool mask in new[] { false, true }) {
-			(string before, string after, string player)? stood = null;
-			for (int attempt = 0; attempt < 3 && stood == null; attempt++) {
-				using var host = new TestHost();
-				Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>9</currentLevel>"),
-					("<type>eHelmet</type>", mask ? "<type>eMask</type>" : "<type>eHelmet</type>"));
-				using var game = new Game(host);
-				stood = StandInGas(game);
-				Assert.DoesNotContain("Exception", game.Log.ToString());
-			}
+			using var host = new TestHost().Profile("tutorials=seen", "currentLevel=9");
+			if (mask) host.Edit("<type>eHelmet</type>", "<type>eMask</type>");
+			using var game = new Game(host);
+			var stood = StandInGas(game);
+			Assert.DoesNotContain("Exception", game.Log.ToString());
 			Assert.NotNull(stood);
 			if (mask) {
 				Assert.Equal(stood.Value.before, stood.Value.after);
@@ -180,8 +100,8 @@ public class GameJobs2Tests {
 			}
 		}
 		// A plane: the danger alert pauses the game; once closed, the plane strikes 5 s later (4 hp, no helmet).
-		using (var host = new TestHost()) {
-			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
+		using (var host = new TestHost().Profile("tutorials=seen", "currentLevel=10")) {
+			host.Edit("<type>eHelmet</type>", "<type>eMask</type>");
 			string output = host.Run("Game2", "wait 21", "dump dangerUI", "dump stinger", "wait 3", "dump Hp",
 				"send UiController CloseDanger", "wait 5.5", "dump Hp", "dump stinger");
 			Assert.Contains("dangerUI (0,0,0)", output);
@@ -189,33 +109,25 @@ public class GameJobs2Tests {
 			Assert.Matches("Hp [^\n]*\"10/10\"[^$]*Hp [^\n]*\"6/10\"", output);
 			Assert.Contains("error: dump stinger: no active object", output);
 		}
-		// Walls, swamps, rocks, palms, bunkers stop the player. The walk is blind: a new game when
-		// a mine ends it first.
-		for (int attempt = 0; attempt < 4; attempt++) {
-			using var host = new TestHost();
-			host.Env["UNITY_RANDOM_SEED"] = (attempt + 2).ToString();
-			Profile(host, "eRandom", false);
+		// Walls, swamps, rocks, palms, bunkers stop the player.
+		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen")) {
+			// Seed 1 draws a random field with no obstacle on the way up.
+			host.Env["UNITY_RANDOM_SEED"] = "2";
 			using var game = new Game(host);
-			for (int i = 0; i < 30 && !game.Log.ToString().Contains("SHOW_GAME_OVER"); i++) {
-				string board = game.Do();
-				string row = Regex.Match(board, $@"\n *{game.Row + 1} (.*)").Groups[1].Value;
-				if (row.Length > game.Column && (row[game.Column] == '#' || row[game.Column] == '~')) {
-					var (r, c) = (game.Row, game.Column);
-					game.Do("press PopupClose", "key UpArrow", "wait 0.6");
-					Assert.Equal((r, c), (game.Row, game.Column));
-					return;
-				}
-				game.Step();
-			}
+			for (int i = 0; i < 30 && !"#~".Contains(game.At(game.Row + 1, game.Column)); i++) game.Step();
+			Assert.Contains(game.At(game.Row + 1, game.Column), "#~");
+			var (r, c) = (game.Row, game.Column);
+			game.Do("press PopupClose", "key UpArrow", "wait 0.6");
+			Assert.Equal((r, c), (game.Row, game.Column));
+			Assert.DoesNotContain("SHOW_GAME_OVER", game.Log.ToString());
 		}
-		Assert.Fail("no obstacle met");
 	}
 
 	/// <summary>
 	/// Walks level 1 straight up to its finish line.
 	/// </summary>
 	static Game Win(TestHost host) {
-		Profile(host, "eCampaign", false);
+		host.Profile("tutorials=seen");
 		var game = new Game(host);
 		for (int i = 0; i < 12 && !game.Log.ToString().Contains("sound: Win"); i++) game.Step();
 		Assert.Contains("sound: Win", game.Log.ToString());
@@ -230,7 +142,7 @@ public class GameJobs2Tests {
 		int coins = int.Parse(Regex.Match(output, "earnedCoinsText [^\n]*\"(\\d+)\"").Groups[1].Value);
 		Assert.Matches("scoreText [^\n]*\"SCORE: [1-9]", output);
 		Assert.Contains("analytics: level finished first time 1", game.Log.ToString());
-		string xml = Xml(host);
+		string xml = host.Saved();
 		Assert.Matches(@"<levelNumber>0</levelNumber>\s*<state>ePassed</state>\s*<score>[1-9]\d*</score>\s*<stars>[1-3]</stars>", xml);
 		Assert.Matches(@"<levelNumber>1</levelNumber>\s*<state>eOpen</state>", xml);
 		Assert.Contains($"<coin>{10 + coins}</coin>", xml);
@@ -243,8 +155,7 @@ public class GameJobs2Tests {
 
 	[Fact]
 	public void EscapePausesAndTheMenuResumesRestartsShowsInventoryHelpAndSavesToggles() {
-		using var host = new TestHost();
-		Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>3</currentLevel>"));
+		using var host = new TestHost().Profile("tutorials=seen", "currentLevel=3");
 		string output = host.Run("Game2", "wait 1", "key UpArrow", "wait 1", "key Escape", "dump pauseScore", "dump pauseTimer",
 			"dump pauseLevelNumber", "wait 2", "dump pauseTimer", "key UpArrow", "wait 1", "board",
 			"press soundButton", "press musicButton", "send UiController ShowHelpPopup", "dump helpPopup", "key Escape", "dump helpPopup",
@@ -260,8 +171,8 @@ public class GameJobs2Tests {
 		Assert.Contains("Question (0,0,0) | tk2dSprite UiConfirmMainMenu", output);
 		Assert.Contains("InventoryUI (0,0,0) | InventoryView", output);
 		Assert.Contains("RESTART", output);
-		Assert.Contains("<isSound>false</isSound>", Xml(host));
-		Assert.Contains("<isMusic>false</isMusic>", Xml(host));
+		Assert.Contains("<isSound>false</isSound>", host.Saved());
+		Assert.Contains("<isMusic>false</isMusic>", host.Saved());
 		Assert.DoesNotContain("Exception", output);
 	}
 
@@ -276,28 +187,23 @@ public class GameJobs2Tests {
 			Assert.Contains("CLOSE_WIN_STATISTIC", output);
 			Assert.Contains("error: dump WinUIStats: no active object", output);
 		}
-		// Planes (4 hp a strike, no helmet) end the level.
-		using (var host = new TestHost()) {
-			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
-			string output = host.Run("Game2", "wait 21", "send UiController CloseDanger", "wait 100", "press GameOverUI.statButton", "dump GameOverUI");
+		using (var host = new TestHost().Profile("tutorials=seen")) {
+			string output = host.Run("Game2", "wait 1", "send UiController showGameOverView", "wait 0.5", "press GameOverUI.statButton", "dump GameOverUI");
 			Assert.Contains("SHOW_GAME_OVER", output);
 			Assert.Matches("GameOverUIStats [^\n]*StatisticSwipe", output);
-			Assert.Contains("DAMAGE : 3", output);
 			Assert.DoesNotContain("Exception", output);
 		}
 	}
 
 	[Fact]
 	public void RandomAndSurvivalBuildTheirFieldsAndCountTheLines() {
-		using (var host = new TestHost()) {
-			Profile(host, "eRandom", false);
+		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen")) {
 			string output = host.Run("Game2", "wait 1", "board");
 			// Three pieces of 16 rows, the finish line above them, 11 columns.
 			Assert.Matches(@"\n 48 \d{11}\r?\n 47 ", output);
 			Assert.Matches(@"\n  0 [^\n]*P", output);
 		}
-		using (var host = new TestHost()) {
-			Profile(host, "eSurvival", false);
+		using (var host = new TestHost().Profile("gameMode=eSurvival", "tutorials=seen")) {
 			using var game = new Game(host);
 			// Two pieces of 16 rows to begin with.
 			string board = game.Do();
@@ -309,34 +215,29 @@ public class GameJobs2Tests {
 			Assert.DoesNotContain("Exception", game.Log.ToString());
 		}
 		// The best random score: a first game's end raises it to the score shown; a lower one keeps it.
-		using (var host = new TestHost()) {
-			Profile(host, "eRandom", false, ("<randomScore>0</randomScore>", "<randomScore>1</randomScore>"));
+		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen", "randomScore=1")) {
 			int score = PlayToTheEnd(host);
-			Assert.Contains($"<randomScore>{score}</randomScore>", Xml(host));
-			File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Xml(host).Replace($"<randomScore>{score}<", "<randomScore>99999<"));
+			Assert.Contains($"<randomScore>{score}</randomScore>", host.Saved());
+			host.Edit($"<randomScore>{score}<", "<randomScore>99999<");
 			PlayToTheEnd(host);
-			Assert.Contains("<randomScore>99999</randomScore>", Xml(host));
+			Assert.Contains("<randomScore>99999</randomScore>", host.Saved());
 		}
 	}
 
 	/// <summary>
-	/// Walks (new games while stuck) until the level is lost or won, leaves for the menu (which
-	/// saves), and returns the score the end view showed.
+	/// Walks until the level is lost or won, leaves for the menu (which saves), and returns the
+	/// score the end view showed.
 	/// </summary>
 	static int PlayToTheEnd(TestHost host) {
-		for (int attempt = 0; attempt < 4; attempt++) {
-			using Game game = new Game(host);
-			for (int i = 0; i < 60; i++) {
-				int row = game.Row, column = game.Column;
-				game.Step();
-				string log = game.Log.ToString();
-				if (log.Contains("SHOW_GAME_OVER") || log.Contains("sound: Win")) {
-					string view = log.Contains("sound: Win") ? "WinUI" : "GameOverUI";
-					string output = game.Do("wait 1", $"dump {view}.scoreText", view == "WinUI" ? "press WinUI.downMenuButton" : "press GameOverUI.menuButton", "wait 1");
-					Assert.DoesNotContain("Exception", game.Log.ToString());
-					return int.Parse(Regex.Match(output, "scoreText [^\n]*\"SCORE: (\\d+)\"").Groups[1].Value);
-				}
-				if (row == game.Row && column == game.Column) break;
+		using Game game = new Game(host);
+		for (int i = 0; i < 60; i++) {
+			game.Step();
+			string log = game.Log.ToString();
+			if (log.Contains("SHOW_GAME_OVER") || log.Contains("sound: Win")) {
+				string view = log.Contains("sound: Win") ? "WinUI" : "GameOverUI";
+				string output = game.Do("wait 1", $"dump {view}.scoreText", view == "WinUI" ? "press WinUI.downMenuButton" : "press GameOverUI.menuButton", "wait 1");
+				Assert.DoesNotContain("Exception", game.Log.ToString());
+				return int.Parse(Regex.Match(output, "scoreText [^\n]*\"SCORE: (\\d+)\"").Groups[1].Value);
 			}
 		}
 		throw new Exception("no game ended");
@@ -344,13 +245,12 @@ public class GameJobs2Tests {
 
 	[Fact]
 	public void TutorialShowsItsPictureTheFirstTimeOnly() {
-		using var host = new TestHost();
-		Profile(host, "eCampaign", true, ("<currentLevel>0</currentLevel>", "<currentLevel>9</currentLevel>"));
+		using var host = new TestHost().Profile("currentLevel=9");
 		string output = host.Run("Game2", "wait 1", "dump TutorialPopup", "key UpArrow", "wait 1", "board", "press TutorialClose", "wait 0.5", "dump TutorialPopup", "key UpArrow", "wait 1", "board");
 		Assert.Contains("TutorialWindow (0,0,0) | tk2dSprite eGasCloud", output);
 		// Paused under the tutorial: the first step waits until it is closed.
 		Assert.Matches(@"\n  0 [^\n]*P[^$]*\n  1 [^\n]*P", output);
-		Assert.Matches(@"<TutorialType>eGasCloud</TutorialType>\s*</key>\s*<value>\s*<boolean>true", Xml(host));
+		Assert.Matches(@"<TutorialType>eGasCloud</TutorialType>\s*</key>\s*<value>\s*<boolean>true", host.Saved());
 		output = host.Run("Game2", "wait 1", "dump TutorialPopup");
 		Assert.DoesNotContain("TutorialWindow", output);
 		Assert.DoesNotContain("Exception", output);

@@ -9,136 +9,12 @@ using Xunit;
 
 /// <summary>
 /// Jobs 1-7 of the game scene (issue 6): the level's start, walking, mines, flags, the scanner,
-/// bonuses found and used. Fields are random, so the tests play as a player would: they read the
-/// board after each move and choose the next one from it.
+/// bonuses found and used.
 /// </summary>
 public class GameJobsTests {
-	/// <summary>
-	/// The host kept running: each call sends commands and a "board", and returns what came back.
-	/// </summary>
-	sealed class Game : IDisposable {
-		readonly Process process;
-		readonly StringBuilder errors = new StringBuilder();
-		public readonly StringBuilder Log = new StringBuilder();
-		public Dictionary<int, string> Rows = new Dictionary<int, string>();
-		public int Row, Column;
-
-		public Game(TestHost host, string scene = "Game2") {
-			process = Process.Start(host.StartInfo(scene));
-			process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
-			process.BeginErrorReadLine();
-			Do("wait 1");
-		}
-
-		/// <summary>
-		/// Runs the commands, then reads the board (P: the player's row and column).
-		/// </summary>
-		public string Do(params string[] commands) {
-			foreach (string command in commands.Append("board")) process.StandardInput.WriteLine(command);
-			Log.AppendLine("> " + string.Join("; ", commands));
-			StringBuilder output = new StringBuilder();
-			Rows.Clear();
-			string line;
-			while ((line = process.StandardOutput.ReadLine()) != null) {
-				output.AppendLine(line);
-				Match m = Regex.Match(line, @"^ *(\d+) (.*)$");
-				if (m.Success && line.Length > 4 && line[3] == ' ') {
-					Rows[int.Parse(m.Groups[1].Value)] = line.Substring(4);
-				}
-				if (line.StartsWith("  0 ") || line.StartsWith("error: board")) break;
-			}
-			foreach (var row in Rows.Where(r => r.Value.Contains('P'))) {
-				Row = row.Key;
-				Column = row.Value.IndexOf('P');
-			}
-			lock (errors) {
-				output.Append(errors);
-				errors.Clear();
-			}
-			Log.Append(output);
-			return output.ToString();
-		}
-
-		public char At(int row, int column) {
-			return Rows.ContainsKey(row) && column >= 0 && column < Rows[row].Length ? Rows[row][column] : ' ';
-		}
-
-		public IEnumerable<(int row, int column)> Around(int row, int column) {
-			for (int r = row - 1; r <= row + 1; r++) {
-				for (int c = column - 1; c <= column + 1; c++) {
-					if ((r != row || c != column) && At(r, c) != ' ') yield return (r, c);
-				}
-			}
-		}
-
-		/// <summary>
-		/// Hidden or flagged neighbours that may be mines: those beside no open zero (a zero's
-		/// neighbours are safe, lit green but still hidden).
-		/// </summary>
-		public List<(int row, int column)> Suspects(int row, int column) {
-			return Around(row, column).Where(p => (At(p.row, p.column) == '.' || At(p.row, p.column) == 'F')
-				&& !Around(p.row, p.column).Any(q => At(q.row, q.column) == '0')).ToList();
-		}
-
-		/// <summary>
-		/// Hidden cells that the open numbers show to be mines: a number with as many suspects as
-		/// its value.
-		/// </summary>
-		public HashSet<(int, int)> Mines() {
-			var mines = new HashSet<(int, int)>();
-			foreach (var row in Rows) {
-				for (int c = 0; c < row.Value.Length; c++) {
-					char n = row.Value[c];
-					var suspects = Suspects(row.Key, c);
-					if (n > '0' && n <= '9' && suspects.Count == n - '0') mines.UnionWith(suspects);
-				}
-			}
-			return mines;
-		}
-
-		/// <summary>
-		/// One step into a hidden neighbour, a known mine first when wanted, else the one most
-		/// numbers point at (or, shunning mines, the one fewest point at); with none around, a walk
-		/// to an open cell beside the hidden ones.
-		/// </summary>
-		public string Explore(bool wantMines) {
-			var mines = Mines();
-			var hidden = Around(Row, Column).Where(p => At(p.row, p.column) == '.' && (wantMines || !mines.Contains(p))).ToList();
-			Func<(int row, int column), int> weight = p => Around(p.row, p.column).Sum(q => char.IsDigit(At(q.row, q.column)) ? At(q.row, q.column) - '0' : 0);
-			if (hidden.Count > 0) {
-				var target = wantMines && hidden.Any(mines.Contains) ? hidden.First(mines.Contains)
-					: wantMines ? hidden.OrderByDescending(weight).First() : hidden.OrderBy(weight).First();
-				return Do($"tap {target.row} {target.column}", "wait 1.5");
-			}
-			var edge = Rows.SelectMany(r => Enumerable.Range(0, r.Value.Length).Select(c => (row: r.Key, column: c)))
-				.Where(p => char.IsDigit(At(p.row, p.column)) && Around(p.row, p.column).Any(q => At(q.row, q.column) == '.' && (wantMines || !mines.Contains(q))))
-				.OrderBy(p => Math.Abs(p.row - Row) + Math.Abs(p.column - Column)).FirstOrDefault();
-			return Do($"tap {edge.row} {edge.column}", "wait 4");
-		}
-
-		public void Dispose() {
-			process.StandardInput.Close();
-			process.WaitForExit(60000);
-		}
-	}
-
-	/// <summary>
-	/// A profile made by a first start, with some of its values replaced.
-	/// </summary>
-	static void Profile(TestHost host, params (string element, string value)[] values) {
-		host.Run("Game2", "wait 0.1");
-		string path = Path.Combine(host.DataPath, "player.xml");
-		string xml = File.ReadAllText(path);
-		foreach (var (element, value) in values) {
-			xml = Regex.Replace(xml, $"<{element}>[^<]*</{element}>", $"<{element}>{value}</{element}>");
-		}
-		File.WriteAllText(path, xml);
-	}
-
 	[Fact]
 	public void CampaignLevelStartsFromTheProfilesCurrentLevel() {
-		using var host = new TestHost();
-		Profile(host, ("currentLevel", "10"), ("zone", "2"));
+		using var host = new TestHost().Profile("currentLevel=10", "zone=2");
 		string output = host.Run("Game2", "wait 1", "board", "dump GameUI");
 		// Level 11 of the levels file: 11 columns, 18 rows and the finish line; zone 2 adds a life.
 		Assert.Matches(@"\n 18 00000000000\r?\n 17 \.{11}\r?\n", output);
@@ -179,29 +55,37 @@ public class GameJobsTests {
 	}
 
 	[Fact]
-	public void MinesHurtUntilTheGameIsOver() {
-		using var host = new TestHost();
+	public void MinesHurtTheHelmetTakesABlastTheMedkitHealsUntilTheGameIsOver() {
+		// Level 25 has mines enough for the helmet, a heal and the blasts after it.
+		using var host = new TestHost().Profile("currentLevel=24", "tutorials=seen");
 		using var game = new Game(host);
 		string output = "";
+		for (int i = 0; i < 80 && !output.Contains("BombedGround"); i++) {
+			output = game.Explore(true) + game.Do("dump __GameController", "dump Hp");
+		}
+		// Ten hit points, four a mine; the profile's helmet takes the first blast whole.
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
+		for (int i = 0; i < 80 && !output.Contains("6/10"); i++) output = game.Explore(true) + game.Do("dump Hp");
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", output);
+		output = game.Do("wait 2", "send UiController HealButton", "dump Hp");
+		Assert.Contains("sound: Heal", output);
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
 		for (int i = 0; i < 80 && !Regex.IsMatch(output, "(?m)^GameOverUI "); i++) {
 			output = game.Explore(true) + game.Do("dump GameUI", "dump GameOverUI");
 		}
 		string log = game.Log.ToString();
-		Assert.Matches("(?m)^GameOverUI ", output);
-		// Ten hit points, four a mine; the profile's helmet takes the first blast.
-		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", log);
-		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"2/10\"", log);
+		Assert.True(Regex.IsMatch(output, "(?m)^GameOverUI "), log);
+		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"0/10\"", log);
 		Assert.Contains("completed=False", log);
-		Assert.True(Regex.Matches(game.Do("dump __GameController"), "BombedGround").Count >= 4, log);
-		Assert.Contains("<globalHp>2</globalHp>", File.ReadAllText(Path.Combine(host.DataPath, "player.xml")));
+		Assert.True(Regex.Matches(game.Do("dump __GameController"), "BombedGround").Count >= 3, log);
+		Assert.Contains("<globalHp>2</globalHp>", host.Saved());
 		Assert.DoesNotContain("Exception", log);
 	}
 
 	[Fact]
 	public void FlagsAndQuestionMarksComeAndGo() {
-		using var host = new TestHost();
 		// Level 7 has walls, whose grenade icons must outlive a flag put up and taken down nearby.
-		Profile(host, ("currentLevel", "6"));
+		using var host = new TestHost().Profile("currentLevel=6");
 		using var game = new Game(host);
 		int row = game.Row + 1, column = game.Column;
 		int far = game.Row + 3;
@@ -258,8 +142,7 @@ public class GameJobsTests {
 
 	[Fact]
 	public void FoundBonusesFillTheInventoryAndOpenTheirPopup() {
-		using var host = new TestHost();
-		Profile(host, ("currentLevel", "1"));
+		using var host = new TestHost().Profile("currentLevel=1");
 		using var game = new Game(host);
 		string output = "";
 		for (int i = 0; i < 150 && !output.Contains("SHOW_POPUP"); i++) output = game.Explore(false);
@@ -273,7 +156,7 @@ public class GameJobsTests {
 		Assert.Contains("HIDE_POPUP", output);
 		// A coin goes to the purse, saved when the pause menu leads back to the main menu.
 		game.Do("key Escape", "send UiController PauseMainMenu");
-		Assert.Contains($"<coin>{(coin ? 11 : 10)}</coin>", File.ReadAllText(Path.Combine(host.DataPath, "player.xml")));
+		Assert.Contains($"<coin>{(coin ? 11 : 10)}</coin>", host.Saved());
 		Assert.DoesNotContain("Exception", game.Log.ToString());
 	}
 
@@ -282,12 +165,9 @@ public class GameJobsTests {
 		// Level 7 has walls (grenade), level 6 fences (wire cutters, the icon on the fenced edge),
 		// level 13 a ring of gates (key). Tutorials seen, three of the bonus and a helmet in stock.
 		foreach (var (level, type, sprite, name) in new[] { (6, "eGrenade", "bonusGrenade", "grenade"), (5, "eNipper", "bonusNipper", "nippers"), (12, "eKey", "bonusKey", "key") }) {
-			using var host = new TestHost();
-			Profile(host, ("currentLevel", level.ToString()));
-			string path = Path.Combine(host.DataPath, "player.xml");
-			string xml = File.ReadAllText(path).Replace("<boolean>false</boolean>", "<boolean>true</boolean>");
-			File.WriteAllText(path, Regex.Replace(xml, "<Bonuses>.*</Bonuses>", $"<Bonuses><GlobalBonus><type>{type}</type><count>3</count></GlobalBonus>"
-				+ "<GlobalBonus><type>eHelmet</type><count>1</count></GlobalBonus></Bonuses>", RegexOptions.Singleline));
+			using var host = new TestHost().Profile("currentLevel=" + level, "tutorials=seen");
+			host.Edit("<Bonuses>.*</Bonuses>", $"<Bonuses><GlobalBonus><type>{type}</type><count>3</count></GlobalBonus>"
+				+ "<GlobalBonus><type>eHelmet</type><count>1</count></GlobalBonus></Bonuses>");
 			using var game = new Game(host);
 			// Walk until the bonus's icon (not the grey one) hangs over a cell near the player.
 			(int row, int column) cell = default, last = default;
@@ -307,7 +187,7 @@ public class GameJobsTests {
 			Assert.Equal(Regex.Matches(before, $"{sprite} \\|").Count - 1, Regex.Matches(after, $"{sprite} \\|").Count);
 			// The saved stock drops, unless one found on the way was taken first.
 			bool found = Regex.IsMatch(game.Log.ToString(), $"(?i)popupNameText [^\n]*\"{name}\"");
-			Assert.Matches($@"<type>{type}</type>\s*<count>{(found ? 3 : 2)}</count>", File.ReadAllText(path));
+			Assert.Matches($@"<type>{type}</type>\s*<count>{(found ? 3 : 2)}</count>", host.Saved());
 			if (level == 5) {
 				Assert.Equal(Regex.Matches(before, @"\n  e(Up|Down|Left|Right) ").Count - 1, Regex.Matches(after, @"\n  e(Up|Down|Left|Right) ").Count);
 			} else {
@@ -315,23 +195,5 @@ public class GameJobsTests {
 			}
 			Assert.DoesNotContain("Exception", game.Log.ToString());
 		}
-	}
-
-	[Fact]
-	public void HelmetTakesABlastAndTheMedkitHeals() {
-		using var host = new TestHost();
-		using var game = new Game(host);
-		string output = "";
-		for (int i = 0; i < 80 && !output.Contains("BombedGround"); i++) {
-			output = game.Explore(true) + game.Do("dump __GameController", "dump Hp");
-		}
-		// The profile's helmet takes the first blast whole.
-		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
-		for (int i = 0; i < 80 && !output.Contains("6/10"); i++) output = game.Explore(true) + game.Do("dump Hp");
-		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", output);
-		output = game.Do("wait 2", "send UiController HealButton", "dump Hp", "dump healCountLabel");
-		Assert.Contains("sound: Heal", output);
-		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
-		Assert.DoesNotContain("Exception", game.Log.ToString());
 	}
 }

@@ -10,39 +10,6 @@ using Xunit;
 /// The Menu scene's jobs, each run through the program from its start (the host's own builder).
 /// </summary>
 public class MenuJobsTests {
-	/// <summary>
-	/// A fresh profile written by a first start, then changed: "element=value" sets a profile element
-	/// (or attribute); "passed=N" passes levels 0..N-1 with 100 points each and opens level N.
-	/// </summary>
-	static TestHost Profile(params string[] changes) {
-		TestHost host = new TestHost();
-		host.Run("Menu", "wait 0.1");
-		string path = Path.Combine(host.DataPath, "player.xml");
-		string xml = File.ReadAllText(path);
-		foreach (string change in changes) {
-			string[] kv = change.Split('=');
-			if (kv[0] == "passed") {
-				int n = int.Parse(kv[1]);
-				xml = Regex.Replace(xml, @"<levelNumber>(\d+)</levelNumber>\s*<state>\w+</state>\s*<score>0</score>", m => {
-					int i = int.Parse(m.Groups[1].Value);
-					return "<levelNumber>" + i + "</levelNumber><state>" + (i < n ? "ePassed" : i == n ? "eOpen" : "eClosed")
-						+ "</state><score>" + (i < n ? 100 : 0) + "</score>";
-				});
-				xml = Regex.Replace(xml, @"<lastComplete>-?\d+</lastComplete>", "<lastComplete>" + (n - 1) + "</lastComplete>");
-			} else if (xml.Contains("<" + kv[0] + ">")) {
-				xml = Regex.Replace(xml, "<" + kv[0] + ">[^<]*<", "<" + kv[0] + ">" + kv[1] + "<");
-			} else {
-				xml = Regex.Replace(xml, " " + kv[0] + "=\"[^\"]*\"", " " + kv[0] + "=\"" + kv[1] + "\"");
-			}
-		}
-		File.WriteAllText(path, xml);
-		return host;
-	}
-
-	static string Saved(TestHost host) {
-		return File.ReadAllText(Path.Combine(host.DataPath, "player.xml"));
-	}
-
 	static void Clean(string output) {
 		Assert.DoesNotContain("Exception", output);
 		Assert.DoesNotContain("error:", output);
@@ -60,8 +27,8 @@ public class MenuJobsTests {
 		Assert.Contains("_isOpenPuzzle (0,0,0) | tk2dTextMesh \"Locked\"", output);
 		Assert.Contains("soundIcon (0,0,0) | tk2dSprite UiSoundOff", output);
 		Assert.Contains("musicIcon (0,0,0) | tk2dSprite UiMusicOff", output);
-		Assert.Contains("<isSound>false</isSound>", Saved(host));
-		Assert.Contains("<isMusic>false</isMusic>", Saved(host));
+		Assert.Contains("<isSound>false</isSound>", host.Saved());
+		Assert.Contains("<isMusic>false</isMusic>", host.Saved());
 		Assert.Contains("introComix (0,0,0)", output);
 		Assert.Contains("question (0,0,0) | tk2dSprite UiConfirmQuit", output);
 		// Each Escape closes one layer: lobby, help, options, the quit dialog; then it asks again.
@@ -75,7 +42,7 @@ public class MenuJobsTests {
 
 	[Fact]
 	public void CampaignMapStartsTheNextLevelAndOffersALifeOrARestart() {
-		using var host = Profile("passed=5");
+		using var host = new TestHost().Profile("passed=5");
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "dump campaignProgressText",
 			"press MenuController.campaignMode", "dump _campaignScoreLabel", "press MenuController.startGameButton", "wait 0.5", "dump pauseLevelNumber");
 		Clean(output);
@@ -83,8 +50,8 @@ public class MenuJobsTests {
 		Assert.Contains("_campaignScoreLabel (0,0,0) | tk2dTextMesh \"500\"", output);
 		Assert.Contains("\"LEVEL 6\"", output);
 
-		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Regex.Replace(Regex.Replace(Saved(host),
-			"<globalHp>\\d+<", "<globalHp>0<"), "<coin>\\d+<", "<coin>30<"));
+		host.Edit("<globalHp>\\d+<", "<globalHp>0<");
+		host.Edit("<coin>\\d+<", "<coin>30<");
 		output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode", "dump BonusPopup",
 			"press MenuController.closePopup", "press MenuController.ContinueButton", "dump BonusPopup",
 			"send MenuController WhiteBuyButtonPressed", "dump LevelMap");
@@ -92,23 +59,23 @@ public class MenuJobsTests {
 		Assert.Contains("\"CAMPAIGN FAILED\"", output);
 		Assert.Contains("\"EXTRA LIFE\"", output);
 		Assert.Contains("startGameButtonText (0,0,0) | tk2dTextMesh \"Start mission\"", output);
-		Assert.Contains("<globalHp>1</globalHp>", Saved(host));
-		Assert.Contains("<coin>15</coin>", Saved(host));
+		Assert.Contains("<globalHp>1</globalHp>", host.Saved());
+		Assert.Contains("<coin>15</coin>", host.Saved());
 
-		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Regex.Replace(Saved(host), "<globalHp>\\d+<", "<globalHp>0<"));
+		host.Edit("<globalHp>\\d+<", "<globalHp>0<");
 		output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode",
 			"press MenuController.closePopup", "press MenuController.NewCampaignButton", "dump ConfirmationPopup",
 			"press ConfirmationPopup.yesButton", "wait 0.2", "press MenuController.campaign", "dump campaignProgressText");
 		Clean(output);
 		Assert.Contains("question (0,0,0) | tk2dSprite UiConfirmRestartCampaign", output);
 		Assert.Contains("\"0 / 30\"", output);
-		Assert.Contains("<globalHp>3</globalHp>", Saved(host));
-		Assert.Contains("<lastComplete>-1</lastComplete>", Saved(host));
+		Assert.Contains("<globalHp>3</globalHp>", host.Saved());
+		Assert.Contains("<lastComplete>-1</lastComplete>", host.Saved());
 	}
 
 	[Fact]
 	public void LockedRandomAndSurvivalAreBoughtThenStart() {
-		using var host = Profile("coin=500");
+		using var host = new TestHost().Profile("coin=500");
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.puzzleMode",
 			"press MenuController.randomButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed",
 			"press MenuController.survivalButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed", "dump puzzle",
@@ -120,7 +87,7 @@ public class MenuJobsTests {
 		Assert.Contains("randomScore (0,0,0) | tk2dTextMesh \"0\"", output);
 		Assert.Contains("survivalScore (0,0,0) | tk2dTextMesh \"0\"", output);
 		Assert.Contains("__GameController (0,0,0) | GameFactory", output);
-		string saved = Saved(host);
+		string saved = host.Saved();
 		Assert.Contains("<coin>400</coin>", saved);
 		Assert.Contains("<IsOpenRandom>true</IsOpenRandom>", saved);
 		Assert.Contains("<IsOpenSurvival>true</IsOpenSurvival>", saved);
@@ -129,7 +96,7 @@ public class MenuJobsTests {
 
 	[Fact]
 	public void SkinsAreBoughtForFiftyPreviewedSelectedAndCycled() {
-		using var host = Profile("coin=60");
+		using var host = new TestHost().Profile("coin=60");
 		// One skin: "next" opens the skin shop. A preview is what a save then writes as worn.
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.nextSkinButton", "wait 0.1", "dump SkinEng",
 			"send SkinSwag SkinPreviewHandler", "press Skins/SkinEng/SkinEngBuy", "dump Skins");
@@ -138,7 +105,7 @@ public class MenuJobsTests {
 		Assert.Contains("SkinBintBuy (0.5,0,3) | tk2dSprite UiShopRed", output);
 		Assert.Contains("NameText (0.5,60,3) | tk2dTextMesh \"Engineer\"", output);
 		Assert.Contains("analytics: good bought eEng", output);
-		string saved = Saved(host);
+		string saved = host.Saved();
 		Assert.Contains("<coin>10</coin>", saved);
 		Assert.Contains("<SkinType>eEng</SkinType>", saved);
 		Assert.Contains("<currentSkin>eSwag</currentSkin>", saved);
@@ -149,12 +116,12 @@ public class MenuJobsTests {
 		Clean(output);
 		Assert.Contains("SkinEngSelected (0.5,60,3) | tk2dButton", output);
 		Assert.DoesNotContain("SkinEngBuy", output);
-		Assert.Contains("<currentSkin>eStandart</currentSkin>", Saved(host));
+		Assert.Contains("<currentSkin>eStandart</currentSkin>", host.Saved());
 	}
 
 	[Fact]
 	public void BonusShopFillsTheSavedInventoryUpToNineKinds() {
-		using var host = Profile("coin=500");
+		using var host = new TestHost().Profile("coin=500");
 		string[] commands = { "wait 0.3", "press MenuController.menuShopButton", "wait 0.1", "dump BonusShelves/1",
 			"press BonusShelves/1/BuyButton", "dump successfullBuyPopup", "press MenuController.closeSuccessfullBuyPopup" };
 		foreach (int shelf in new[] { 4, 5, 6, 7, 8 }) {
@@ -170,17 +137,17 @@ public class MenuJobsTests {
 		Assert.Contains("closeOverlimitPopup2 (0,0,0) | tk2dButton", output);
 		Assert.Contains("Icon (0,0,0) | tk2dSprite bonusStinger", output);
 		Assert.DoesNotContain("bonusBlende", output);
-		Assert.Equal(9, Regex.Matches(Saved(host), "<GlobalBonus>").Count);
-		Assert.Contains("<coin>460</coin>", Saved(host));
+		Assert.Equal(9, Regex.Matches(host.Saved(), "<GlobalBonus>").Count);
+		Assert.Contains("<coin>460</coin>", host.Saved());
 
 		// A full stack of ten is refused with the other pop-up.
-		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Saved(host).Replace("<count>3</count>", "<count>10</count>"));
+		host.Edit("<count>3</count>", "<count>10</count>");
 		output = host.Run("Menu", "wait 0.3", "press MenuController.menuInventoryButton", "dump Slot0",
 			"press MenuController.navigateShop", "press BonusShelves/10/BuyButton", "dump overlimitPopup");
 		Clean(output);
 		Assert.Contains("Count (0,0,0) | tk2dTextMesh \"10\"", output);
 		Assert.Contains("closeOverlimitPopup (0,0,0) | tk2dButton", output);
-		Assert.Contains("<coin>460</coin>", Saved(host));
+		Assert.Contains("<coin>460</coin>", host.Saved());
 	}
 
 	[Fact]
@@ -196,16 +163,13 @@ public class MenuJobsTests {
 		Assert.Contains("store: purchase com.aratoggames.crazysapper.125money -> unpaid", output);
 		Assert.DoesNotContain("WaitBack", output);
 		Assert.Contains("SUPER_SHOP_CLOSE_UIMANAGER", output);
-		Assert.Contains("<coin>10</coin>", Saved(host));
+		Assert.Contains("<coin>10</coin>", host.Saved());
 	}
 
 	[Fact]
 	public void AchievementsShowEachRanksProgressAndTheOpenCount() {
-		using var host = new TestHost();
-		host.Run("Menu", "wait 0.1");
-		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Regex.Replace(Saved(host),
-			@"(<type>eHero</type>.*?)<state>eClosed</state>\s*<currentValue>0<", "$1<state>eOpenSecond</state><currentValue>25<",
-			RegexOptions.Singleline));
+		using var host = new TestHost().Profile();
+		host.Edit(@"(<type>eHero</type>.*?)<state>eClosed</state>\s*<currentValue>0<", "$1<state>eOpenSecond</state><currentValue>25<");
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode",
 			"press MenuController.achievButton", "wait 0.1", "dump achiev", "dump AchievSwipe", "key Escape", "dump LevelMap");
 		Clean(output);
@@ -219,7 +183,7 @@ public class MenuJobsTests {
 
 	[Fact]
 	public void LeaderboardShowsTheSurvivalAndRandomScores() {
-		using var host = Profile("passed=2", "randomScore=70", "surviveScore=40");
+		using var host = new TestHost().Profile("passed=2", "randomScore=70", "surviveScore=40");
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode",
 			"press MenuController.mapLeaderboardBtn", "dump leaderBoardWindow", "dump GamecenterList/0.nameText", "key Escape", "dump LevelMap");
 		Clean(output);
@@ -232,14 +196,14 @@ public class MenuJobsTests {
 
 	[Fact]
 	public void ClearProgressAfterItsConfirmationResetsTheProfile() {
-		using var host = Profile("passed=4", "coin=300", "globalHp=7");
+		using var host = new TestHost().Profile("passed=4", "coin=300", "globalHp=7");
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.options", "press MenuController.clearProgress",
 			"dump ConfirmationPopup", "press ConfirmationPopup.noButton", "press MenuController.clearProgress",
 			"press ConfirmationPopup.yesButton", "wait 0.2", "press MenuController.campaign", "dump campaignProgressText");
 		Clean(output);
 		Assert.Contains("question (0,0,0) | tk2dSprite UiConfirmClearProgress", output);
 		Assert.Contains("\"0 / 30\"", output);
-		string saved = Saved(host);
+		string saved = host.Saved();
 		Assert.Contains("<coin>10</coin>", saved);
 		Assert.Contains("<globalHp>3</globalHp>", saved);
 		Assert.Contains("<lastComplete>-1</lastComplete>", saved);
@@ -305,13 +269,12 @@ public class MenuJobsTests {
 
 	[Fact]
 	public void ProfileSurvivesARestartAndEveryShownTextIsLocalised() {
-		using var host = Profile("coin=60", "globalHp=5", "passed=3", "bestScore=300", "isComixShown=true");
+		using var host = new TestHost().Profile("coin=60", "globalHp=5", "passed=3", "bestScore=300", "isComixShown=true");
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.menuShopButton", "wait 0.1", "press BonusShelves/4/BuyButton",
 			"press MenuController.closeSuccessfullBuyPopup", "press ShopController.skinTab", "press Skins/SkinEng/SkinEngBuy");
 		Clean(output);
-		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Regex.Replace(Saved(host),
-			"<TutorialType>eMineMarker</TutorialType>\\s*</key>\\s*<value>\\s*<boolean>false", "<TutorialType>eMineMarker</TutorialType></key><value><boolean>true"));
-		string before = Saved(host);
+		host.Edit("<TutorialType>eMineMarker</TutorialType>\\s*</key>\\s*<value>\\s*<boolean>false", "<TutorialType>eMineMarker</TutorialType></key><value><boolean>true");
+		string before = host.Saved();
 		Assert.Contains("<boolean>true</boolean>", before);
 
 		// The second start reads the profile back; every screen is shown once.
@@ -326,7 +289,7 @@ public class MenuJobsTests {
 		Assert.Contains("\"3 / 30\"", output);
 		Assert.Contains("Icon (0,0,0) | tk2dSprite bonusMask", output);
 		Assert.Contains("SkinEngSelect (0.5,60,3) | tk2dButton", output);
-		Assert.Equal(Regex.Replace(before, @"\s", ""), Regex.Replace(Saved(host), @"\s", ""));
+		Assert.Equal(Regex.Replace(before, @"\s", ""), Regex.Replace(host.Saved(), @"\s", ""));
 
 		// Every text on screen is made of the strings file's texts, numbers and signs (the leaderboard's
 		// "You" is the code's own).

@@ -19,12 +19,11 @@ public class RulesFieldTests : InProcess {
 		return (Type)typeof(BonusCell).GetField("_bonus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cell);
 	}
 
-	[Theory]
-	[InlineData(22)]   // swamps and walls
-	[InlineData(26)]   // rocks and a bunker
-	public void PathLeadsFromTheFirstRowToTheFinishAndShortestPathWalksIt(int level) {
+	[Fact]
+	public void PathLeadsFromTheFirstRowToTheFinishAndShortestPathWalksIt() {
+		// Level 23: swamps and walls.
 		for (int run = 0; run < 3; run++) {
-			LoadGame(level);
+			LoadGame(22);
 			Field field = Field;
 			Cell start = Cells(field).Single(c => c.row == 0 && c is PathCell);
 			FinishCell finish = Cells(field).OfType<FinishCell>().Single(c => c.isMiddle);

@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// The saved profile (PlayerInfo): its rules across a save, the 9 bonus kinds, and a purchase
-/// through the super shop with the store answering.
+/// through the super shop that the store pays for (the unpaid one is the menu's in-app shop job).
 /// </summary>
 public class RulesProfileTests : InProcess {
 	[Fact]
@@ -43,19 +43,13 @@ public class RulesProfileTests : InProcess {
 	}
 
 	[Fact]
-	public void SuperShopGrantsAGoodOnlyWhenTheStorePaysForIt() {
+	public void SuperShopGrantsAGoodWhenTheStorePaysForIt() {
 		LoadGame(0);
 		int coins = PlayerInfo.instance.coin;
 		GameObject cardObject = new GameObject("Card");
 		cardObject.AddComponent<tk2dButton>();
 		SuperShopController card = cardObject.AddComponent<SuperShopController>();
 		card.setGood(PlayerInfo.instance.getSuperShopGoods()[0]);
-		card.GetComponent<tk2dButton>().Press();
-		Engine.Step();
-		Assert.Equal(coins, PlayerInfo.instance.coin);
-		Assert.False(SuperShopController.isWaitingForPurchase);
-		Assert.Null(GameObject.Find("WaitBack"));
-
 		InAppStore.AnswerPaid = true;
 		card.GetComponent<tk2dButton>().Press();
 		Engine.Step();

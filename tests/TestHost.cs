@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,6 +42,52 @@ public sealed class TestHost : IDisposable {
 		string output = process.StandardOutput.ReadToEnd();
 		Assert.True(process.WaitForExit(120000), "the host did not end");
 		return output + error.Result;
+	}
+
+	/// <summary>
+	/// A profile made by a first start, then changed: "name=value" sets an element or attribute,
+	/// "passed=N" passes levels 0..N-1 with 100 points each and opens level N, "tutorials=seen" marks
+	/// every tutorial seen.
+	/// </summary>
+	public TestHost Profile(params string[] changes) {
+		Run("Menu", "wait 0.1");
+		foreach (string change in changes) {
+			string[] kv = change.Split('=');
+			if (kv[0] == "passed") {
+				int n = int.Parse(kv[1]);
+				Edit(@"<levelNumber>(\d+)</levelNumber>\s*<state>\w+</state>\s*<score>0</score>", m => {
+					int i = int.Parse(m.Groups[1].Value);
+					return "<levelNumber>" + i + "</levelNumber><state>" + (i < n ? "ePassed" : i == n ? "eOpen" : "eClosed")
+						+ "</state><score>" + (i < n ? 100 : 0) + "</score>";
+				});
+				Edit(@"<lastComplete>-?\d+</lastComplete>", "<lastComplete>" + (n - 1) + "</lastComplete>");
+			} else if (change == "tutorials=seen") {
+				Edit("<boolean>false</boolean>", "<boolean>true</boolean>");
+			} else if (Saved().Contains("<" + kv[0] + ">")) {
+				Edit("<" + kv[0] + ">[^<]*<", "<" + kv[0] + ">" + kv[1] + "<");
+			} else {
+				Edit(" " + kv[0] + "=\"[^\"]*\"", " " + kv[0] + "=\"" + kv[1] + "\"");
+			}
+		}
+		return this;
+	}
+
+	/// <summary>
+	/// The saved profile, player.xml.
+	/// </summary>
+	public string Saved() {
+		return File.ReadAllText(Path.Combine(DataPath, "player.xml"));
+	}
+
+	/// <summary>
+	/// Rewrites the saved profile, each match of the pattern replaced.
+	/// </summary>
+	public void Edit(string pattern, string replacement) {
+		Edit(pattern, m => m.Result(replacement));
+	}
+
+	public void Edit(string pattern, MatchEvaluator replacement) {
+		File.WriteAllText(Path.Combine(DataPath, "player.xml"), Regex.Replace(Saved(), pattern, replacement, RegexOptions.Singleline));
 	}
 
 	public void Dispose() {
