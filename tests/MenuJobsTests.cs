@@ -87,7 +87,7 @@ public class MenuJobsTests {
 			"<globalHp>\\d+<", "<globalHp>0<"), "<coin>\\d+<", "<coin>30<"));
 		output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode", "dump BonusPopup",
 			"press MenuController.closePopup", "press MenuController.ContinueButton", "dump BonusPopup",
-			"send MenuController WhiteBuyButtonPressed", "dump LevelMap");
+			"send MenuController WhiteBuyButtonPressed", "key Return", "dump LevelMap");
 		Clean(output);
 		Assert.Contains("\"CAMPAIGN FAILED\"", output);
 		Assert.Contains("\"EXTRA LIFE\"", output);
@@ -109,8 +109,10 @@ public class MenuJobsTests {
 	[Fact]
 	public void LockedRandomAndSurvivalAreBoughtThenStart() {
 		using var host = Profile("coin=500");
-		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.puzzleMode",
-			"press MenuController.randomButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed",
+		// A clear-progress dialog declined before: Return after the purchase confirms no dialog.
+		string output = host.Run("Menu", "wait 0.3", "press MenuController.options", "press MenuController.clearProgress",
+			"press ConfirmationPopup.noButton", "key Escape", "press MenuController.campaign", "press MenuController.puzzleMode",
+			"press MenuController.randomButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed", "key Return",
 			"press MenuController.survivalButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed", "dump puzzle",
 			"press MenuController.randomButton", "wait 0.3", "dump __GameController");
 		Clean(output);

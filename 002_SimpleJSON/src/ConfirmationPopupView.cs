@@ -61,14 +61,22 @@ public class ConfirmationPopupView : MonoBehaviour
         gameObject.SetActive(true);
     }
 
+    /// <summary>
+    /// Only the dialog on screen is confirmed; its action is let go as it closes.
+    /// </summary>
     public void ConfirmMenu()
     {
-        DeclineMenu();
-        _onConfirm();
+        if (gameObject.activeSelf)
+        {
+            Action onConfirm = _onConfirm;
+            DeclineMenu();
+            onConfirm();
+        }
     }
 
     public void DeclineMenu()
     {
+        _onConfirm = null;
         gameObject.SetActive(false);
         MenuController.Instance.isConfirm = false;
         if (MenuController.Instance.cascade != 0)
@@ -79,12 +87,17 @@ public class ConfirmationPopupView : MonoBehaviour
 
     public void Confirm2()
     {
-        Decline2();
-        _onConfirm();
+        if (gameObject.activeSelf)
+        {
+            Action onConfirm = _onConfirm;
+            Decline2();
+            onConfirm();
+        }
     }
 
     public void Decline2()
     {
+        _onConfirm = null;
         gameObject.SetActive(false);
         UiController.Instance.isConfirm = false;
         if (UiController.Instance.cascade != 0)
