@@ -18,6 +18,8 @@ public static partial class Scenes {
 		Obj("__GameController", Vector3.zero).AddComponent<GameFactory>();
 		GameObject player = Obj("Player", Vector3.zero);
 		player.AddComponent<PlayerController>();
+		// The sapper, drawn in the skin worn.
+		player.AddComponent<tk2dSprite>();
 		// The gear the player's view shows when worn.
 		foreach (string gear in new[] { "Mask", "Helmet", "Armor", "Boots" }) {
 			Obj(gear, Vector3.zero, player.transform).SetActive(false);

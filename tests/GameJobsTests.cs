@@ -138,13 +138,15 @@ public class GameJobsTests {
 	[Fact]
 	public void CampaignLevelStartsFromTheProfilesCurrentLevel() {
 		using var host = new TestHost();
-		Profile(host, ("currentLevel", "10"), ("zone", "2"));
-		string output = host.Run("Game2", "wait 1", "board", "dump GameUI");
+		Profile(host, ("currentLevel", "10"), ("zone", "2"), ("currentSkin", "eSwag"));
+		string output = host.Run("Game2", "wait 1", "board", "dump GameUI", "dump Player");
 		// Level 11 of the levels file: 11 columns, 18 rows and the finish line; zone 2 adds a life.
 		Assert.Matches(@"\n 18 00000000000\r?\n 17 \.{11}\r?\n", output);
 		Assert.Matches(@"\n  0 \.*P\.*\r?\n", output);
 		Assert.Contains("Score (0,0,0) | tk2dTextMesh \"0\"", output);
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"11/11\"", output);
+		// The sapper wears the profile's skin.
+		Assert.Matches(@"Player [^\n]*tk2dSprite eSwag", output);
 		Assert.DoesNotContain("Exception", output);
 		Assert.DoesNotContain("level finished", output);
 	}

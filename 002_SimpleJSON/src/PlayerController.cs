@@ -53,6 +53,22 @@ public class PlayerController : MonoBehaviour
     void Start()
     {
         GameFacade.instance.player.changeStateEvent += OnPlayerChangeState;
+        PlayerInfo.instance.skinEvent += OnSkinChanged;
+        OnSkinChanged();
+    }
+
+    /// <summary>
+    /// The sapper wears the profile's skin: the sprite named after it.
+    /// </summary>
+    private void OnSkinChanged()
+    {
+        tk2dSprite sprite = GetComponent<tk2dSprite>();
+        sprite.spriteId = sprite.GetSpriteIdByName(PlayerInfo.instance.currentSkin.ToString());
+    }
+
+    void OnDestroy()
+    {
+        PlayerInfo.instance.skinEvent -= OnSkinChanged;
     }
 
     private void OnPlayerChangeState(Type stateType, bool instantly)
