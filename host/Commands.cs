@@ -19,6 +19,7 @@ public static class Commands {
 			case "tap": TapCell(int.Parse(a[1]), int.Parse(a[2]), 0); break;
 			case "rtap": TapCell(int.Parse(a[1]), int.Parse(a[2]), 1); break;
 			case "click": Click(new Vector3(F(a[1]), F(a[2]), 0), 0); break;
+			case "drag": Engine.QueueDrag(new Vector3(F(a[1]), F(a[2]), 0), new Vector3(F(a[3]), F(a[4]), 0), 5); Engine.Run(0.2f); break;
 			case "press": Find(a[1]).GetComponent<tk2dButton>().Press(); Engine.Step(); break;
 			case "send": Find(a[1]).SendMessage(a[2]); Engine.Step(); break;
 			case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); break;

@@ -133,13 +133,13 @@ public static partial class Scenes {
 
 	/// <summary>
 	/// An end-of-level view, saved inactive in the scene (its OnEnable marks the level's end): its
-	/// statistics list starts hidden and opens from the view's button.
+	/// statistics list, with its scroll bar, starts hidden and opens from the view's button.
 	/// </summary>
 	static GameObject View<T>(string name) where T : Component {
 		GameObject view = WithComponent<T>(name);
 		view.SetActive(false);
-		GameObject stats = Obj(name + "Stats", Vector3.zero, view.transform);
-		stats.AddComponent<StatisticSwipe>();
+		GameObject stats = Swipe<StatisticSwipe>(name + "Stats", typeof(StattisticScroll), "minY", "maxY").gameObject;
+		stats.transform.parent = view.transform;
 		stats.SetActive(false);
 		Set(view.GetComponent<T>(), "stats", stats);
 		return view;

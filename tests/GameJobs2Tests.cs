@@ -212,11 +212,12 @@ public class GameJobs2Tests {
 	}
 
 	/// <summary>
-	/// Walks level 1 straight up to its finish line.
+	/// Walks level 1 straight up to its finish line, after the commands given.
 	/// </summary>
-	static Game Win(TestHost host) {
+	static Game Win(TestHost host, params string[] first) {
 		Profile(host, "eCampaign", false);
 		var game = new Game(host);
+		game.Do(first);
 		for (int i = 0; i < 12 && !game.Log.ToString().Contains("sound: Win"); i++) game.Step();
 		Assert.Contains("sound: Win", game.Log.ToString());
 		return game;
@@ -268,9 +269,13 @@ public class GameJobs2Tests {
 	[Fact]
 	public void StatisticsListOpensFromTheWinAndTheGameOverViews() {
 		using (var host = new TestHost()) {
-			using Game game = Win(host);
-			string output = game.Do("press WinUI.statButton", "dump WinUI", "key Escape", "dump WinUIStats");
+			// A flag put up on the way adds a fourth row of entries, so the list scrolls.
+			using Game game = Win(host, "rtap 5 0");
+			string output = game.Do("press WinUI.statButton", "dump WinUI", "drag 480 100 480 500", "wait 1", "dump WinUIStats",
+				"key Escape", "dump WinUIStats");
 			Assert.Matches("OPENED CELLS : [1-9]", output);
+			// Swiped up to its end: the first row is out of sight above, the scroll bar at its far end.
+			Assert.Matches(@"StattisticScroll \(0,1,0\)[^$]*Block \(0,0.3,1\)", output);
 			Assert.Contains("HEALTH REMAINED", output);
 			Assert.Contains("EARNED COINS", output);
 			Assert.Contains("CLOSE_WIN_STATISTIC", output);

@@ -163,6 +163,24 @@ namespace UnityEngine
             });
         }
 
+        /// <summary>Drags with the left button: down at one screen point on the next frame not yet given
+        /// input, held while the mouse moves to the other over the frames after, up there on the last.</summary>
+        public static void QueueDrag(Vector3 from, Vector3 to, int frames)
+        {
+            int slot = inputFrames.Count;
+            for (int i = 0; i <= frames; i++)
+            {
+                Vector3 point = Vector3.Lerp(from, to, (float)i / frames);
+                bool first = i == 0, last = i == frames;
+                InputAt(slot + i).Add(() =>
+                {
+                    Input.mousePosition = point;
+                    if (first) { Input.down.Add(KeyCode.Mouse0); Input.held.Add(KeyCode.Mouse0); }
+                    if (last) { Input.up.Add(KeyCode.Mouse0); released.Add(KeyCode.Mouse0); }
+                });
+            }
+        }
+
         static List<Action> InputAt(int slot)
         {
             while (inputFrames.Count <= slot) inputFrames.Add(new List<Action>());

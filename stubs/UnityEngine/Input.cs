@@ -1,5 +1,5 @@
 // Part of the stand-in for the Unity engine: keyboard and mouse state for the current frame (fed by
-// the host through Engine.QueueKey/QueueClick), key codes, and immediate-mode GUI buttons.
+// the host through Engine.QueueKey/QueueClick/QueueDrag), key codes, and immediate-mode GUI buttons.
 using System.Collections.Generic;
 
 namespace UnityEngine
