@@ -56,8 +56,32 @@ public static partial class Scenes {
 		UiController ui = Obj("UiController", Vector3.zero).AddComponent<UiController>();
 		Set(ui, "gameUI", gameUI);
 		Set(ui, "info", info);
+		// The HUD's bonus buttons, which UiController shows, greys and turns on or off itself (so not
+		// among the panel's buttons); dynamite is saved hidden, shown when owned.
+		foreach (string button in new[] { "heal HealButton", "stinger StingerButton", "blende BlendeButton" }) {
+			string[] field = button.Split(' ');
+			GameObject go = Button(field[0], null, ui, field[1]).gameObject;
+			go.AddComponent<tk2dSprite>();
+			go.SetActive(field[0] != "blende");
+			Set(ui, field[0], go);
+		}
 		ui.inventoryUI = inventoryUI;
-		Set(ui, "pauseUI", Obj("PauseUI", Vector3.zero));
+		// The pause menu, whose buttons send their messages to UiController; it joins sound and music itself.
+		GameObject pauseUI = Obj("PauseUI", Vector3.zero);
+		Set(ui, "pauseUI", pauseUI);
+		Button("PauseResume", pauseUI.transform, ui, "PauseResumeButton");
+		GameObject restart = Button("PauseRestart", pauseUI.transform, ui, "PauseRestartButton").gameObject;
+		restart.AddComponent<tk2dSprite>();
+		Set(ui, "pauseMenuRastartButton", restart);
+		Button("PauseMainMenu", pauseUI.transform, ui, "PauseMainMenu");
+		Button("PauseInventory", pauseUI.transform, ui, "PauseInventoryButton");
+		Button("PauseHelp", pauseUI.transform, ui, "ShowHelpPopup");
+		Set(ui, "soundButton", Obj("soundButton", Vector3.zero, pauseUI.transform).AddComponent<tk2dButton>());
+		Set(ui, "musicButton", Obj("musicButton", Vector3.zero, pauseUI.transform).AddComponent<tk2dButton>());
+		// The alert of a coming danger, closed by its button.
+		GameObject dangerUI = Obj("DangerUI", Vector3.zero);
+		Set(ui, "dangerUI", dangerUI);
+		Button("DangerClose", dangerUI.transform, ui, "CloseDanger");
 		// The yes/no dialog behind the pause menu's restart and main menu; it hides itself on Awake.
 		ConfirmationPopupView confirmation = Obj("ConfirmationPopup", Vector3.zero).AddComponent<ConfirmationPopupView>();
 		Set(confirmation, "question", Obj("Question", Vector3.zero, confirmation.transform).AddComponent<tk2dSprite>());
@@ -126,7 +150,13 @@ public static partial class Scenes {
 	/// A button that sends its message to a script's object when pressed, as the scene's buttons do.
 	/// </summary>
 	static tk2dButton Button(string name, Transform parent, Component target, string message) {
-		tk2dButton button = Obj(name, Vector3.zero, parent).AddComponent<tk2dButton>();
+		return Join(Obj(name, Vector3.zero, parent).AddComponent<tk2dButton>(), target, message);
+	}
+
+	/// <summary>
+	/// Joins a button of the scene to the message it sends to a script's object.
+	/// </summary>
+	static tk2dButton Join(tk2dButton button, Component target, string message) {
 		button.ButtonPressedEvent += b => target.SendMessage(message);
 		return button;
 	}

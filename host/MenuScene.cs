@@ -38,6 +38,10 @@ public static partial class Scenes {
 		Set(menu, "BonusBuyPopup", manager.BonusPopup);
 		Set(menu, "bonusPopup", manager.BonusPopup.gameObject);
 		Set(menu, "popupView", manager.PopupView);
+		// The bonus pop-up's buy buttons and the in-app shop's close send their messages to the menu.
+		Join(manager.PopupView.RedBuyButton, menu, "RedBuyButtonPressed");
+		Join(manager.PopupView.WhiteBuyButton, menu, "WhiteBuyButtonPressed");
+		Button("SuperShopClose", manager.SuperShopBG.transform, menu, "CloseSuperShop");
 
 		GameObject levelMap = Hidden("LevelMap");
 		Set(menu, "levelMap", levelMap);
@@ -81,6 +85,7 @@ public static partial class Scenes {
 			"-successfullBuyPopup closeSuccessfullBuyPopup", "-helpPopup closeHelpButton closeHelpButton2",
 			"-introComix", "-finalComix", "-_puzzleModeOpenedPopup",
 			"connectPrefab textMesh", "moneyPrefab moneyTextMesh");
+		Button("closePuzzleOpenedPopup", Field<GameObject>(menu, "_puzzleModeOpenedPopup").transform, menu, "ClosePuzzleOpenedPopup");
 		Field<Transform>(menu, "connectPrefab").gameObject.AddComponent<tk2dButton>();
 		Field<Transform>(menu, "moneyPrefab").gameObject.AddComponent<tk2dButton>();
 		Set(menu, "facebookList", Swipe<LeaderboardSwipe>("FacebookList", typeof(LeaderboardScroll), "minY", "maxY"));
@@ -131,6 +136,8 @@ public static partial class Scenes {
 				select.SetActive(false);
 				Set(view, button, select.AddComponent<tk2dButton>());
 			}
+			Join(Field<tk2dButton>(view, "SelectButton"), view, "OnSelectPressed");
+			Button(name + "Preview", card.transform, view, "SkinPreviewHandler");
 			skins.obj[i] = card.transform;
 		}
 

@@ -182,12 +182,18 @@ public class GameJobs2Tests {
 		// A plane: the danger alert pauses the game; once closed, the plane strikes 5 s later (4 hp, no helmet).
 		using (var host = new TestHost()) {
 			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
-			string output = host.Run("Game2", "wait 21", "dump dangerUI", "dump stinger", "wait 3", "dump Hp",
-				"send UiController CloseDanger", "wait 5.5", "dump Hp", "dump stinger");
-			Assert.Contains("dangerUI (0,0,0)", output);
+			string output = host.Run("Game2", "wait 21", "dump DangerUI", "dump stinger", "wait 3", "dump Hp",
+				"press DangerClose", "press stinger", "wait 5.5", "dump Hp", "dump stinger");
+			Assert.Contains("DangerUI (0,0,0)", output);
 			Assert.Contains("stinger (0,0,0) | tk2dButton | tk2dSprite bonusStingerBW", output);
 			Assert.Matches("Hp [^\n]*\"10/10\"[^$]*Hp [^\n]*\"6/10\"", output);
 			Assert.Contains("error: dump stinger: no active object", output);
+		}
+		// With a stinger in stock, its button shoots the plane down before it strikes.
+		using (var host = new TestHost()) {
+			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eStinger</type>"));
+			string output = host.Run("Game2", "wait 21", "press DangerClose", "press stinger", "wait 5.5", "dump Hp");
+			Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
 		}
 		// Walls, swamps, rocks, palms, bunkers stop the player. The walk is blind: a new game when
 		// a mine ends it first.
@@ -248,9 +254,10 @@ public class GameJobs2Tests {
 		Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>3</currentLevel>"));
 		string output = host.Run("Game2", "wait 1", "key UpArrow", "wait 1", "key Escape", "dump pauseScore", "dump pauseTimer",
 			"dump pauseLevelNumber", "wait 2", "dump pauseTimer", "key UpArrow", "wait 1", "board",
-			"press soundButton", "press musicButton", "send UiController ShowHelpPopup", "dump helpPopup", "key Escape", "dump helpPopup",
-			"send UiController PauseMainMenu", "dump ConfirmationPopup", "press No", "key Escape", "key UpArrow", "wait 1", "board",
-			"key A", "dump InventoryUI", "key A", "key Escape", "send UiController PauseRestartButton", "key Return", "wait 1", "board");
+			"press soundButton", "press musicButton", "press PauseHelp", "dump helpPopup", "key Escape", "dump helpPopup",
+			"press PauseMainMenu", "dump ConfirmationPopup", "press No", "press PauseResume", "key UpArrow", "wait 1", "board",
+			"key A", "dump InventoryUI", "key A", "key Escape", "press PauseInventory", "key Escape", "key Escape", "press PauseRestart",
+			"key Return", "wait 1", "board");
 		Assert.Matches("pauseScore [^\n]*\"SCORE: [1-9]\\d*\"", output);
 		Assert.Matches("pauseTimer [^\n]*(\"0:0[12]\")[^$]*pauseTimer [^\n]*\\1", output);
 		Assert.Contains("pauseLevelNumber (0,0,0) | tk2dTextMesh \"LEVEL 4\"", output);
@@ -260,6 +267,7 @@ public class GameJobs2Tests {
 		Assert.Contains("HIDE_HELP", output);
 		Assert.Contains("Question (0,0,0) | tk2dSprite UiConfirmMainMenu", output);
 		Assert.Contains("InventoryUI (0,0,0) | InventoryView", output);
+		Assert.Contains("HIDE_PAUSE_OPEN_INVENTORY", output);
 		Assert.Contains("RESTART", output);
 		Assert.Contains("<isSound>false</isSound>", Xml(host));
 		Assert.Contains("<isMusic>false</isMusic>", Xml(host));
@@ -284,7 +292,7 @@ public class GameJobs2Tests {
 		// Planes (4 hp a strike, no helmet) end the level.
 		using (var host = new TestHost()) {
 			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
-			string output = host.Run("Game2", "wait 21", "send UiController CloseDanger", "wait 100", "press GameOverUI.statButton", "dump GameOverUI");
+			string output = host.Run("Game2", "wait 21", "press DangerClose", "wait 100", "press GameOverUI.statButton", "dump GameOverUI");
 			Assert.Contains("SHOW_GAME_OVER", output);
 			Assert.Matches("GameOverUIStats [^\n]*StatisticSwipe", output);
 			Assert.Contains("DAMAGE : 3", output);

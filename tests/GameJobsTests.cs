@@ -271,10 +271,10 @@ public class GameJobsTests {
 		Assert.Matches("popupNameText .*\"(MEDKIT|COINS?)\"", output);
 		if (output.Contains("MEDKIT")) Assert.Contains("healCountLabel (0,0,0) | tk2dTextMesh \"2\"", output);
 		bool coin = !output.Contains("MEDKIT");
-		output = game.Do("send UiController ClosePopup", "wait 0.5");
+		output = game.Do("press PopupClose", "wait 0.5");
 		Assert.Contains("HIDE_POPUP", output);
 		// A coin goes to the purse, saved when the pause menu leads back to the main menu.
-		game.Do("key Escape", "send UiController PauseMainMenu");
+		game.Do("key Escape", "press PauseMainMenu");
 		Assert.Contains($"<coin>{(coin ? 11 : 10)}</coin>", File.ReadAllText(Path.Combine(host.DataPath, "player.xml")));
 		Assert.DoesNotContain("Exception", game.Log.ToString());
 	}
@@ -331,9 +331,23 @@ public class GameJobsTests {
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
 		for (int i = 0; i < 80 && !output.Contains("6/10"); i++) output = game.Explore(true) + game.Do("dump Hp");
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", output);
-		output = game.Do("wait 2", "send UiController HealButton", "dump Hp", "dump healCountLabel");
+		output = game.Do("wait 2", "press heal", "dump Hp", "dump healCountLabel");
 		Assert.Contains("sound: Heal", output);
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
+		Assert.DoesNotContain("Exception", game.Log.ToString());
+	}
+
+	[Fact]
+	public void DynamiteOpensALitNeighbourWhileThePlayerStays() {
+		using var host = new TestHost();
+		Profile(host);
+		string path = Path.Combine(host.DataPath, "player.xml");
+		File.WriteAllText(path, File.ReadAllText(path).Replace("<type>eHelmet</type>", "<type>eBlende</type>"));
+		using var game = new Game(host);
+		int column = game.Column;
+		game.Do("press blende", "wait 0.2", $"tap 1 {column}", "wait 1");
+		Assert.Equal((0, column), (game.Row, game.Column));
+		Assert.True(char.IsDigit(game.At(1, column)), game.Log.ToString());
 		Assert.DoesNotContain("Exception", game.Log.ToString());
 	}
 }

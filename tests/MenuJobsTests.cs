@@ -87,7 +87,7 @@ public class MenuJobsTests {
 			"<globalHp>\\d+<", "<globalHp>0<"), "<coin>\\d+<", "<coin>30<"));
 		output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode", "dump BonusPopup",
 			"press MenuController.closePopup", "press MenuController.ContinueButton", "dump BonusPopup",
-			"send MenuController WhiteBuyButtonPressed", "key Return", "dump LevelMap");
+			"press PopupView.WhiteBuyButton", "key Return", "dump LevelMap");
 		Clean(output);
 		Assert.Contains("\"CAMPAIGN FAILED\"", output);
 		Assert.Contains("\"EXTRA LIFE\"", output);
@@ -104,6 +104,13 @@ public class MenuJobsTests {
 		Assert.Contains("\"0 / 30\"", output);
 		Assert.Contains("<globalHp>3</globalHp>", Saved(host));
 		Assert.Contains("<lastComplete>-1</lastComplete>", Saved(host));
+
+		// Back on the map from the campaign's last level: it tells that the puzzle mode is open, until that pop-up is closed.
+		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), Regex.Replace(Saved(host), "<lastComplete>-?\\d+<", "<lastComplete>29<")
+			.Replace("isMap=\"false\"", "isMap=\"true\""));
+		output = host.Run("Menu", "wait 0.3", "dump _puzzleModeOpenedPopup", "press closePuzzleOpenedPopup", "dump _puzzleModeOpenedPopup");
+		Assert.Contains("closePuzzleOpenedPopup (0,0,0) | tk2dButton", output);
+		Assert.EndsWith("error: dump _puzzleModeOpenedPopup: no active object _puzzleModeOpenedPopup", output.Trim());
 	}
 
 	[Fact]
@@ -112,8 +119,8 @@ public class MenuJobsTests {
 		// A clear-progress dialog declined before: Return after the purchase confirms no dialog.
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.options", "press MenuController.clearProgress",
 			"press ConfirmationPopup.noButton", "key Escape", "press MenuController.campaign", "press MenuController.puzzleMode",
-			"press MenuController.randomButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed", "key Return",
-			"press MenuController.survivalButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed", "dump puzzle",
+			"press MenuController.randomButton", "dump BonusPopup", "press PopupView.WhiteBuyButton", "key Return",
+			"press MenuController.survivalButton", "dump BonusPopup", "press PopupView.WhiteBuyButton", "dump puzzle",
 			"press MenuController.randomButton", "wait 0.3", "dump __GameController");
 		Clean(output);
 		Assert.Contains("\"RANDOM MODE\"", output);
@@ -134,7 +141,7 @@ public class MenuJobsTests {
 		using var host = Profile("coin=60");
 		// One skin: "next" opens the skin shop. A preview is what a save then writes as worn.
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.nextSkinButton", "wait 0.1", "dump SkinEng",
-			"send SkinSwag SkinPreviewHandler", "press Skins/SkinEng/SkinEngBuy", "dump Skins");
+			"press SkinSwagPreview", "press Skins/SkinEng/SkinEngBuy", "dump Skins");
 		Clean(output);
 		Assert.Contains("SkinEngBuy (0.5,60,3) | tk2dSprite UiShopGreen", output);
 		Assert.Contains("SkinBintBuy (0.5,0,3) | tk2dSprite UiShopRed", output);
@@ -147,7 +154,7 @@ public class MenuJobsTests {
 		Assert.Contains("OriginalSkin=\"eStandart\"", saved);
 
 		output = host.Run("Menu", "wait 0.3", "press MenuController.menuShopButton", "press ShopController.skinTab",
-			"send SkinEng OnSelectPressed", "dump SkinEng", "press MenuController.navigateBack", "press MenuController.prevSkinButton");
+			"press SkinEngSelect", "dump SkinEng", "press MenuController.navigateBack", "press MenuController.prevSkinButton");
 		Clean(output);
 		Assert.Contains("SkinEngSelected (0.5,60,3) | tk2dButton", output);
 		Assert.DoesNotContain("SkinEngBuy", output);
@@ -188,9 +195,10 @@ public class MenuJobsTests {
 	[Fact]
 	public void InAppShopAsksTheStoreWhichAnswersUnpaid() {
 		using var host = new TestHost();
-		string output = host.Run("Menu", "wait 0.3", "press MenuController.menuShopButton", "press ShopController.skinTab",
-			"press Skins/SkinEng/SkinEngBuy", "wait 0.1", "dump SuperShopSwipe", "press SuperShopSwipe/1", "dump UICamera",
-			"send MenuController CloseSuperShop");
+		// Ten coins are too few for the random mode: its pop-up's red button opens the in-app shop.
+		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.puzzleMode",
+			"press MenuController.randomButton", "press PopupView.RedBuyButton", "wait 0.1", "dump SuperShopSwipe", "press SuperShopSwipe/1",
+			"dump UICamera", "press SuperShopClose");
 		Clean(output);
 		Assert.Contains("CountText (-0.37,-0.67,4) | tk2dTextMesh \"125\"", output);
 		Assert.Contains("PriceText (-0.37,-0.67,4) | tk2dTextMesh \"$3.99\"", output);
@@ -321,7 +329,7 @@ public class MenuJobsTests {
 			"press MenuController.achievButton", "wait 0.1", "dump", "key Escape", "press MenuController.mapLeaderboardBtn", "dump", "key Escape",
 			"press MenuController.levelInventory", "dump", "press MenuController.navigateShop", "wait 0.1", "dump",
 			"press ShopController.skinTab", "wait 0.1", "dump", "press Skins/SkinBint/SkinBintBuy", "wait 0.1", "dump",
-			"send MenuController CloseSuperShop", "key Escape", "key Escape", "key Escape", "press MenuController.campaign",
+			"press SuperShopClose", "key Escape", "key Escape", "key Escape", "press MenuController.campaign",
 			"press MenuController.puzzleMode", "press MenuController.randomButton", "dump", "press MenuController.closePopup", "key Escape",
 			"key Escape", "press MenuController.options", "dump");
 		Clean(output);
