@@ -102,12 +102,18 @@ public class GameJobs2Tests {
 		// A plane: the danger alert pauses the game; once closed, the plane strikes 5 s later (4 hp, no helmet).
 		using (var host = new TestHost().Profile("tutorials=seen", "currentLevel=10")) {
 			host.Edit("<type>eHelmet</type>", "<type>eMask</type>");
-			string output = host.Run("Game2", "wait 21", "dump dangerUI", "dump stinger", "wait 3", "dump Hp",
-				"send UiController CloseDanger", "wait 5.5", "dump Hp", "dump stinger");
-			Assert.Contains("dangerUI (0,0,0)", output);
+			string output = host.Run("Game2", "wait 21", "dump DangerUI", "dump stinger", "wait 3", "dump Hp",
+				"press DangerClose", "press stinger", "wait 5.5", "dump Hp", "dump stinger");
+			Assert.Contains("DangerUI (0,0,0)", output);
 			Assert.Contains("stinger (0,0,0) | tk2dButton | tk2dSprite bonusStingerBW", output);
 			Assert.Matches("Hp [^\n]*\"10/10\"[^$]*Hp [^\n]*\"6/10\"", output);
 			Assert.Contains("error: dump stinger: no active object", output);
+		}
+		// With a stinger in stock, its button shoots the plane down before it strikes.
+		using (var host = new TestHost().Profile("tutorials=seen", "currentLevel=10")) {
+			host.Edit("<type>eHelmet</type>", "<type>eStinger</type>");
+			string output = host.Run("Game2", "wait 21", "press DangerClose", "press stinger", "wait 5.5", "dump Hp");
+			Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
 		}
 		// Walls, swamps, rocks, palms, bunkers stop the player.
 		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen")) {
@@ -124,11 +130,12 @@ public class GameJobs2Tests {
 	}
 
 	/// <summary>
-	/// Walks level 1 straight up to its finish line.
+	/// Walks level 1 straight up to its finish line, after the commands given.
 	/// </summary>
-	static Game Win(TestHost host) {
+	static Game Win(TestHost host, params string[] first) {
 		host.Profile("tutorials=seen");
 		var game = new Game(host);
+		game.Do(first);
 		for (int i = 0; i < 12 && !game.Log.ToString().Contains("sound: Win"); i++) game.Step();
 		Assert.Contains("sound: Win", game.Log.ToString());
 		return game;
@@ -158,9 +165,10 @@ public class GameJobs2Tests {
 		using var host = new TestHost().Profile("tutorials=seen", "currentLevel=3");
 		string output = host.Run("Game2", "wait 1", "key UpArrow", "wait 1", "key Escape", "dump pauseScore", "dump pauseTimer",
 			"dump pauseLevelNumber", "wait 2", "dump pauseTimer", "key UpArrow", "wait 1", "board",
-			"press soundButton", "press musicButton", "send UiController ShowHelpPopup", "dump helpPopup", "key Escape", "dump helpPopup",
-			"send UiController PauseMainMenu", "dump ConfirmationPopup", "press No", "key Escape", "key UpArrow", "wait 1", "board",
-			"key A", "dump InventoryUI", "key A", "key Escape", "send UiController PauseRestartButton", "key Return", "wait 1", "board");
+			"press soundButton", "press musicButton", "press PauseHelp", "dump helpPopup", "key Escape", "dump helpPopup",
+			"press PauseMainMenu", "dump ConfirmationPopup", "press No", "press PauseResume", "key UpArrow", "wait 1", "board",
+			"key A", "dump InventoryUI", "key A", "key Escape", "press PauseInventory", "key Escape", "key Escape", "press PauseRestart",
+			"key Return", "wait 1", "board");
 		Assert.Matches("pauseScore [^\n]*\"SCORE: [1-9]\\d*\"", output);
 		Assert.Matches("pauseTimer [^\n]*(\"0:0[12]\")[^$]*pauseTimer [^\n]*\\1", output);
 		Assert.Contains("pauseLevelNumber (0,0,0) | tk2dTextMesh \"LEVEL 4\"", output);
@@ -170,6 +178,7 @@ public class GameJobs2Tests {
 		Assert.Contains("HIDE_HELP", output);
 		Assert.Contains("Question (0,0,0) | tk2dSprite UiConfirmMainMenu", output);
 		Assert.Contains("InventoryUI (0,0,0) | InventoryView", output);
+		Assert.Contains("HIDE_PAUSE_OPEN_INVENTORY", output);
 		Assert.Contains("RESTART", output);
 		Assert.Contains("<isSound>false</isSound>", host.Saved());
 		Assert.Contains("<isMusic>false</isMusic>", host.Saved());
@@ -179,9 +188,13 @@ public class GameJobs2Tests {
 	[Fact]
 	public void StatisticsListOpensFromTheWinAndTheGameOverViews() {
 		using (var host = new TestHost()) {
-			using Game game = Win(host);
-			string output = game.Do("press WinUI.statButton", "dump WinUI", "key Escape", "dump WinUIStats");
+			// A flag put up on the way adds a fourth row of entries, so the list scrolls.
+			using Game game = Win(host, "rtap 5 0");
+			string output = game.Do("press WinUI.statButton", "dump WinUI", "drag 480 100 480 500", "wait 1", "dump WinUIStats",
+				"key Escape", "dump WinUIStats");
 			Assert.Matches("OPENED CELLS : [1-9]", output);
+			// Swiped up to its end: the first row is out of sight above, the scroll bar at its far end.
+			Assert.Matches(@"StattisticScroll \(0,1,0\)[^$]*Block \(0,0.3,1\)", output);
 			Assert.Contains("HEALTH REMAINED", output);
 			Assert.Contains("EARNED COINS", output);
 			Assert.Contains("CLOSE_WIN_STATISTIC", output);

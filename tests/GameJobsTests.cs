@@ -14,13 +14,15 @@ using Xunit;
 public class GameJobsTests {
 	[Fact]
 	public void CampaignLevelStartsFromTheProfilesCurrentLevel() {
-		using var host = new TestHost().Profile("currentLevel=10", "zone=2");
-		string output = host.Run("Game2", "wait 1", "board", "dump GameUI");
+		using var host = new TestHost().Profile("currentLevel=10", "zone=2", "currentSkin=eSwag");
+		string output = host.Run("Game2", "wait 1", "board", "dump GameUI", "dump Player");
 		// Level 11 of the levels file: 11 columns, 18 rows and the finish line; zone 2 adds a life.
 		Assert.Matches(@"\n 18 00000000000\r?\n 17 \.{11}\r?\n", output);
 		Assert.Matches(@"\n  0 \.*P\.*\r?\n", output);
 		Assert.Contains("Score (0,0,0) | tk2dTextMesh \"0\"", output);
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"11/11\"", output);
+		// The sapper wears the profile's skin.
+		Assert.Matches(@"Player [^\n]*tk2dSprite eSwag", output);
 		Assert.DoesNotContain("Exception", output);
 		Assert.DoesNotContain("level finished", output);
 	}
@@ -67,7 +69,7 @@ public class GameJobsTests {
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
 		for (int i = 0; i < 80 && !output.Contains("6/10"); i++) output = game.Explore(true) + game.Do("dump Hp");
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"6/10\"", output);
-		output = game.Do("wait 2", "send UiController HealButton", "dump Hp");
+		output = game.Do("wait 2", "press heal", "dump Hp");
 		Assert.Contains("sound: Heal", output);
 		Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
 		for (int i = 0; i < 80 && !Regex.IsMatch(output, "(?m)^GameOverUI "); i++) {
@@ -152,10 +154,10 @@ public class GameJobsTests {
 		Assert.Matches("popupNameText .*\"(MEDKIT|COINS?)\"", output);
 		if (output.Contains("MEDKIT")) Assert.Contains("healCountLabel (0,0,0) | tk2dTextMesh \"2\"", output);
 		bool coin = !output.Contains("MEDKIT");
-		output = game.Do("send UiController ClosePopup", "wait 0.5");
+		output = game.Do("press PopupClose", "wait 0.5");
 		Assert.Contains("HIDE_POPUP", output);
 		// A coin goes to the purse, saved when the pause menu leads back to the main menu.
-		game.Do("key Escape", "send UiController PauseMainMenu");
+		game.Do("key Escape", "press PauseMainMenu");
 		Assert.Contains($"<coin>{(coin ? 11 : 10)}</coin>", host.Saved());
 		Assert.DoesNotContain("Exception", game.Log.ToString());
 	}
@@ -195,5 +197,17 @@ public class GameJobsTests {
 			}
 			Assert.DoesNotContain("Exception", game.Log.ToString());
 		}
+	}
+
+	[Fact]
+	public void DynamiteOpensALitNeighbourWhileThePlayerStays() {
+		using var host = new TestHost().Profile();
+		host.Edit("<type>eHelmet</type>", "<type>eBlende</type>");
+		using var game = new Game(host);
+		int column = game.Column;
+		game.Do("press blende", "wait 0.2", $"tap 1 {column}", "wait 1");
+		Assert.Equal((0, column), (game.Row, game.Column));
+		Assert.True(char.IsDigit(game.At(1, column)), game.Log.ToString());
+		Assert.DoesNotContain("Exception", game.Log.ToString());
 	}
 }

@@ -54,7 +54,7 @@ public class MenuJobsTests {
 		host.Edit("<coin>\\d+<", "<coin>30<");
 		output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.campaignMode", "dump BonusPopup",
 			"press MenuController.closePopup", "press MenuController.ContinueButton", "dump BonusPopup",
-			"send MenuController WhiteBuyButtonPressed", "dump LevelMap");
+			"press PopupView.WhiteBuyButton", "key Return", "dump LevelMap");
 		Clean(output);
 		Assert.Contains("\"CAMPAIGN FAILED\"", output);
 		Assert.Contains("\"EXTRA LIFE\"", output);
@@ -71,14 +71,23 @@ public class MenuJobsTests {
 		Assert.Contains("\"0 / 30\"", output);
 		Assert.Contains("<globalHp>3</globalHp>", host.Saved());
 		Assert.Contains("<lastComplete>-1</lastComplete>", host.Saved());
+
+		// Back on the map from the campaign's last level: it tells that the puzzle mode is open, until that pop-up is closed.
+		host.Edit("<lastComplete>-?\\d+<", "<lastComplete>29<");
+		host.Edit("isMap=\"false\"", "isMap=\"true\"");
+		output = host.Run("Menu", "wait 0.3", "dump _puzzleModeOpenedPopup", "press closePuzzleOpenedPopup", "dump _puzzleModeOpenedPopup");
+		Assert.Contains("closePuzzleOpenedPopup (0,0,0) | tk2dButton", output);
+		Assert.EndsWith("error: dump _puzzleModeOpenedPopup: no active object _puzzleModeOpenedPopup", output.Trim());
 	}
 
 	[Fact]
 	public void LockedRandomAndSurvivalAreBoughtThenStart() {
 		using var host = new TestHost().Profile("coin=500");
-		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.puzzleMode",
-			"press MenuController.randomButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed",
-			"press MenuController.survivalButton", "dump BonusPopup", "send MenuController WhiteBuyButtonPressed", "dump puzzle",
+		// A clear-progress dialog declined before: Return after the purchase confirms no dialog.
+		string output = host.Run("Menu", "wait 0.3", "press MenuController.options", "press MenuController.clearProgress",
+			"press ConfirmationPopup.noButton", "key Escape", "press MenuController.campaign", "press MenuController.puzzleMode",
+			"press MenuController.randomButton", "dump BonusPopup", "press PopupView.WhiteBuyButton", "key Return",
+			"press MenuController.survivalButton", "dump BonusPopup", "press PopupView.WhiteBuyButton", "dump puzzle",
 			"press MenuController.randomButton", "wait 0.3", "dump __GameController");
 		Clean(output);
 		Assert.Contains("\"RANDOM MODE\"", output);
@@ -99,7 +108,7 @@ public class MenuJobsTests {
 		using var host = new TestHost().Profile("coin=60");
 		// One skin: "next" opens the skin shop. A preview is what a save then writes as worn.
 		string output = host.Run("Menu", "wait 0.3", "press MenuController.nextSkinButton", "wait 0.1", "dump SkinEng",
-			"send SkinSwag SkinPreviewHandler", "press Skins/SkinEng/SkinEngBuy", "dump Skins");
+			"press SkinSwagPreview", "press Skins/SkinEng/SkinEngBuy", "dump Skins");
 		Clean(output);
 		Assert.Contains("SkinEngBuy (0.5,60,3) | tk2dSprite UiShopGreen", output);
 		Assert.Contains("SkinBintBuy (0.5,0,3) | tk2dSprite UiShopRed", output);
@@ -112,7 +121,7 @@ public class MenuJobsTests {
 		Assert.Contains("OriginalSkin=\"eStandart\"", saved);
 
 		output = host.Run("Menu", "wait 0.3", "press MenuController.menuShopButton", "press ShopController.skinTab",
-			"send SkinEng OnSelectPressed", "dump SkinEng", "press MenuController.navigateBack", "press MenuController.prevSkinButton");
+			"press SkinEngSelect", "dump SkinEng", "press MenuController.navigateBack", "press MenuController.prevSkinButton");
 		Clean(output);
 		Assert.Contains("SkinEngSelected (0.5,60,3) | tk2dButton", output);
 		Assert.DoesNotContain("SkinEngBuy", output);
@@ -153,9 +162,10 @@ public class MenuJobsTests {
 	[Fact]
 	public void InAppShopAsksTheStoreWhichAnswersUnpaid() {
 		using var host = new TestHost();
-		string output = host.Run("Menu", "wait 0.3", "press MenuController.menuShopButton", "press ShopController.skinTab",
-			"press Skins/SkinEng/SkinEngBuy", "wait 0.1", "dump SuperShopSwipe", "press SuperShopSwipe/1", "dump UICamera",
-			"send MenuController CloseSuperShop");
+		// Ten coins are too few for the random mode: its pop-up's red button opens the in-app shop.
+		string output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "press MenuController.puzzleMode",
+			"press MenuController.randomButton", "press PopupView.RedBuyButton", "wait 0.1", "dump SuperShopSwipe", "press SuperShopSwipe/1",
+			"dump UICamera", "press SuperShopClose");
 		Clean(output);
 		Assert.Contains("CountText (-0.37,-0.67,4) | tk2dTextMesh \"125\"", output);
 		Assert.Contains("PriceText (-0.37,-0.67,4) | tk2dTextMesh \"$3.99\"", output);
@@ -282,7 +292,7 @@ public class MenuJobsTests {
 			"press MenuController.achievButton", "wait 0.1", "dump", "key Escape", "press MenuController.mapLeaderboardBtn", "dump", "key Escape",
 			"press MenuController.levelInventory", "dump", "press MenuController.navigateShop", "wait 0.1", "dump",
 			"press ShopController.skinTab", "wait 0.1", "dump", "press Skins/SkinBint/SkinBintBuy", "wait 0.1", "dump",
-			"send MenuController CloseSuperShop", "key Escape", "key Escape", "key Escape", "press MenuController.campaign",
+			"press SuperShopClose", "key Escape", "key Escape", "key Escape", "press MenuController.campaign",
 			"press MenuController.puzzleMode", "press MenuController.randomButton", "dump", "press MenuController.closePopup", "key Escape",
 			"key Escape", "press MenuController.options", "dump");
 		Clean(output);
