@@ -22,7 +22,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Timer> invokes = new List<Timer>(), destroys = new List<Timer>();
         static readonly List<List<Action>> inputFrames = new List<List<Action>>();
-        static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         static bool holding;
@@ -128,8 +127,6 @@ namespace UnityEngine
             Input.down.Clear();
             Input.up.Clear();
             Input.clicks.Clear();
-            Input.held.ExceptWith(released);
-            released.Clear();
         }
 
         /// <summary>Runs frames of 1/30 s for the given game time.</summary>
@@ -143,8 +140,8 @@ namespace UnityEngine
         public static void QueueKey(KeyCode key)
         {
             int slot = inputFrames.Count;
-            InputAt(slot).Add(() => { Input.down.Add(key); Input.held.Add(key); });
-            InputAt(slot + 1).Add(() => { Input.up.Add(key); released.Add(key); });
+            InputAt(slot).Add(() => Input.down.Add(key));
+            InputAt(slot + 1).Add(() => Input.up.Add(key));
         }
 
         /// <summary>Clicks a mouse button at a screen point (origin bottom left): down and up on the
@@ -156,9 +153,7 @@ namespace UnityEngine
             {
                 Input.mousePosition = screenPoint;
                 Input.down.Add(key);
-                Input.held.Add(key);
                 Input.up.Add(key);
-                released.Add(key);
                 if (button == 0) Input.clicks.Add(screenPoint);
             });
         }
@@ -175,8 +170,8 @@ namespace UnityEngine
                 InputAt(slot + i).Add(() =>
                 {
                     Input.mousePosition = point;
-                    if (first) { Input.down.Add(KeyCode.Mouse0); Input.held.Add(KeyCode.Mouse0); }
-                    if (last) { Input.up.Add(KeyCode.Mouse0); released.Add(KeyCode.Mouse0); }
+                    if (first) Input.down.Add(KeyCode.Mouse0);
+                    if (last) Input.up.Add(KeyCode.Mouse0);
                 });
             }
         }
@@ -199,10 +194,8 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             inputFrames.Clear();
-            released.Clear();
             Input.down.Clear();
             Input.up.Clear();
-            Input.held.Clear();
             Input.clicks.Clear();
             Input.mousePosition = Vector3.zero;
             Resources.loaded.Clear();

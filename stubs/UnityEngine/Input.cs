@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static readonly List<Vector3> clicks = new List<Vector3>();   // left-button releases this frame
 
         public static Vector3 mousePosition { get; internal set; }
