@@ -40,17 +40,20 @@ public class RulesFieldTests : InProcess {
 		}
 	}
 
-	[Fact]
-	public void MineCountsTellTheMinesAroundAndNoAreaHoldsMoreThanTheMarkerValue() {
+	[Theory]
+	[InlineData(GameMode.eCampaign)]
+	[InlineData(GameMode.eRandom)]   // three pieces: the counts reach across their seams
+	public void MineCountsTellTheMinesAroundAndNoAreaHoldsMoreThanTheMarkerValue(GameMode mode) {
+		PlayerInfo.instance.gameMode = mode;
 		LoadGame(24);
-		Field field = Field;
+		Cell[,] cells = GameFacade.instance.gameFactory.GlobalMatrix;
 		int mines = 0;
-		foreach (Cell cell in Cells(field)) {
+		foreach (Cell cell in cells) {
 			int expected = 0;
-			for (int row = cell.row - 1; row <= cell.row + 1; row++) {
+			for (int row = cell.GlobalRow - 1; row <= cell.GlobalRow + 1; row++) {
 				for (int column = cell.column - 1; column <= cell.column + 1; column++) {
-					if (row >= 0 && row < field.length && column >= 0 && column < field.width) {
-						Cell near = field.fields[row, column];
+					if (row >= 0 && row < cells.GetLength(0) && column >= 0 && column < cells.GetLength(1)) {
+						Cell near = cells[row, column];
 						expected += near.GetType() == typeof(MineCell) || near.GetType() == typeof(BigMineCell) ? 1 : 0;
 					}
 				}
