@@ -102,4 +102,23 @@ public class RulesPlayerTests : InProcess {
 		info.addAchievProgress(AchievementType.eMiser, 15);
 		Assert.Equal(0, info.getAchiev(AchievementType.eMiser).currentValue);
 	}
+
+	[Fact]
+	public void SurvivalRowsScoreAcrossThePiecesAfterTheFirstIsDropped() {
+		PlayerInfo.instance.gameMode = GameMode.eSurvival;
+		foreach (TutorialType type in System.Enum.GetValues(typeof(TutorialType))) PlayerInfo.instance.setTutorialState(type, true);
+		LoadGame(0);
+		Player player = GameFacade.instance.player;
+		PlayerController controller = GameFacade.instance.playerController;
+		// From the last row of a piece, a step up into the next one's first row: the second such
+		// step enters the third piece and drops the first.
+		for (int piece = 1; piece <= 2; piece++) {
+			int score = player.getScore(Player.ScoreType.eOpenLines);
+			controller.changeCellPosition(15, 0);
+			controller.moveUp(new UnityEngine.Vector2(0, 1));
+			UnityEngine.Engine.Run(1f);
+			Assert.Equal(score + GameConstants.ScoreTypeToInt[Player.ScoreType.eOpenLines], player.getScore(Player.ScoreType.eOpenLines));
+		}
+		Assert.Equal(2 * 16, player.openLine);
+	}
 }

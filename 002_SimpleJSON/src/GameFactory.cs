@@ -15,7 +15,7 @@ using UnityEngine;
 public class GameFactory : MonoBehaviour
 {
     public const float CellSize = 1f;
-    private const int PieceLength = 16;
+    public const int PieceLength = 16;
     private const int RandomPieces = 3;
     private const int BackCells = 3;
 

@@ -212,9 +212,11 @@ public class PlayerController : MonoBehaviour
             isComplete = true;
         }
         Player player = GameFacade.instance.player;
-        if (entered.GlobalRow > player.openLine)
+        // Rows count across the pieces, the dropped ones too, as the line counter does.
+        int line = entered.row + GameFactory.PieceLength * GameFacade.instance.gameFactory.realFieldIndex;
+        if (line > player.openLine)
         {
-            player.openLine = entered.GlobalRow;
+            player.openLine = line;
             player.addScore(Player.ScoreType.eOpenLines, GameConstants.ScoreTypeToInt[Player.ScoreType.eOpenLines]);
         }
         entered.Interact(this);
