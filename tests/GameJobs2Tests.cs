@@ -189,6 +189,15 @@ public class GameJobs2Tests {
 			Assert.Matches("Hp [^\n]*\"10/10\"[^$]*Hp [^\n]*\"6/10\"", output);
 			Assert.Contains("error: dump stinger: no active object", output);
 		}
+		// A fence corner: at level 6, (3,4) is fenced below and on its right, so a diagonal step into
+		// it from (2,5) is refused.
+		using (var host = new TestHost()) {
+			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>5</currentLevel>"));
+			using var game = new Game(host);
+			string output = game.Do("dump Cell3_4", "dump Cell3_5", "tap 1 3", "wait 0.5", "tap 2 4", "wait 0.5", "tap 2 5", "wait 0.5", "tap 3 4", "wait 0.5");
+			Assert.Matches(@"\n  eDown [^$]*\n  eLeft ", output);
+			Assert.Equal((2, 5), (game.Row, game.Column));
+		}
 		// Walls, swamps, rocks, palms, bunkers stop the player. The walk is blind: a new game when
 		// a mine ends it first.
 		for (int attempt = 0; attempt < 4; attempt++) {

@@ -181,7 +181,7 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Rocks, walls, gates, standing bunkers and flagged cells stop the player, swamp does without
-    /// boots, and so does a fence on the side of the move.
+    /// boots, and so does a fence on the side of the move, of the cell left or of the cell entered.
     /// </summary>
     private bool canEnter(Cell from, Cell to)
     {
@@ -193,8 +193,10 @@ public class PlayerController : MonoBehaviour
         int rows = to.GlobalRow - from.GlobalRow;
         int columns = to.column - from.column;
         Field field = from.CurrentField;
-        return !(rows > 0 && field.isContainFence(Fence.eUp, from) || rows < 0 && field.isContainFence(Fence.eDown, from)
-            || columns > 0 && field.isContainFence(Fence.eRight, from) || columns < 0 && field.isContainFence(Fence.eLeft, from));
+        return !(rows > 0 && (field.isContainFence(Fence.eUp, from) || to.CurrentField.isContainFence(Fence.eDown, to))
+            || rows < 0 && (field.isContainFence(Fence.eDown, from) || to.CurrentField.isContainFence(Fence.eUp, to))
+            || columns > 0 && (field.isContainFence(Fence.eRight, from) || to.CurrentField.isContainFence(Fence.eLeft, to))
+            || columns < 0 && (field.isContainFence(Fence.eLeft, from) || to.CurrentField.isContainFence(Fence.eRight, to)));
     }
 
     /// <summary>
