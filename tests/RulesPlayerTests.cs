@@ -49,6 +49,17 @@ public class RulesPlayerTests : InProcess {
 	}
 
 	[Fact]
+	public void GasSettlingOnTheStandingPlayerPutsACarriedMaskOn() {
+		Player player = StartLevel();
+		player.addBonus(typeof(MaskBonus));
+		GameFacade.instance.playerController.cell.isPosion = true;
+		UnityEngine.Engine.Run(2.5f);
+		Assert.True(player.mask);
+		Assert.Equal(10f, player.currentHp);
+		Assert.False(player.inventory.isContainBonus(typeof(MaskBonus)));
+	}
+
+	[Fact]
 	public void HealingStopsAtTheMaximumAndHpStopsAtZero() {
 		Player player = StartLevel();
 		PlayerInfo.instance.deleteBonus(BonusType.eHelmet);

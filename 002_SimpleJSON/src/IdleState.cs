@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Free to walk and use the tools. A gas cloud settling on the player's cell poisons the player
-/// unless the mask is on.
+/// Free to walk and use the tools. A gas cloud settling on the player's cell puts a carried mask
+/// on, as a step into gas does (Cell.Interact), and poisons the player unless the mask is on.
 /// </summary>
 public class IdleState : PlayerState
 {
@@ -22,6 +22,10 @@ public class IdleState : PlayerState
     {
         base.update();
         Cell cell = playerController.cell;
+        if (cell.isPosion && !GameFacade.instance.player.mask && GameFacade.instance.player.inventory.isContainBonus(typeof(MaskBonus)))
+        {
+            new MaskBonus().use(cell);
+        }
         if (cell.isPosion && !GameFacade.instance.player.mask)
         {
             playerController.changeState(new PoisonState(playerController), true);
