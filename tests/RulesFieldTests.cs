@@ -108,6 +108,15 @@ public class RulesFieldTests : InProcess {
 	}
 
 	[Fact]
+	public void EveryRockOfAClusterIsSizedSmallOrBigOrCoveredByABigOne() {
+		LoadGame(3);
+		RockCell[] rocks = Cells(Field).OfType<RockCell>().ToArray();
+		Assert.NotEmpty(rocks);
+		Assert.All(rocks, r => Assert.Contains(r.rockSize, new[] { RockCell.RockSize.eSmall, RockCell.RockSize.eBig, RockCell.RockSize.eNone }));
+		Assert.Equal(3 * rocks.Count(r => r.rockSize == RockCell.RockSize.eBig), rocks.Count(r => r.rockSize == RockCell.RockSize.eNone));
+	}
+
+	[Fact]
 	public void WallGateOpensOnThePathAndItsKeyLiesJustAbove() {
 		LoadGame(11);
 		Field field = Field;

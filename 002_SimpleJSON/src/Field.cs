@@ -1657,15 +1657,15 @@ public class Field {
 			for( int column = 0; column < width; column++ ) {
 				if( fields[row, column].GetType().Equals( typeof(RockCell) ) ) {
 					RockCell rocCell = fields[row, column] as RockCell;
-					if( rocCell.rockSize == RockCell.RockSize.eNone ) {
+					if( rocCell.rockSize == RockCell.RockSize.eNotDefined ) {
 						int count = 0;
-						if( column + 1 < width && fields[row, column + 1].GetType().Equals( typeof(RockCell) ) && ( fields[row, column + 1] as RockCell ).rockSize == RockCell.RockSize.eNone ) {
+						if( column + 1 < width && fields[row, column + 1].GetType().Equals( typeof(RockCell) ) && ( fields[row, column + 1] as RockCell ).rockSize == RockCell.RockSize.eNotDefined ) {
 							count++;
 						}
-						if( column + 1 < width && row + 1 < length && fields[row + 1, column + 1].GetType().Equals( typeof(RockCell) ) && ( fields[row + 1, column + 1] as RockCell ).rockSize == RockCell.RockSize.eNone ) {
+						if( column + 1 < width && row + 1 < length && fields[row + 1, column + 1].GetType().Equals( typeof(RockCell) ) && ( fields[row + 1, column + 1] as RockCell ).rockSize == RockCell.RockSize.eNotDefined ) {
 							count++;
 						}
-						if( row + 1 < length && fields[row + 1, column].GetType().Equals( typeof(RockCell) ) && ( fields[row + 1, column] as RockCell ).rockSize == RockCell.RockSize.eNone ) {
+						if( row + 1 < length && fields[row + 1, column].GetType().Equals( typeof(RockCell) ) && ( fields[row + 1, column] as RockCell ).rockSize == RockCell.RockSize.eNotDefined ) {
 							count++;
 						}
 						if( count == 3 ) {
@@ -1673,8 +1673,8 @@ public class Field {
 							RockCell rockCellDown = fields[row + 1, column] as RockCell;
 							RockCell rockCellRight = fields[row, column + 1] as RockCell;
 							RockCell rockCellRightDown = fields[row + 1, column + 1] as RockCell;
-							// The three covered cells stay eNone, so the scan still sees them as
-							// unsized and does not mark them small.
+							// The three covered cells are set to eNone, so the scan no longer sees
+							// them as unsized: they are neither drawn twice nor marked small.
 							rockCellDown.rockSize = RockCell.RockSize.eNone;
 							rockCellRight.rockSize = RockCell.RockSize.eNone;
 							rockCellRightDown.rockSize = RockCell.RockSize.eNone;
