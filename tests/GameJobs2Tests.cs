@@ -179,6 +179,19 @@ public class GameJobs2Tests {
 				Assert.NotEqual(stood.Value.before, stood.Value.after);
 			}
 		}
+		// The mask hints follow the gas: standing at (10,6) of level 10 beside where the first cloud
+		// settles, the poisoned (11,6) has a mask icon while the gas is there, none once it has gone.
+		using (var host = new TestHost()) {
+			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>9</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));
+			using var game = new Game(host);
+			game.Do(new[] { "1 3", "2 3", "3 3", "4 3", "5 3", "6 4", "7 5", "8 6", "9 6", "10 6" }.SelectMany(c => new[] { "tap " + c, "wait 0.3" }).ToArray());
+			Assert.Equal((10, 6), (game.Row, game.Column));
+			string dump = "";
+			for (int i = 0; i < 15 && !Regex.IsMatch(dump, "poison [^\n]* on"); i++) dump = game.Do("wait 1", "dump Cell11_6");
+			Assert.Contains("tk2dSprite bonusMask |", dump);
+			for (int i = 0; i < 15 && Regex.IsMatch(dump, "poison [^\n]* on"); i++) dump = game.Do("wait 1", "dump Cell11_6");
+			Assert.DoesNotContain("BonusIcon", dump);
+		}
 		// A plane: the danger alert pauses the game; once closed, the plane strikes 5 s later (4 hp, no helmet).
 		using (var host = new TestHost()) {
 			Profile(host, "eCampaign", false, ("<currentLevel>0</currentLevel>", "<currentLevel>10</currentLevel>"), ("<type>eHelmet</type>", "<type>eMask</type>"));

@@ -25,7 +25,8 @@ public class PoisonClouds : MonoBehaviour
     /// After firstShow seconds the cloud settles on rows begin..end at a random column for
     /// lifeTime seconds, then clears and comes back after waitTime seconds, for as long as the
     /// player stays on the field it first covered (survival adds fields with their own clouds).
-    /// Each span is drawn anew from its begin..end range.
+    /// Each span is drawn anew from its begin..end range. The icons around the player are redrawn
+    /// as the cloud comes and goes, as after a step, so the mask hints follow the gas.
     /// </summary>
     private IEnumerator Cloud(CloudOfGasOptionInfo info)
     {
@@ -36,8 +37,10 @@ public class PoisonClouds : MonoBehaviour
             int row = Mathf.Clamp(Random.Range(info.begin, info.end + 1), 0, field.length - 4);
             int column = Random.Range(0, field.width - 3);
             field.createPoisonCloud(row, column, false);
+            GameFacade.instance.playerController.redrawIconsAtSameCell();
             yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.lifeTimeBegin, info.lifeTimeEnd)));
             field.createPoisonCloud(row, column, true);
+            GameFacade.instance.playerController.redrawIconsAtSameCell();
             yield return StartCoroutine(GameFacade.instance.model.waitPlaying(Random.Range((float)info.waitTimeBegin, info.waitTimeEnd)));
         }
     }
