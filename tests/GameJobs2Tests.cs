@@ -56,8 +56,7 @@ public class GameJobs2Tests {
 
 	/// <summary>
 	/// Walks (arrow keys) onto a poisoned cell while the cloud is there, stands, and returns the
-	/// health before and after standing, or null when the cloud went first. A cloud that settles
-	/// on the standing player does not poison: only a step into the gas counts.
+	/// health before and after standing, or null when the cloud went first.
 	/// </summary>
 	static (string before, string after, string player)? StandInGas(Game game) {
 		bool steppedIn = false;
@@ -99,6 +98,19 @@ public class GameJobs2Tests {
 				Assert.NotEqual(stood.Value.before, stood.Value.after);
 			}
 		}
+		// The mask hints follow the gas: standing at (10,6) of level 10 beside where the first cloud
+		// settles, the poisoned (11,6) has a mask icon while the gas is there, none once it has gone.
+		using (var host = new TestHost().Profile("tutorials=seen", "currentLevel=9")) {
+			host.Edit("<type>eHelmet</type>", "<type>eMask</type>");
+			using var game = new Game(host);
+			game.Do(new[] { "1 3", "2 3", "3 3", "4 3", "5 3", "6 4", "7 5", "8 6", "9 6", "10 6" }.SelectMany(c => new[] { "tap " + c, "wait 0.3" }).ToArray());
+			Assert.Equal((10, 6), (game.Row, game.Column));
+			string dump = "";
+			for (int i = 0; i < 15 && !Regex.IsMatch(dump, "poison [^\n]* on"); i++) dump = game.Do("wait 1", "dump Cell11_6");
+			Assert.Contains("tk2dSprite bonusMask |", dump);
+			for (int i = 0; i < 15 && Regex.IsMatch(dump, "poison [^\n]* on"); i++) dump = game.Do("wait 1", "dump Cell11_6");
+			Assert.DoesNotContain("BonusIcon", dump);
+		}
 		// A plane: the danger alert pauses the game; once closed, the plane strikes 5 s later (4 hp, no helmet).
 		using (var host = new TestHost().Profile("tutorials=seen", "currentLevel=10")) {
 			host.Edit("<type>eHelmet</type>", "<type>eMask</type>");
@@ -114,6 +126,14 @@ public class GameJobs2Tests {
 			host.Edit("<type>eHelmet</type>", "<type>eStinger</type>");
 			string output = host.Run("Game2", "wait 21", "press DangerClose", "press stinger", "wait 5.5", "dump Hp");
 			Assert.Contains("Hp (0,0,0) | tk2dTextMesh \"10/10\"", output);
+		}
+		// A fence corner: at level 6, (3,4) is fenced below and on its right, so a diagonal step into
+		// it from (2,5) is refused.
+		using (var host = new TestHost().Profile("tutorials=seen", "currentLevel=5")) {
+			using var game = new Game(host);
+			string output = game.Do("dump Cell3_4", "dump Cell3_5", "tap 1 3", "wait 0.5", "tap 2 4", "wait 0.5", "tap 2 5", "wait 0.5", "tap 3 4", "wait 0.5");
+			Assert.Matches(@"\n  eDown [^$]*\n  eLeft ", output);
+			Assert.Equal((2, 5), (game.Row, game.Column));
 		}
 		// Walls, swamps, rocks, palms, bunkers stop the player.
 		using (var host = new TestHost().Profile("gameMode=eRandom", "tutorials=seen")) {

@@ -197,7 +197,7 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Rocks, walls, gates, standing bunkers and flagged cells stop the player, swamp does without
-    /// boots, and so does a fence on the side of the move.
+    /// boots, and so does a fence on the side of the move, of the cell left or of the cell entered.
     /// </summary>
     private bool canEnter(Cell from, Cell to)
     {
@@ -209,8 +209,10 @@ public class PlayerController : MonoBehaviour
         int rows = to.GlobalRow - from.GlobalRow;
         int columns = to.column - from.column;
         Field field = from.CurrentField;
-        return !(rows > 0 && field.isContainFence(Fence.eUp, from) || rows < 0 && field.isContainFence(Fence.eDown, from)
-            || columns > 0 && field.isContainFence(Fence.eRight, from) || columns < 0 && field.isContainFence(Fence.eLeft, from));
+        return !(rows > 0 && (field.isContainFence(Fence.eUp, from) || to.CurrentField.isContainFence(Fence.eDown, to))
+            || rows < 0 && (field.isContainFence(Fence.eDown, from) || to.CurrentField.isContainFence(Fence.eUp, to))
+            || columns > 0 && (field.isContainFence(Fence.eRight, from) || to.CurrentField.isContainFence(Fence.eLeft, to))
+            || columns < 0 && (field.isContainFence(Fence.eLeft, from) || to.CurrentField.isContainFence(Fence.eRight, to)));
     }
 
     /// <summary>
@@ -228,9 +230,11 @@ public class PlayerController : MonoBehaviour
             isComplete = true;
         }
         Player player = GameFacade.instance.player;
-        if (entered.GlobalRow > player.openLine)
+        // Rows count across the pieces, the dropped ones too, as the line counter does.
+        int line = entered.row + GameFactory.PieceLength * GameFacade.instance.gameFactory.realFieldIndex;
+        if (line > player.openLine)
         {
-            player.openLine = entered.GlobalRow;
+            player.openLine = line;
             player.addScore(Player.ScoreType.eOpenLines, GameConstants.ScoreTypeToInt[Player.ScoreType.eOpenLines]);
         }
         entered.Interact(this);
