@@ -22,13 +22,16 @@ public class IdleState : PlayerState
     {
         base.update();
         Cell cell = playerController.cell;
-        if (cell.isPosion && !GameFacade.instance.player.mask && GameFacade.instance.player.inventory.isContainBonus(typeof(MaskBonus)))
-        {
-            new MaskBonus().use(cell);
-        }
         if (cell.isPosion && !GameFacade.instance.player.mask)
         {
-            playerController.changeState(new PoisonState(playerController), true);
+            if (GameFacade.instance.player.containBonus(typeof(MaskBonus)))
+            {
+                new MaskBonus().use(cell);
+            }
+            else
+            {
+                playerController.changeState(new PoisonState(playerController), true);
+            }
         }
     }
 }

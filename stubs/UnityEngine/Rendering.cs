@@ -68,7 +68,6 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
 
-
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         public Bounds bounds

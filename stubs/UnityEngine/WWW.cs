@@ -47,7 +47,6 @@ namespace UnityEngine
             });
         }
 
-
         /// <summary>
         /// Whether the download has ended, waiting for it at most the given real time: a frame lasts
         /// as long as in a running game while a coroutine waits on a download.
