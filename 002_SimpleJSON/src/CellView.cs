@@ -246,7 +246,9 @@ public class CellView : MonoBehaviour
 			}
 			
 			CellsBuilder.instance.deleteElement (transform, "Flag");
-            DispelFog();
+			if (fog != null) {
+				DispelFog();
+			}
 		}		
 
 		if (model.GetType().Equals(typeof(FinishCell))) {
@@ -315,9 +317,9 @@ public class CellView : MonoBehaviour
 
 		    Vector3 offset = gameObject.transform.position - GameFacade.instance.playerController.currentCellObject.transform.position;
 		    float sqrLen = offset.sqrMagnitude;
-			// The delay shrinks as distance grows, for example 10 units away gives 1 / 100 × 0.2 =
-			// 0.002 seconds; at zero distance the wait is infinite.
-			yield return new WaitForSeconds(1.0f / sqrLen * 0.2f);
+			// The delay grows with squared distance, as in ShowLight, so lights go out from the
+			// player outward; the player's own cell goes out at once.
+			yield return new WaitForSeconds(sqrLen * 0.005f);
 			
             float speed = 4.0f;		    
 
@@ -360,7 +362,7 @@ public class CellView : MonoBehaviour
 	}	
 		
 	/// <summary>
-	/// Fog must exist here; callers check for it, except when a mine is cleared.
+	/// Fog must exist here; callers check for it.
 	/// </summary>
 	private void DispelFog()
 	{
