@@ -158,11 +158,13 @@ public class RulesFieldTests : InProcess {
 		return ShortestPath.FindShortestPath(field.fields[6, 1], field.fields[6, 7]);
 	}
 
-	[Fact]
-	public void ShortestPathGoesAroundABlockedCellThroughTheWidenedBand() {
-		Cell[] steps = RouteAlongRow6(c => c.row == 6 && c.column != 4 || c.row == 5 && c.column == 4).Cast<Cell>().ToArray();
+	[Theory]
+	[InlineData(5)]
+	[InlineData(7)]   // past both cells' row: the band widens on that side too
+	public void ShortestPathGoesAroundABlockedCellThroughTheWidenedBand(int detourRow) {
+		Cell[] steps = RouteAlongRow6(c => c.row == 6 && c.column != 4 || c.row == detourRow && c.column == 4).Cast<Cell>().ToArray();
 		Field field = Field;
-		Assert.Equal(new[] { field.fields[6, 2], field.fields[6, 3], field.fields[5, 4], field.fields[6, 5], field.fields[6, 6], field.fields[6, 7] }, steps);
+		Assert.Equal(new[] { field.fields[6, 2], field.fields[6, 3], field.fields[detourRow, 4], field.fields[6, 5], field.fields[6, 6], field.fields[6, 7] }, steps);
 	}
 
 	[Fact]

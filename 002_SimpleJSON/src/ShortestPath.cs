@@ -81,8 +81,9 @@ public static class Dejstra
 	}
 
 	/// <summary>
-	/// The band spans the rows between the two cells plus adjastingValue extra rows, and every
-	/// column. Its height is capped at the board height. Vertex number is bandRow * width + column;
+	/// The band spans the rows between the two cells plus adjastingValue extra rows on each side,
+	/// and every column. Its height is capped at the board height; it is moved down to end at the
+	/// last row there is, and up to hold the farther cell. Vertex number is bandRow * width + column;
 	/// with width 8, band row 2 and column 3 it is 19.
 	/// </summary>
 	private static void BuildCellsMatrix(Cell initialVertexCell, Cell finalVertexCell, int adjastingValue)
@@ -94,9 +95,9 @@ public static class Dejstra
 		int num2 = Mathf.Min(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
 		int num3 = num1 - num2 + 1;
 		int length3 = length1;
-		if (num3 + adjastingValue <= length2)
+		if (num3 + adjastingValue * 2 <= length2)
 		{
-			num3 += adjastingValue;
+			num3 += adjastingValue * 2;
 		}
 		else
 		{
@@ -105,6 +106,8 @@ public static class Dejstra
 		_cells = new Cell[num3, length3];
 		int num4 = Mathf.Min(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
 		int num5 = num4 - adjastingValue >= 0 ? num4 - adjastingValue : 0;
+		num5 = Mathf.Min(num5, GameFacade.instance.gameFactory.GlobalMatrix.GetLength(0) - num3);
+		num5 = Mathf.Max(num5, num1 - num3 + 1);
 		int num6 = num5;
 		for (int index1 = 0; index1 <= num3 - 1; ++index1)
 		{
