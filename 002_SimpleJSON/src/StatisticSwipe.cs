@@ -92,9 +92,12 @@ public class StatisticSwipe : MonoBehaviour
 		}
 
 	    // Despite the field names these hold y values. If every score is zero, obj is empty and
-	    // obj[0] throws.
-	    minXPos = obj[0].localPosition.y;
-		maxXPos = obj[blockCount - 1].localPosition.y;
+	    // they keep their defaults.
+	    if (blockCount > 0)
+	    {
+	        minXPos = obj[0].localPosition.y;
+	        maxXPos = obj[blockCount - 1].localPosition.y;
+	    }
 		
 
 		xDist = maxXPos - minXPos;
