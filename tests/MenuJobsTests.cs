@@ -263,10 +263,13 @@ public class MenuJobsTests {
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("open url: https://www.facebook.com/zalderex", output);
 		Assert.Contains("open url: https://twitter.com/crazysappergame", output);
-		Assert.Contains("open url: mailto:feedback@crazysapper.zalderex.example?subject=Subject&body=Body", output);
+		Assert.Contains("open url: mailto:feedback@crazysapper.zalderex.example?subject=Question+to+the+developers"
+			+ "&body=Type+your+question+or+feedback+here", output);
 		Assert.Contains("open url: http://zalderex.example/projects", output);
 		string[] placements = Regex.Matches(output, "placement requested: (.*)").Select(m => m.Groups[1].Value.Trim()).ToArray();
 		Assert.Equal(new[] { "notification", "open", "main_menu", "between_locations" }, placements);
+		// The loss stopped the music but kept the player's setting.
+		Assert.Contains("<isMusic>true</isMusic>", host.Saved());
 
 		host.Env["UNITY_INTERNET_REACHABILITY"] = "NotReachable";
 		output = host.Run("Menu", "wait 0.3", "press MenuController.options", "press MenuController.faceBtn", "dump connectPrefab",
@@ -311,5 +314,12 @@ public class MenuJobsTests {
 			string rest = texts.Aggregate(text, (s, t) => Regex.Replace(s, Regex.Escape(t), " ", RegexOptions.IgnoreCase));
 			Assert.False(Regex.IsMatch(rest, "[A-Za-z]"), "not from the strings file: " + text);
 		}
+
+		// A profile that can't be read is started afresh.
+		File.WriteAllText(Path.Combine(host.DataPath, "player.xml"), "<PlayerInfo");
+		output = host.Run("Menu", "wait 0.3", "press MenuController.campaign", "dump campaignProgressText");
+		Clean(output);
+		Assert.Contains("\"0 / 30\"", output);
+		Assert.Contains("<coin>10</coin>", host.Saved());
 	}
 }

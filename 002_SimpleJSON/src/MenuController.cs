@@ -691,7 +691,7 @@ public class MenuController : TouchBehaviour
 
 		mailButton.ButtonPressedEvent += (tk2dButton arg0) => 
 		{
-			var url = string.Format("mailto:{0}?subject={1}&body={2}", "feedback@crazysapper.zalderex.example", WWW.EscapeURL("Subject"), WWW.EscapeURL("Body"));
+			var url = string.Format("mailto:{0}?subject={1}&body={2}", "feedback@crazysapper.zalderex.example", WWW.EscapeURL(MailSubject), WWW.EscapeURL(MailBody));
 			Application.OpenURL(url);
 		};
 		
@@ -725,6 +725,8 @@ public class MenuController : TouchBehaviour
 		{
 				if (ConnectReport.HasConnection())
 				{
+					isLeaderboard = true;
+					cascade += 1;
 					_isLeaderboardFromOptions = true;
 					optionsWindow.SetActive(false);
 					leaderBoardWindow.SetActive(true);
@@ -942,6 +944,11 @@ public class MenuController : TouchBehaviour
 
 		closeHelpButton.ButtonPressedEvent += (tk2dButton arg0) =>
 		{
+				isHelp = false;
+				if (cascade != 0)
+				{
+					cascade -= 1;
+				}
 				helpPopup.SetActive(false);
 				mask.SetActive(false);
 		};
@@ -949,7 +956,10 @@ public class MenuController : TouchBehaviour
 		closeHelpButton2.ButtonPressedEvent += (tk2dButton arg0) =>
 		{
 				isHelp = false;
-				cascade -= 1;
+				if (cascade != 0)
+				{
+					cascade -= 1;
+				}
 				Debug.Log("HIDE_HELP");
 				helpPopup.SetActive(false);
 				mask.SetActive(false);
@@ -1387,9 +1397,9 @@ public class MenuController : TouchBehaviour
 	}
 	
 	/// <summary>
-	/// isLoadPlist prevents a second download from starting while one is in flight. The response
-	/// text overwrites config.xml in the persistent data folder, and ParsePlist then clears the
-	/// flag.
+	/// isLoadPlist prevents a second download from starting while one is in flight. A successful
+	/// response's text overwrites config.xml in the persistent data folder, and ParsePlist then
+	/// clears the flag.
 	/// </summary>
 	private IEnumerator DownloadPlist()
 	{
@@ -1399,10 +1409,13 @@ public class MenuController : TouchBehaviour
 			WWW www = new WWW("https://googledrive.com/host/FOLDER_ID/sapperconfig.xml");			
 			yield return www;
 			Debug.Log(www.ToString());
-			// Save config.
-			TextWriter saveFile = new StreamWriter(Application.persistentDataPath + "/config.xml");
-			saveFile.Write(www.text);
-			saveFile.Close();
+			// Save config, unless the download failed.
+			if (www.error == null)
+			{
+				TextWriter saveFile = new StreamWriter(Application.persistentDataPath + "/config.xml");
+				saveFile.Write(www.text);
+				saveFile.Close();
+			}
 			this.ParsePlist();
 		}
 	}

@@ -26,10 +26,13 @@ public class Music
         PlayerInfo.instance.musicEvent += OnMusicChanged;
     }
 
+    /// <summary>
+    /// A null track stops the music.
+    /// </summary>
     public void ChangeTrack(string trackName)
     {
         _track = trackName;
-        if (PlayerInfo.instance.isMusic)
+        if (PlayerInfo.instance.isMusic && trackName != null)
         {
             Debug.Log("music: " + trackName);
         }

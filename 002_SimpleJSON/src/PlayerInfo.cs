@@ -33,9 +33,8 @@ public class PlayerInfo {
 
     [XmlIgnore]
     public static PlayerInfo instance {
-        // Lazily creates the single profile. If the file exists but fails to load, the exception
-        // is swallowed and _instance stays null, so every access retries the load and callers get
-        // null.
+        // Lazily creates the single profile. If the file exists but fails to load, a fresh profile
+        // with the defaults a restart applies is saved in its place.
         get {
             if(_instance == null) {
                 if (File.Exists(FilePath))
@@ -46,6 +45,10 @@ public class PlayerInfo {
                     }
                     catch (Exception)
                     {
+                        isRestart = true;
+                        _instance = new PlayerInfo();
+                        _instance.init();
+                        _instance.Save();
                     }
                 }
                 else
@@ -223,14 +226,13 @@ public class PlayerInfo {
         get {
             return _isOpenRandom;
         }
-        // The menu is told to enable random mode even when the value is false, but not while the
-        // profile is being read (the menu would read the profile again). Analytics fires only
-        // when it is opened.
+        // The menu is told to enable or disable random mode, but not while the profile is being
+        // read (the menu would read the profile again). Analytics fires only when it is opened.
         set {
             _isOpenRandom = value;
 
             if(MenuController.Instance && _instance != null) {
-                MenuController.Instance.RandomModeEnable(true);
+                MenuController.Instance.RandomModeEnable(value);
             }
 
             if(_isOpenRandom) {
@@ -244,13 +246,13 @@ public class PlayerInfo {
         get {
             return _isOpenSurvival;
         }
-        // Same as IsOpenRandom: the menu is enabled on any assignment, and analytics fires only
-        // when survival is opened.
+        // Same as IsOpenRandom: the menu follows the value, and analytics fires only when survival
+        // is opened.
         set {
             _isOpenSurvival = value;
 
             if(MenuController.Instance && _instance != null) {
-                MenuController.Instance.SurvivalModeEnable(true);
+                MenuController.Instance.SurvivalModeEnable(value);
             }
 
             if(_isOpenSurvival) {
@@ -417,10 +419,10 @@ public class PlayerInfo {
                 initBonus();
             }
         }
-        // These calls only lower nothing: the score setters ignore 0 unless the stored score is
-        // already 0.
-        surviveScore = 0;
-        randomScore = 0;
+        // The best scores are cleared through their fields, since the setters keep only a higher
+        // score.
+        _surviveScore = 0;
+        _randomScore = 0;
         isMusic = true;
         isSound = true;        
         IsCompleteCampaign = false;        

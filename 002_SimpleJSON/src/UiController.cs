@@ -800,9 +800,8 @@ public class UiController : MonoBehaviour
                 levelNumber.SetActive(false);
             }
 
-            // Music is turned off in the saved settings on a loss, and loseLevel has already saved
-            // before this line.
-            PlayerInfo.instance.isMusic = false;
+            // The music stops on a loss; the player's music setting is kept.
+            Music.Instance.ChangeTrack(null);
             SoundController.instance.playSound("Lose", true);
             SoundController.instance.playSound("BorisHa", true);
         }
