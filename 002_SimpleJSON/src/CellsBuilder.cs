@@ -403,8 +403,8 @@ public class CellsBuilder
             bunker.transform.parent = cellTransform.transform;
             // The bunker is anchored at the cell's corner, half the width along x and minus half
             // the depth along y, so it can extend over neighbouring cells.
-            bunker.transform.localPosition = new Vector3(cellTransform.renderer.bounds.size.x * 0.5f, -cellTransform.renderer.bounds.size.z * 0.5f, 0);
-            bunker.transform.localEulerAngles = new Vector3(0, 0, -0.01f);
+            bunker.transform.localPosition = new Vector3(cellTransform.renderer.bounds.size.x * 0.5f, -cellTransform.renderer.bounds.size.z * 0.5f, -0.01f);
+            bunker.transform.localEulerAngles = Vector3.zero;
         }
         else if (cell.GetType().Equals(typeof(BonusCell)))
         {

@@ -680,10 +680,10 @@ public class Field {
 					for( int column = currentHorizontalValue; column <= tempColumnValue; column++ ) {
 						addCell( new PathCell( row, column ) );
 					}
-					currentHorizontalValue = tempColumnValue;
 					if( tempColumnValue - currentHorizontalValue == 0 ) {
 						horizontalSectionCount++;
 					}
+					currentHorizontalValue = tempColumnValue;
 					// At the right wall the next row must go straight, since no further right turn
 					// fits.
 					if( tempColumnValue == width - 1 ) {

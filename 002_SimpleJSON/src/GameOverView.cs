@@ -202,6 +202,7 @@ public class GameOverView : MonoBehaviour
 		shopButton.enabled = true;
 		statButton.enabled = true;
 		inventoryButton.enabled = true;
+		achievButton.enabled = true;
 		
 		stats.SetActive(false);
 		statCamera.SetActive(false);
@@ -226,6 +227,7 @@ public class GameOverView : MonoBehaviour
 		shopButton.enabled = false;
 		statButton.enabled = false;
 		inventoryButton.enabled = false;
+		achievButton.enabled = false;
 		
 		statScoreText.text = Localizator.node["KEY_SCORE"].Value + GameFacade.instance.player.getTotalScore();
 		statScoreText.Commit();

@@ -27,7 +27,7 @@ public class LeaderboardItemView : MonoBehaviour
 			this.SetPhoto(this.defaultAvatar);
 			// StartCoroutine can't run on an inactive object, so the local photo is loaded only
 			// while the row is active; otherwise the default picture stays.
-			if(!string.IsNullOrEmpty(_friendInfo.gamecenterId) && base.gameObject.activeSelf)
+			if(!string.IsNullOrEmpty(_friendInfo.gamecenterId) && base.gameObject.activeInHierarchy)
 				base.StartCoroutine(this.LoadPhoto("file://" + this._friendInfo.gamecenterPhoto));
 		}
 		else

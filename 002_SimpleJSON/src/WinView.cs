@@ -182,6 +182,7 @@ public class WinView : MonoBehaviour
 		shopButton.enabled = true;
 		statButton.enabled = true;
 		inventoryButton.enabled = true;
+		achievButton.enabled = true;
 		
 		
 		stats.SetActive(false);
@@ -201,6 +202,7 @@ public class WinView : MonoBehaviour
 		shopButton.enabled = false;
 		statButton.enabled = false;
 		inventoryButton.enabled = false;
+		achievButton.enabled = false;
 		
 		statScoreText.text = Localizator.node["KEY_SCORE"].Value + GameFacade.instance.player.getTotalScore();
 		statScoreText.Commit();
