@@ -251,6 +251,9 @@ public class UIGamePanel : MonoBehaviour
 		HideProgress();
 		HidePlaneAlert();
 		HideSurvModeAlert();
+		// A resting alert still scheduled by an earlier alert would hide this one early.
+		CancelInvoke("ShowSurvModeAlert");
+		CancelInvoke("ShowProgress");
 	    if (PlayerInfo.instance.gameMode == GameMode.eSurvival)
 	    {
             // Invoke finds the method by name, so renaming ShowSurvModeAlert or ShowProgress
@@ -293,6 +296,8 @@ public class UIGamePanel : MonoBehaviour
 		HideProgress();
 		HideGasAlert();
 		HideSurvModeAlert();
+		CancelInvoke("ShowSurvModeAlert");
+		CancelInvoke("ShowProgress");
         if (PlayerInfo.instance.gameMode == GameMode.eSurvival)
         {
             Invoke("ShowSurvModeAlert", _timeOnAlert);
@@ -384,15 +389,14 @@ public class UIGamePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Pressing shrinks the scale by 0.9, so two presses without a release leave it at 0.81;
-    /// releasing resets it to one.
+    /// Pressing sets the scale to 0.9, as the question button does; releasing resets it to one.
     /// </summary>
     public void ActivateFlagButtonSprite(bool isActive)
     {
         if (isActive)
         {
             _flagBtnSprite.spriteId = 76;
-            _flagBtnSprite.transform.localScale *= 0.9f;
+            _flagBtnSprite.transform.localScale = new Vector3(0.9f, 0.9f, 1);
         }
         else
         {
@@ -404,6 +408,7 @@ public class UIGamePanel : MonoBehaviour
     private void ShowFlagSetting()
     {
         UiController.Instance.isFlag = true;
+        UiController.Instance.isQuestion = false;
 		UiModel.instance.isQuestion = false;
         UiModel.instance.isFlagButton = true;
         UiModel.instance.setBacklight(true);
@@ -443,11 +448,11 @@ public class UIGamePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Same toggle as QuestionButton without the idle check or the click-checker coroutine.
+    /// Same toggle as QuestionButton without the idle check.
     /// </summary>
     public void Question()
     {
-        IsClicked = true;
+        StartClickChecker();
 
         Debug.Log(string.Format("QuestionButton, isFlag:{0} , isQuestion:{1}", UiModel.instance.isFlagButton, UiModel.instance.isQuestion));
 
@@ -482,6 +487,7 @@ public class UIGamePanel : MonoBehaviour
     public void ShowQuestionSetting()
     {
         UiController.Instance.isQuestion = true;
+        UiController.Instance.isFlag = false;
         UiModel.instance.isFlagButton = true;
         UiModel.instance.isQuestion = true;
         UiModel.instance.setBacklight(true);
@@ -693,7 +699,7 @@ public class UIGamePanel : MonoBehaviour
 
         if (gameObject.activeSelf)
         {
-            StartCoroutine(ProcessClickChecker());
+            StartCoroutine("ProcessClickChecker");
         }
     }
 
@@ -707,8 +713,8 @@ public class UIGamePanel : MonoBehaviour
 
     private void StopClickChecker()
     {
-        // Stopping by name only affects coroutines started with the same string, and
-        // ProcessClickChecker is started by IEnumerator.
+        // Stopping by name only affects coroutines started with the same string, as
+        // ProcessClickChecker is.
         StopCoroutine("ProcessClickChecker");
         IsClicked = false;
     }

@@ -516,6 +516,11 @@ namespace UnityEngine
             invokes.Add(new Timer { target = owner, method = method, at = Time.time + delay });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            invokes.RemoveAll(t => t.target == owner && t.method == method);
+        }
+
         // ---- destroying ----
 
         internal static void DestroyLater(Object obj, float delay)
