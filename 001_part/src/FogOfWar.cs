@@ -147,6 +147,8 @@ public class FogOfWar : MonoBehaviour {
 
 	// Update is called once per frame
 	public virtual void Update () {
+		// Taken before the loops, so the frame in which the last vertex finishes fading is uploaded.
+		bool changed = verticesToReveal.length > 0  ||  resettingFog;
 		if(verticesToReveal.length > 0) {
 			for(var a = 0; a < verticesToReveal.length; a++) {
 				object vert = verticesToReveal[a];
@@ -192,7 +194,7 @@ public class FogOfWar : MonoBehaviour {
 		}
 		
 		// Colours are uploaded only on frames where something changed.
-		if(verticesToReveal.length > 0  ||  resettingFog) {
+		if(changed) {
 			mesh.colors = colors;
 		}
 	}
