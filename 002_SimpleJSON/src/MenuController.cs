@@ -942,28 +942,9 @@ public class MenuController : TouchBehaviour
 				mask.SetActive(true);
 		};
 
-		closeHelpButton.ButtonPressedEvent += (tk2dButton arg0) =>
-		{
-				isHelp = false;
-				if (cascade != 0)
-				{
-					cascade -= 1;
-				}
-				helpPopup.SetActive(false);
-				mask.SetActive(false);
-		};
+		closeHelpButton.ButtonPressedEvent += (tk2dButton arg0) => CloseHelp();
 
-		closeHelpButton2.ButtonPressedEvent += (tk2dButton arg0) =>
-		{
-				isHelp = false;
-				if (cascade != 0)
-				{
-					cascade -= 1;
-				}
-				Debug.Log("HIDE_HELP");
-				helpPopup.SetActive(false);
-				mask.SetActive(false);
-		};
+		closeHelpButton2.ButtonPressedEvent += (tk2dButton arg0) => CloseHelp();
 
 		replayComix.ButtonPressedEvent += (tk2dButton arg0) => introComix.SetActive(true);
 
