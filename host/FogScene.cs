@@ -1,4 +1,4 @@
-// The Fog scene: the fog-of-war scripts of 001_part over a patch of ground, with a unit that
+// The Fog scene: the fog-of-war scripts over a patch of ground, with a unit that
 // reveals, an enemy that hides under the fog, a wall that blocks the line of sight, and the
 // material test cube.
 using UnityEngine;
