@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The Fog scene's jobs: the fog mesh, the revealer clearing it, the enemy hidden under it, the
+/// What the Fog scene does: the fog mesh, the revealer clearing it, the enemy hidden under it, the
 /// Reset Fog button and the material test keys.
 /// </summary>
 public class FogTests {

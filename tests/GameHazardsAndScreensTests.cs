@@ -4,10 +4,10 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 8-14 of the game scene (issue 6): bonus offers, hazards, the win, the pause menu, the
-/// statistics, the random and survival modes, the tutorials.
+/// The game scene's bonus offers, hazards, the win, the pause menu, the statistics, the random and
+/// survival modes, the tutorials.
 /// </summary>
-public class GameJobs2Tests {
+public class GameHazardsAndScreensTests {
 	/// <summary>
 	/// Walks until a grey icon (a bonus the player lacks) hangs over a cell, and taps it.
 	/// </summary>

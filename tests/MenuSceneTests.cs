@@ -7,9 +7,9 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// The Menu scene's jobs, each run through the program from its start (the host's own builder).
+/// What the Menu scene does, each run through the program from its start (the host's own builder).
 /// </summary>
-public class MenuJobsTests {
+public class MenuSceneTests {
 	static void Clean(string output) {
 		Assert.DoesNotContain("Exception", output);
 		Assert.DoesNotContain("error:", output);

@@ -5,10 +5,10 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-7 of the game scene (issue 6): the level's start, walking, mines, flags, the scanner,
-/// bonuses found and used.
+/// The game scene's field: the level's start, walking, mines, flags, the scanner, bonuses found
+/// and used.
 /// </summary>
-public class GameJobsTests {
+public class GameFieldTests {
 	[Fact]
 	public void CampaignLevelStartsFromTheProfilesCurrentLevel() {
 		using var host = new TestHost().Profile("currentLevel=10", "zone=2", "currentSkin=eSwag");
