@@ -249,18 +249,14 @@ public class Field {
 		// 13 + 3 = 29.
 		int width = fields.GetLength(1);
 		Cell cell;
-		Cell[,] fieldCells = fields;
-		int rows = fieldCells.GetLength(0);
-		int rowsToIterate = rows;
-		int columns = fieldCells.GetLength(1);
-		int columnsToIterate = columns;
+		int rows = fields.GetLength(0);
 		
 		// A linear scan over every cell, so each call costs length * width; null means no cell has
 		// that number.
-		for (int i = 0; i < rowsToIterate; i++)
-			for (int j = 0; j < columnsToIterate; j++)
+		for (int i = 0; i < rows; i++)
+			for (int j = 0; j < width; j++)
 		{
-			cell = fieldCells[i, j];
+			cell = fields[i, j];
 			int cellVal = width * cell.row + cell.column;
             if (vertexNumber == cellVal)
                 return cell;
