@@ -1561,19 +1561,18 @@ public class Field {
 	
 	/// <summary>
 	/// Picks a random unflagged, non-poisoned plain or path cell in the row and returns its world
-	/// position. (-1000, -1000, -1000) means none was found. minRow and maxRow are column bounds,
-	/// despite the names.
+	/// position. (-1000, -1000, -1000) means none was found.
 	/// </summary>
-	public Vector3 getFreeCellPosition( int line, int minRow, int maxRow )
+	public Vector3 getFreeCellPosition( int line, int minColumn, int maxColumn )
 	{		
 		List<Cell> possibles = new List<Cell>();
-		if (minRow < 0) {
-			minRow = 0;
+		if (minColumn < 0) {
+			minColumn = 0;
 		}
-		if (maxRow >= width) {
-			maxRow = width;
+		if (maxColumn >= width) {
+			maxColumn = width;
 		}
-		for( int column = minRow; column < maxRow; column++ ) {
+		for( int column = minColumn; column < maxColumn; column++ ) {
 			if( fields[line, column].GetType().Equals( typeof(Cell) ) ||
 				fields[line, column].GetType().Equals( typeof(PathCell) ) ) {
 				if (!fields[line, column].isPosion && !fields[line, column].isFlag ) 
