@@ -1695,7 +1695,7 @@ public class Field {
 	{
 		if( cell.isHidden ) {
 			if( animated ) {
-				GameFacade.instance.player.addScoreAnimated( Player.ScoreType.eOpenCells, 1, cell.CellController.transform.position );
+				GameFacade.instance.player.addScoreAnimated( Player.ScoreType.eOpenCells, GameConstants.ScoreTypeToInt[Player.ScoreType.eOpenCells], cell.CellController.transform.position );
 			} else {
 				GameFacade.instance.player.addScore( Player.ScoreType.eOpenCells, GameConstants.ScoreTypeToInt[Player.ScoreType.eOpenCells] );
 			}
@@ -1812,7 +1812,7 @@ public class Field {
 					// IsDemine keeps a mine from being scored twice.
 					if (!neighbourCell.IsDemine) {
 					    SoundController.instance.playSound( "DeminedMine", false );
-						GameFacade.instance.player.addScoreAnimated( Player.ScoreType.eCorrectFlag, 10, neighbourCell.CellController.transform.position );
+						GameFacade.instance.player.addScoreAnimated( Player.ScoreType.eCorrectFlag, GameConstants.ScoreTypeToInt[Player.ScoreType.eCorrectFlag], neighbourCell.CellController.transform.position );
 						neighbourCell.IsDemine = true;
 					}
 				} else if( neighbourCell is MineCell ) {
