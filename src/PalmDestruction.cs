@@ -33,7 +33,7 @@ public class PalmDestruction : MonoBehaviour
         GameFacade.instance.playerController.transform.LookAt(cellTransform);
 
         Vector3 start = transform.position;
-        Vector3 end = new Vector3(transform.transform.position.x,
+        Vector3 end = new Vector3(transform.position.x,
                                     transform.position.y - transform.renderer.bounds.size.y, 
                                     transform.position.z);
 
