@@ -56,7 +56,7 @@ public class StatisticSwipe : MonoBehaviour
 		int count = scores.Count;
 
 		// One block holds two entries, so the count rounds up: 5 scores give 3 blocks.
-		int blockCount = (int)count / 2 + count % 2;
+		int blockCount = count / 2 + count % 2;
 
 		obj = new Transform[blockCount];
 		int k = 0;
