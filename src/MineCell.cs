@@ -13,7 +13,7 @@ public class MineCell : Cell {
     public override void Interact () {
 		GameFacade.instance.field.doSomethingWithNearCell(this, 0);
 		Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
-		CellController controller = (cell.gameObject.GetComponent<CellController>() as CellController);
+		CellController controller = cell.gameObject.GetComponent<CellController>();
 		ParticleBuilder.instance.PlayParticle(cell.position, "explosion");
 		// The copy is made from the controller's model, the one currently shown.
 		Cell createdCell = Cell.createCell(controller.cellModel);

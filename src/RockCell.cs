@@ -37,8 +37,8 @@ public class RockCell : Cell
         Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
         Cell createdRock = Cell.createCell(this);
         GameFacade.instance.changeCell(createdRock);
-        ((CellController)cell.GetComponent<CellController>()).cellModel = createdRock;
-        ((CellView)cell.GetComponent<CellView>()).model = createdRock;		
+        cell.GetComponent<CellController>().cellModel = createdRock;
+        cell.GetComponent<CellView>().model = createdRock;		
 		// Throws when the cell transform has no "Palm" child holding a PalmDestruction.
 		PalmDestructionProcess();
     }
