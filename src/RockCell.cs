@@ -35,10 +35,10 @@ public class RockCell : Cell
     public override void Interact()
     {
         Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
-        Cell createdRock = Cell.createCell(this);
-        GameFacade.instance.changeCell(createdRock);
-        cell.GetComponent<CellController>().cellModel = createdRock;
-        cell.GetComponent<CellView>().model = createdRock;		
+        Cell createdCell = Cell.createCell(this);
+        GameFacade.instance.changeCell(createdCell);
+        cell.GetComponent<CellController>().cellModel = createdCell;
+        cell.GetComponent<CellView>().model = createdCell;		
 		// Throws when the cell transform has no "Palm" child holding a PalmDestruction.
 		PalmDestructionProcess();
     }
