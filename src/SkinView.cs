@@ -130,21 +130,21 @@ public class SkinView : MonoBehaviour
         //if player using current skin
         if (PlayerInfo.instance.OriginalSkin == type)
         {
-            ShowSelectButton();
+            ShowSelectedButton();
         }
         else
         {
-            ShowSelectedButton();
+            ShowSelectButton();
         }
     }
 
-    void ShowSelectedButton()
+    void ShowSelectButton()
     {
         SelectButton.gameObject.SetActive(true);
         SelectedButton.gameObject.SetActive(false);
     }
 
-    void ShowSelectButton()
+    void ShowSelectedButton()
     {
         SelectButton.gameObject.SetActive(false);
         SelectedButton.gameObject.SetActive(true);
