@@ -23,7 +23,7 @@ public class Sniper {
 	}
 
     /// <summary>
-    /// Not read by the shown code.
+    /// Not read anywhere.
     /// </summary>
     private const float speed = 0.2f;
 
