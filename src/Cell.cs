@@ -257,8 +257,7 @@ public class Cell {
 			_currentFieldPieceIndex = value;
 			if (_currentFieldPieceIndex > 0)
 			{
-				int rowSize = 16;
-				GlobalRow = row + rowSize*_currentFieldPieceIndex;
+				GlobalRow = row + GameFactory.PieceLength*_currentFieldPieceIndex;
 			}
 			else
 			{
