@@ -18,13 +18,13 @@ public class GateCell : Cell {
     /// </summary>
     public override void Interact()
     {		
-        Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
-        ((GateController)cell.FindChild("Gate").GetComponent<GateController>()).Open();
-        Cell createdwall = Cell.createCell(this);
-        GameFacade.instance.changeCell(createdwall);
-        ((CellController)cell.GetComponent<CellController>()).cellModel = createdwall;
-        ((CellView)cell.GetComponent<CellView>()).model = createdwall;
-        createdwall.isHidden = false;
+        Transform cellTransform = GameFacade.instance.getCellTransform(GlobalRow, column);
+        cellTransform.FindChild("Gate").GetComponent<GateController>().Open();
+        Cell createdCell = Cell.createCell(this);
+        GameFacade.instance.changeCell(createdCell);
+        cellTransform.GetComponent<CellController>().cellModel = createdCell;
+        cellTransform.GetComponent<CellView>().model = createdCell;
+        createdCell.isHidden = false;
         GameFacade.instance.playerController.redrawIconsAtSameCell();
     }
 }
