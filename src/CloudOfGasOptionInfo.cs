@@ -23,27 +23,27 @@ public class CloudOfGasOptionInfo : LevelOptionInfo
 		
 		if(optionHashtable.ContainsKey("waitTime"))
 		{
-			Hashtable firstShow = (Hashtable)optionHashtable["waitTime"];
-			if(firstShow.ContainsKey("begin"))
+			Hashtable waitTime = (Hashtable)optionHashtable["waitTime"];
+			if(waitTime.ContainsKey("begin"))
 			{
-				waitTimeBegin = (int)firstShow["begin"];
+				waitTimeBegin = (int)waitTime["begin"];
 			}
-			if(firstShow.ContainsKey("end"))
+			if(waitTime.ContainsKey("end"))
 			{
-				waitTimeEnd = (int)firstShow["end"];
+				waitTimeEnd = (int)waitTime["end"];
 			}
 		}
 		
 		if(optionHashtable.ContainsKey("lifeTime"))
 		{
-			Hashtable firstShow = (Hashtable)optionHashtable["lifeTime"];
-			if(firstShow.ContainsKey("begin"))
+			Hashtable lifeTime = (Hashtable)optionHashtable["lifeTime"];
+			if(lifeTime.ContainsKey("begin"))
 			{
-				lifeTimeBegin = (int)firstShow["begin"];
+				lifeTimeBegin = (int)lifeTime["begin"];
 			}
-			if(firstShow.ContainsKey("end"))
+			if(lifeTime.ContainsKey("end"))
 			{
-				lifeTimeEnd = (int)firstShow["end"];
+				lifeTimeEnd = (int)lifeTime["end"];
 			}
 		}
 	}
