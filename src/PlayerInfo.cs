@@ -1006,8 +1006,7 @@ public class PlayerInfo {
     /// The indexer throws for a key missing from a loaded dictionary.
     /// </summary>
     public bool getTutorialState(TutorialType type) {
-        bool value = _tutorial[type];
-        return value;
+        return _tutorial[type];
     }
 
     public void setTutorialState(TutorialType type, bool state) {
