@@ -63,21 +63,20 @@ public static class Dejstra
 	private static bool AdjustAlgorithm(Cell initialVertexCell, Cell finalVertexCell)
 	{
 		_pathResult.Clear();
-		bool flag = false;
-		int num1 = 2;
-		int num2 = 3;
-		int num3 = 3;
-		for (int index = 0; index < num1; ++index)
+		bool found = false;
+		int attempts = 2;
+		int extraRows = 3;
+		for (int attempt = 0; attempt < attempts; ++attempt)
 		{
-			Debug.Log("Trying to adjusting on " + num2);
-			BuildCellsMatrix(initialVertexCell, finalVertexCell, num2);
+			Debug.Log("Trying to adjusting on " + extraRows);
+			BuildCellsMatrix(initialVertexCell, finalVertexCell, extraRows);
 			CreateAdjencyMatrix();
-			flag = CalculateShortestRoute();
-			if (flag)
+			found = CalculateShortestRoute();
+			if (found)
 				break;
-			num2 += num2;
+			extraRows += extraRows;
 		}
-		return flag;
+		return found;
 	}
 
 	/// <summary>
@@ -89,41 +88,39 @@ public static class Dejstra
 	private static void BuildCellsMatrix(Cell initialVertexCell, Cell finalVertexCell, int adjastingValue)
 	{
 		LevelInfo levelInfo = LevelsInfo.instance.getLevelInfo(PlayerInfo.instance.currentLevel);
-		int length1 = GameFacade.instance.field.fields.GetLength(1);
-		int length2 = GameFacade.instance.field.fields.GetLength(0);
-		int num1 = Mathf.Max(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
-		int num2 = Mathf.Min(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
-		int num3 = num1 - num2 + 1;
-		int length3 = length1;
-		if (num3 + adjastingValue * 2 <= length2)
+		int width = GameFacade.instance.field.fields.GetLength(1);
+		int fieldLength = GameFacade.instance.field.fields.GetLength(0);
+		int lastRow = Mathf.Max(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
+		int firstRow = Mathf.Min(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
+		int bandHeight = lastRow - firstRow + 1;
+		if (bandHeight + adjastingValue * 2 <= fieldLength)
 		{
-			num3 += adjastingValue * 2;
+			bandHeight += adjastingValue * 2;
 		}
 		else
 		{
-			num3 = length2;
+			bandHeight = fieldLength;
 		}
-		_cells = new Cell[num3, length3];
-		int num4 = Mathf.Min(initialVertexCell.GlobalRow, finalVertexCell.GlobalRow);
-		int num5 = num4 - adjastingValue >= 0 ? num4 - adjastingValue : 0;
-		num5 = Mathf.Min(num5, GameFacade.instance.gameFactory.GlobalMatrix.GetLength(0) - num3);
-		num5 = Mathf.Max(num5, num1 - num3 + 1);
-		int num6 = num5;
-		for (int index1 = 0; index1 <= num3 - 1; ++index1)
+		_cells = new Cell[bandHeight, width];
+		int bandStart = firstRow - adjastingValue >= 0 ? firstRow - adjastingValue : 0;
+		bandStart = Mathf.Min(bandStart, GameFacade.instance.gameFactory.GlobalMatrix.GetLength(0) - bandHeight);
+		bandStart = Mathf.Max(bandStart, lastRow - bandHeight + 1);
+		int globalRow = bandStart;
+		for (int bandRow = 0; bandRow <= bandHeight - 1; ++bandRow)
 		{
-			for (int index2 = 0; index2 <= length3 - 1; ++index2)
+			for (int column = 0; column <= width - 1; ++column)
 			{
-				Cell globalCell = GameFacade.instance.field.GetGlobalCell(num6, index2);
-				globalCell.tmp_row = index1;
-				globalCell.tmp_column = index2;
-				globalCell.VertexNumber = length3 * index1 + index2;
-				_cells[index1, index2] = globalCell;
-				if (initialVertexCell.GlobalRow == index1 + num5 && initialVertexCell.column == index2)
+				Cell globalCell = GameFacade.instance.field.GetGlobalCell(globalRow, column);
+				globalCell.tmp_row = bandRow;
+				globalCell.tmp_column = column;
+				globalCell.VertexNumber = width * bandRow + column;
+				_cells[bandRow, column] = globalCell;
+				if (initialVertexCell.GlobalRow == bandRow + bandStart && initialVertexCell.column == column)
 					initialVertex = globalCell.VertexNumber;
-				if (finalVertexCell.GlobalRow == index1 + num5 && finalVertexCell.column == index2)
+				if (finalVertexCell.GlobalRow == bandRow + bandStart && finalVertexCell.column == column)
 					finalVertex = globalCell.VertexNumber;
 			}
-			++num6;
+			++globalRow;
 		}
 	}
 
@@ -137,9 +134,9 @@ public static class Dejstra
 
 	private static void CreateAdjencyMatrix()
 	{
-		int length1 = _cells.GetLength(0);
-		int length2 = _cells.GetLength(1);
-		Vertexes = length1 * length2;
+		int rows = _cells.GetLength(0);
+		int columns = _cells.GetLength(1);
+		Vertexes = rows * columns;
 		Setup();
 		for (int vertex = 0; vertex < Vertexes; ++vertex)
 		{
@@ -155,15 +152,15 @@ public static class Dejstra
 
 	private static int IsThereRoute(int vertex, int targetVertex)
 	{
-		Cell cell1 = GetCell(vertex);
-		if (cell1 == null)
+		Cell cell = GetCell(vertex);
+		if (cell == null)
 			throw new Exception("There is no cell with vertex number: " + vertex);
-		Cell cell2 = GetCell(targetVertex);
-		if (cell2 == null)
+		Cell targetCell = GetCell(targetVertex);
+		if (targetCell == null)
 			throw new Exception("There is no cell with vertex number: " + targetVertex);
 		// Cells at most one step apart, diagonals included, are neighbours. The weight depends
 		// only on the target cell, so the matrix can be asymmetric; 0 means no edge.
-		return Mathf.Abs(cell1.tmp_column - cell2.tmp_column) > 1 || Mathf.Abs(cell1.tmp_row - cell2.tmp_row) > 1 ? 0 : CheckMoveRules(cell2);
+		return Mathf.Abs(cell.tmp_column - targetCell.tmp_column) > 1 || Mathf.Abs(cell.tmp_row - targetCell.tmp_row) > 1 ? 0 : CheckMoveRules(targetCell);
 	}
 
 	/// <summary>
@@ -172,14 +169,13 @@ public static class Dejstra
 	/// </summary>
 	private static Cell GetCell(int targetVertex)
 	{
-		Cell[,] cellArray = _cells;
-		int length1 = cellArray.GetLength(0);
-		int length2 = cellArray.GetLength(1);
-		for (int index1 = 0; index1 < length1; ++index1)
+		int rows = _cells.GetLength(0);
+		int columns = _cells.GetLength(1);
+		for (int row = 0; row < rows; ++row)
 		{
-			for (int index2 = 0; index2 < length2; ++index2)
+			for (int column = 0; column < columns; ++column)
 			{
-				Cell cell = cellArray[index1, index2];
+				Cell cell = _cells[row, column];
 				if (targetVertex == cell.VertexNumber)
 					return cell;
 			}
@@ -193,26 +189,26 @@ public static class Dejstra
 	/// </summary>
 	private static int CheckMoveRules(Cell targetCell)
 	{
-		int num = 1;
+		int weight = 1;
 		if (targetCell.isHidden)
-			num = 0;
+			weight = 0;
 		else if (targetCell.isFlag)
-			num = 0;
+			weight = 0;
 		else if (targetCell is RockCell)
-			num = 0;
+			weight = 0;
 		else if (targetCell is BunkerCell)
-			num = 0;
+			weight = 0;
 		else if (targetCell is BunkerCellMain)
-			num = 0;
+			weight = 0;
 		else if (targetCell is GateCell)
-			num = 0;
+			weight = 0;
 		else if (targetCell is SwampCell)
-			num = 0;
+			weight = 0;
 		else if (targetCell is WallCell)
-			num = 0;
+			weight = 0;
 		if (targetCell.isGreen)
-			num = 1;
-		return num;
+			weight = 1;
+		return weight;
 	}
 
 	private static void Setup()
@@ -254,11 +250,11 @@ public static class Dejstra
 	/// </summary>
 	private static bool CalculateShortestRoute()
 	{
-		int index1 = 0;
-		for (; index1 < p; ++index1)
+		int vertex = 0;
+		for (; vertex < p; ++vertex)
 		{
-			t[index1] = Infinity;
-			x[index1] = 0;
+			t[vertex] = Infinity;
+			x[vertex] = 0;
 		}
 		h[initialVertex] = 0;
 		t[initialVertex] = 0;
@@ -266,24 +262,24 @@ public static class Dejstra
 		v = initialVertex;
 		while (true)
 		{
-			int index2 = 0;
-			for (; index2 < p; ++index2)
+			int neighbour = 0;
+			for (; neighbour < p; ++neighbour)
 			{
-				if (adjacencyMatrix[v, index2] != 0 && x[index2] == 0 && t[index2] > t[v] + adjacencyMatrix[v, index2])
+				if (adjacencyMatrix[v, neighbour] != 0 && x[neighbour] == 0 && t[neighbour] > t[v] + adjacencyMatrix[v, neighbour])
 				{
-					t[index2] = t[v] + adjacencyMatrix[v, index2];
-					h[index2] = v;
+					t[neighbour] = t[v] + adjacencyMatrix[v, neighbour];
+					h[neighbour] = v;
 				}
 			}
-			int num = Infinity;
+			int nearestDistance = Infinity;
 			v = -1;
-			int index3 = 0;
-			for (; index3 < p; ++index3)
+			int candidate = 0;
+			for (; candidate < p; ++candidate)
 			{
-				if (x[index3] == 0 && t[index3] < num)
+				if (x[candidate] == 0 && t[candidate] < nearestDistance)
 				{
-					v = index3;
-					num = t[index3];
+					v = candidate;
+					nearestDistance = t[candidate];
 				}
 			}
 			if (v == -1)
@@ -297,11 +293,11 @@ public static class Dejstra
 		}
 		// Walking predecessors and prepending gives start-to-end order, leaving out the start
 		// itself.
-		int index4 = finalVertex;
-		while (index4 != initialVertex)
+		int pathVertex = finalVertex;
+		while (pathVertex != initialVertex)
 		{
-			_pathResult.Insert(0, index4);
-			index4 = h[index4];
+			_pathResult.Insert(0, pathVertex);
+			pathVertex = h[pathVertex];
 		}
 		return true;
 	}
