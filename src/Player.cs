@@ -124,12 +124,7 @@ public class Player
 
 	public void addScore(ScoreType type, int count)
 	{
-		Dictionary<ScoreType, int> score;
-		Dictionary<ScoreType, int> dictionary = (score = _score);
-		ScoreType key;
-		ScoreType key2 = (key = type);
-		int num = score[key];
-		dictionary[key2] = num + count;
+		_score[type] += count;
 		UIGamePanel.Instance.SetScore(getTotalScore());
 		GameFacade.instance.view.player.ShowScore(count);
 	}
@@ -144,12 +139,7 @@ public class Player
 
 	public void addScoreAnimated(ScoreType type, int count, Vector3 position)
 	{
-		Dictionary<ScoreType, int> score;
-		Dictionary<ScoreType, int> dictionary = (score = _score);
-		ScoreType key;
-		ScoreType key2 = (key = type);
-		int num = score[key];
-		dictionary[key2] = num + count;
+		_score[type] += count;
 		UIGamePanel.Instance.SetScore(getTotalScore());
 		GameFacade.instance.view.player.ShowScoreAnimated(count, position);
 	}
@@ -161,16 +151,16 @@ public class Player
 
 	public int getTotalScore()
 	{
-		int num = 0;
+		int total = 0;
 		foreach (KeyValuePair<ScoreType, int> item in _score)
 		{
 			// Coin and found-hp categories are kept apart from the total score.
 			if (item.Key != Player.ScoreType.eLevelCoin && item.Key != Player.ScoreType.eFindCoin && item.Key != Player.ScoreType.eFindHp)
 			{
-				num += item.Value;
+				total += item.Value;
 			}
 		}
-		return num;
+		return total;
 	}
 
 	public int getPauseScore()
@@ -355,7 +345,7 @@ public class Player
 			{
 				// Armour halves the damage, e.g. 3 damage takes 1.5 hp, and each such hit uses one
 				// point of durability.
-				_currentHp -= 0.5f * (float)damage;
+				_currentHp -= 0.5f * damage;
 				_armorDurability--;
 				if (_armorDurability <= 0)
 				{
@@ -399,9 +389,9 @@ public class Player
 
 	public void heal(int count)
 	{
-		_currentHp += (float)count;
+		_currentHp += count;
 		// Healing never exceeds the maximum hp.
-		if (_currentHp > (float)_maxHp)
+		if (_currentHp > _maxHp)
 		{
 			_currentHp = _maxHp;
 		}
