@@ -84,11 +84,11 @@ public class InventoryBuilder
     /// </summary>
     public string getSpriteName(BonusType bonusType)
     {
-        foreach (KeyValuePair<Type, BonusType> type in types)
+        foreach (KeyValuePair<Type, BonusType> entry in types)
         {
-            if (type.Value == bonusType)
+            if (entry.Value == bonusType)
             {
-                return sprites[type.Key];
+                return sprites[entry.Key];
             }
         }
         return null;
