@@ -26,14 +26,14 @@ public class AirplaneOptionInfo : LevelOptionInfo
 		
 		if(optionHashtable.ContainsKey("waitTime"))
 		{
-			Hashtable firstShow = (Hashtable)optionHashtable["waitTime"];
-			if(firstShow.ContainsKey("begin"))
+			Hashtable waitTime = (Hashtable)optionHashtable["waitTime"];
+			if(waitTime.ContainsKey("begin"))
 			{
-				waitTimeBegin = (int)firstShow["begin"];
+				waitTimeBegin = (int)waitTime["begin"];
 			}
-			if(firstShow.ContainsKey("end"))
+			if(waitTime.ContainsKey("end"))
 			{
-				waitTimeEnd = (int)firstShow["end"];
+				waitTimeEnd = (int)waitTime["end"];
 			}
 		}
 	}
