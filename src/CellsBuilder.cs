@@ -103,18 +103,18 @@ public class CellsBuilder
     /// </summary>
     public GameObject createSniper()
     {
-        GameObject target = (GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/sniper")) as GameObject);
-        target.name = "Sniper";
-        return target;
+        GameObject sniper = (GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/sniper")) as GameObject);
+        sniper.name = "Sniper";
+        return sniper;
     }
 
     public void createQuestion(Transform cell)
     {
-        GameObject flag = GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/question")) as GameObject;
-        flag.name = "Question";
-        flag.transform.parent = cell;
-        flag.transform.localPosition = new Vector3(0, 0, 0.6f);
-        flag.transform.localEulerAngles = new Vector3(90, 0, 0);
+        GameObject question = GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/question")) as GameObject;
+        question.name = "Question";
+        question.transform.parent = cell;
+        question.transform.localPosition = new Vector3(0, 0, 0.6f);
+        question.transform.localEulerAngles = new Vector3(90, 0, 0);
     }
 
     /// <summary>
@@ -182,10 +182,10 @@ public class CellsBuilder
 
     public void createFinish(Transform cellTransform)
     {
-        GameObject slimePrefab = Resources.Load("prefabs/game/ui/finish") as GameObject;
-        GameObject slime = GameObject.Instantiate(slimePrefab) as GameObject;
-        slime.transform.parent = cellTransform;
-        slime.transform.localPosition = new Vector3(0, 0, 0.7f);
+        GameObject finishPrefab = Resources.Load("prefabs/game/ui/finish") as GameObject;
+        GameObject finish = GameObject.Instantiate(finishPrefab) as GameObject;
+        finish.transform.parent = cellTransform;
+        finish.transform.localPosition = new Vector3(0, 0, 0.7f);
     }
 
     /// <summary>
@@ -467,13 +467,13 @@ public class CellsBuilder
 
     private void createGate(Transform cellTransform, Vector3 position, Vector2 rotation)
     {
-        GameObject cellObj = GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/gate")) as GameObject;
-        cellObj.name = "Gate";
-        cellObj.transform.parent = cellTransform.transform;
-        cellObj.transform.localPosition = position;
+        GameObject gate = GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/gate")) as GameObject;
+        gate.name = "Gate";
+        gate.transform.parent = cellTransform.transform;
+        gate.transform.localPosition = position;
         // This sets world-space eulerAngles, unlike the other elements, which set local angles.
         // The Vector2 parameter drops any z rotation.
-        cellObj.transform.eulerAngles = rotation;
+        gate.transform.eulerAngles = rotation;
     }
 
     /// <summary>
@@ -630,12 +630,12 @@ public class CellsBuilder
             }
             else if (rockCell.rockSize == RockCell.RockSize.ePalm)
             {
-                int color = Random.Range(1, 2);
-                GameObject cliff = GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/palm/palm" + color.ToString())) as GameObject;
-                cliff.name = "Palm";
-                cliff.transform.parent = cellTransform.transform;
-                cliff.transform.localPosition = new Vector3(0, 0, -0.01f);
-                cliff.transform.localEulerAngles = new Vector3(0, 0, Random.Range(0, 360));
+                int form = Random.Range(1, 2);
+                GameObject palm = GameObject.Instantiate(Resources.Load("prefabs/game/field/elements/palm/palm" + form.ToString())) as GameObject;
+                palm.name = "Palm";
+                palm.transform.parent = cellTransform.transform;
+                palm.transform.localPosition = new Vector3(0, 0, -0.01f);
+                palm.transform.localEulerAngles = new Vector3(0, 0, Random.Range(0, 360));
                 return;
             }
             else if (rockCell.rockSize == RockCell.RockSize.eWall)
@@ -734,20 +734,20 @@ public class CellsBuilder
     /// </summary>
     public void createBombedGround(Cell cell)
     {
-        Transform rock = GameFacade.instance.getCellTransform(cell.GlobalRow, cell.column);
+        Transform cellTransform = GameFacade.instance.getCellTransform(cell.GlobalRow, cell.column);
         GameObject bombgrnd = GameObject.Instantiate(Resources.Load("prefabs/game/field/cells/BombGround")) as GameObject;
         bombgrnd.name = "BombedGround";
-        bombgrnd.transform.parent = rock;
+        bombgrnd.transform.parent = cellTransform;
         bombgrnd.transform.localPosition = new Vector3(0,0,0.01f);
         bombgrnd.transform.localEulerAngles = new Vector3(0, 0, 0);
     }
 
     public void createGroundSelect(Cell cell)
     {
-        Transform rock = GameFacade.instance.getCellTransform(cell.GlobalRow, cell.column);
+        Transform cellTransform = GameFacade.instance.getCellTransform(cell.GlobalRow, cell.column);
         GameObject groundSelect = GameObject.Instantiate(Resources.Load("prefabs/game/field/cells/Select")) as GameObject;
         groundSelect.name = "Select";
-        groundSelect.transform.parent = rock;
+        groundSelect.transform.parent = cellTransform;
         groundSelect.transform.localRotation = Quaternion.identity;
         groundSelect.GetComponent<tk2dSprite>().color = Color.yellow;
         groundSelect.transform.localPosition = new Vector3(0, 0,0.02f);
@@ -781,9 +781,9 @@ public class CellsBuilder
     /// </summary>
     public Material getRandomSwampMaterial()
     {
-        int num = Random.Range(1, 5);
+        int variant = Random.Range(1, 5);
 
-        switch (num)
+        switch (variant)
         {
             case 1:
                 swamp = (Resources.Load("material/swamp1") as Material);
