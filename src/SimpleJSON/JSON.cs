@@ -62,40 +62,40 @@ namespace SimpleJSON
 		/// </summary>
 		public override void Serialize(System.IO.BinaryWriter aWriter)
 		{
-			JSONData jSONData = new JSONData(string.Empty);
-			jSONData.AsInt = this.AsInt;
-			if (jSONData.m_Data == this.m_Data)
+			JSONData scratch = new JSONData(string.Empty);
+			scratch.AsInt = this.AsInt;
+			if (scratch.m_Data == this.m_Data)
 			{
-				aWriter.Write((byte)4);
+				aWriter.Write((byte)JSONBinaryTag.IntValue);
 				aWriter.Write(this.AsInt);
 			}
 			else
 			{
-				jSONData.AsFloat = this.AsFloat;
-				if (jSONData.m_Data == this.m_Data)
+				scratch.AsFloat = this.AsFloat;
+				if (scratch.m_Data == this.m_Data)
 				{
-					aWriter.Write((byte)7);
+					aWriter.Write((byte)JSONBinaryTag.FloatValue);
 					aWriter.Write(this.AsFloat);
 				}
 				else
 				{
-					jSONData.AsDouble = this.AsDouble;
-					if (jSONData.m_Data == this.m_Data)
+					scratch.AsDouble = this.AsDouble;
+					if (scratch.m_Data == this.m_Data)
 					{
-						aWriter.Write((byte)5);
+						aWriter.Write((byte)JSONBinaryTag.DoubleValue);
 						aWriter.Write(this.AsDouble);
 					}
 					else
 					{
-						jSONData.AsBool = this.AsBool;
-						if (jSONData.m_Data == this.m_Data)
+						scratch.AsBool = this.AsBool;
+						if (scratch.m_Data == this.m_Data)
 						{
-							aWriter.Write((byte)6);
+							aWriter.Write((byte)JSONBinaryTag.BoolValue);
 							aWriter.Write(this.AsBool);
 						}
 						else
 						{
-							aWriter.Write((byte)3);
+							aWriter.Write((byte)JSONBinaryTag.Value);
 							aWriter.Write(this.m_Data);
 						}
 					}
