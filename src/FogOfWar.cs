@@ -34,7 +34,6 @@ public class FogOfWar : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		GameObject gameObject = this.gameObject;
 		gameObject.AddComponent("MeshFilter");
 		gameObject.AddComponent("MeshRenderer");
 		mesh = (GetComponent(typeof(MeshFilter)) as MeshFilter).mesh;
