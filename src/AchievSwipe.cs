@@ -106,7 +106,7 @@ public class AchievSwipe : MonoBehaviour
 		swipeSmoothFactor = (1 / (float)swipeCtrl.maxValue) * 100;
 		swipeCtrl.Setup();
 
-        // This replaces the value from line 293. With maxValue 12 the factor is 1/14, so every
+        // This replaces the value set above. With maxValue 12 the factor is 1/14, so every
         // card is spaced xDist/14 apart and moves by that much per swipe step.
         swipeSmoothFactor = 1.0f / (float)(swipeCtrl.maxValue + 2);
     }

@@ -91,7 +91,7 @@ public class SuperShopSwipe : MonoBehaviour
 		swipeSmoothFactor = (1 / (float)swipeCtrl.maxValue) * 100;
 		swipeCtrl.Setup();
 
-        // This overwrites the value from line 860, which therefore never takes effect.
+        // This overwrites the value set above, which therefore never takes effect.
         swipeSmoothFactor = 1.0f / (float)(swipeCtrl.maxValue + 2);
     }
 
