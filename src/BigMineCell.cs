@@ -50,15 +50,15 @@ public class BigMineCell : Cell {
         }
         GameFacade.instance.field.doSomethingWithNearCell(this, 0);
         GameFacade.instance.field.doSomethingWithNearCell(this, 5);
-        Transform cellTransform = GameFacade.instance.getCellTransform(GlobalRow, column);
-        CellController controller = cellTransform.gameObject.GetComponent<CellController>();
-        ParticleBuilder.instance.PlayParticle(cellTransform.position, "explosion");
+        Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
+        CellController controller = cell.gameObject.GetComponent<CellController>();
+        ParticleBuilder.instance.PlayParticle(cell.position, "explosion");
         // Copies from the controller's current model instead of this, since the cell shown may
         // already have been swapped.
         Cell createdCell = Cell.createCell(controller.cellModel);
         GameFacade.instance.changeCell(createdCell);
         controller.cellModel = createdCell;
-        cellTransform.gameObject.GetComponent<CellView>().model = createdCell;
+        cell.gameObject.GetComponent<CellView>().model = createdCell;
         createdCell.isHidden = false;
         CellsBuilder.instance.createBombedGround(this);
 

@@ -18,12 +18,12 @@ public class GateCell : Cell {
     /// </summary>
     public override void Interact()
     {		
-        Transform cellTransform = GameFacade.instance.getCellTransform(GlobalRow, column);
-        cellTransform.FindChild("Gate").GetComponent<GateController>().Open();
+        Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
+        cell.FindChild("Gate").GetComponent<GateController>().Open();
         Cell createdCell = Cell.createCell(this);
         GameFacade.instance.changeCell(createdCell);
-        cellTransform.GetComponent<CellController>().cellModel = createdCell;
-        cellTransform.GetComponent<CellView>().model = createdCell;
+        cell.GetComponent<CellController>().cellModel = createdCell;
+        cell.GetComponent<CellView>().model = createdCell;
         createdCell.isHidden = false;
         GameFacade.instance.playerController.redrawIconsAtSameCell();
     }

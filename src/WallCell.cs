@@ -31,15 +31,15 @@ public class WallCell : Cell
 
     public override void Interact()
     {
-        Transform cellTransform = GameFacade.instance.getCellTransform(GlobalRow, column);
+        Transform cell = GameFacade.instance.getCellTransform(GlobalRow, column);
 		Cell createdwall = Cell.createCell(this);
 		GameFacade.instance.changeCell(createdwall);
-		ParticleBuilder.instance.PlayParticle(cellTransform.position, "Explosion");
-		cellTransform.GetComponent<CellController>().cellModel = createdwall;
-		cellTransform.GetComponent<CellView>().model = createdwall;
+		ParticleBuilder.instance.PlayParticle(cell.position, "Explosion");
+		cell.GetComponent<CellController>().cellModel = createdwall;
+		cell.GetComponent<CellView>().model = createdwall;
 		createdwall.isHidden = false;
 		// Removes every child named "Wall", not just the first.
-		CellsBuilder.instance.deleteElementsWithName(cellTransform, "Wall");
+		CellsBuilder.instance.deleteElementsWithName(cell, "Wall");
 		SoundController.instance.playSound("WallExplosion");
         GameFacade.instance.playerController.redrawIconsAtSameCell();
 
